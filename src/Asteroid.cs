@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Asteroid : Obstacle
+{
+    public override void reset()
+    {
+        base.reset();
+
+        Spawn();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BloodEmitter : MonoBehaviour
+{
+    ParticleSystem partSystem;
+
+    void OnEnable()
+    {
+        
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class DynamicRagdollPart : MonoBehaviour
+{
+    void Start()
+    {
+    
+    }
+    void Update()
+    {
+    
+    }
+
+    
+}

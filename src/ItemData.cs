@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ItemData
+{
+    public Item.Type type;
+    public bool purchased;
+    public int level;
+    public bool equiped;
+}

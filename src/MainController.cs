@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MainController : MonoBehaviour {
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class WaitForSecondsRealtime : CustomYieldInstruction
+{
+    private float waitTime;
+
+    public WaitForSecondsRealtime(float time)
+    {
+        waitTime = Time.realtimeSinceStartup + time;
+    }
+
+    public override bool keepWaiting
+    {
+        get { return Time.realtimeSinceStartup < waitTime; }
+    }
+}
