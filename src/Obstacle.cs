@@ -70,7 +70,7 @@ public class Obstacle : MonoBehaviour
         if(gotHit) return;
         gotHit = true;
         Invoke("SetGotHit", 1);
-        Game.SoundManager.Play(hitSounds.Random(), magnitude: 1000f/magnitude);
+        Game.SoundManager.Play(hitSounds.Random(), volumeScale: 1000f/magnitude);
         switch(type)
         {
             case Type.Sand:
@@ -125,7 +125,7 @@ public class Obstacle : MonoBehaviour
 
         if(CameraMovement.Instance.IsVisible(contactPoint, cachedTransform.localScale.x))
         {
-            Game.SoundManager.Play(hitSounds.Random(), magnitude: 0.2f);
+            Game.SoundManager.Play(hitSounds.Random(), volumeScale: 0.2f);
         }
     }
 	

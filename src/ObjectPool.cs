@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DUI;
+
+public class ObjectPool<T>
+{
+}

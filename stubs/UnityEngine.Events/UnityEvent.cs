@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityEngine.Events
+{
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener(UnityAction call) { throw new System.NotImplementedException(); }
+	}
+}
