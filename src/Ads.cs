@@ -21,6 +21,11 @@ public static class Ads
     private static GoogleMobileAds.Api.InterstitialAd interstitial;
     private static System.Action<bool> interstitialCallback;
 
+    static Ads()
+    {
+        RequestInterstitial();
+    }
+
     public static void RequestInterstitial()
     {
         if (interstitial != null)

@@ -1,6 +1,2 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
-
+// A yes/no question asked later (e.g. may this objective be picked now).
 public delegate bool CoroutineCondition();

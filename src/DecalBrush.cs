@@ -1,10 +1,11 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// A decal stamp: its texture (for its size) and the pixels it paints, centred on the hit.
+[Serializable]
 public class DecalBrush
 {
 	public Texture2D map;
-	public List<PixelPoint> pixelPoints;
+	public List<PixelPoint> pixelPoints = new List<PixelPoint>();
 }

@@ -1,10 +1,21 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// A reminder: shows its image while its listener counts something to do.
 public class GameEvent
 {
-	public GameEvent(IGameEventListener listener, GameObject reminder) { throw new System.NotImplementedException(); }
-	public int GetEventCount() { throw new System.NotImplementedException(); }
+	IGameEventListener listener;
+	GameObject reminder;
+
+	public GameEvent(IGameEventListener listener, GameObject reminder)
+	{
+		this.listener = listener;
+		this.reminder = reminder;
+	}
+
+	public int GetEventCount()
+	{
+		int count = listener.GetEventCount();
+		reminder.SetActive(count > 0);
+		return count;
+	}
 }

@@ -1,9 +1,7 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// A gem orb: picking it up earns `cost` gems (and as much score).
 public class Gem : Orb
 {
-	public int cost;
+	public int cost = 1;
 }

@@ -1,9 +1,24 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DUI;
 
+// The gem total.
 public class GemCount : DUIPanel
 {
-	public void SetGemCount(RectTransform source = null) { throw new System.NotImplementedException(); }
+	public Text countText { get; private set; }
+
+	public override void Init()
+	{
+		base.Init();
+		countText = transform.FindChild("count_text").GetComponent<Text>();
+		SetGemCount();
+	}
+
+	// Shows the total; gems given from a place on screen (source) fly from there.
+	public void SetGemCount(RectTransform source = null)
+	{
+		countText.text = Game.playerStats.gems.ToString("N0", UIManager.SPACE_FORMAT_INFO);
+		if (source != null && Game.UI.gemParticles != null)
+			Game.UI.gemParticles.Emit(source);
+	}
 }

@@ -1,9 +1,14 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
 public class GemManager : MonoBehaviour
 {
-	public void Init() { throw new System.NotImplementedException(); }
+	// A damaged save can hold a negative gem total: start from zero instead.
+	public void Init()
+	{
+		if (Game.playerStats.gems < 0)
+		{
+			Debug.LogWarning(string.Format("Gem total was {0}, set to 0.", Game.playerStats.gems));
+			Game.playerStats.gems = 0;
+		}
+	}
 }

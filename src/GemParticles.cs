@@ -1,8 +1,13 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// The gems that fly to the gem total when gems are given from a place on screen (GemCount.SetGemCount).
 public class GemParticles : MonoBehaviour
 {
+	public int count = 10;
+
+	public void Emit(RectTransform source)
+	{
+		transform.position = source.position;
+		GetComponent<ParticleSystem>().Emit(count);
+	}
 }

@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
-
+// Something a reminder (GameEvent) asks how many things are waiting for the player.
 public interface IGameEventListener
 {
+	int GetEventCount();
 }

@@ -1,8 +1,5 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
-
+// Something a manager sets up once, when the game starts.
 public interface IInitializable
 {
+	void Init();
 }

@@ -1,8 +1,9 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// Something that can remember its local pose and go back to it.
 public interface ILocalPositionSaver
 {
+	Vector3 savedLocalPosition { get; set; }
+	void SaveLocalPosition();
+	void RestoreLocalPosition();
 }

@@ -1,8 +1,4 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
-
+// The type of Test's unused pool field; nothing in the game makes or calls one.
 public class ObjectPool<T>
 {
 }

@@ -1,8 +1,7 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
+using System;
 
+// The saved part of an objective: which one, at what level, from what progress.
+[Serializable]
 public class ObjectiveData
 {
 	public int index;

@@ -1,12 +1,17 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// One pixel of a decal brush: where (relative to the brush's corner) and what colour.
+[Serializable]
 public struct PixelPoint
 {
 	public int x;
 	public int y;
 	public Color color;
-	public PixelPoint(int x, int y) : this() { throw new System.NotImplementedException(); }
+
+	public PixelPoint(int x, int y) : this()
+	{
+		this.x = x;
+		this.y = y;
+	}
 }

@@ -1,10 +1,10 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// A skill's saved state (in PlayerStats.skills): which orb it improves and its level (1 to Skill.MAX_LEVEL).
+[Serializable]
 public class PlayerSkill
 {
 	public Orb.OrbType type;
-	public int level;
+	public int level = 1;
 }

@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// The prefab type of Test's unused pool; it has no behaviour of its own.
 public class PoolTest : MonoBehaviour
 {
 }

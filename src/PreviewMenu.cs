@@ -1,8 +1,6 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
 using DUI;
 
+// The shop's preview panel (ShopMenu's preview button shows it, the back button leaves it).
 public class PreviewMenu : DUIPanel
 {
 }

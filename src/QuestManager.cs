@@ -1,14 +1,15 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
 public class QuestManager : MonoBehaviour
 {
+	// A prize given with Player.Reward (the slot machine's prizes).
+	[Serializable]
 	public class QuestReward
 	{
 		public QuestManager.QuestReward.RewardType type;
 		public int amount;
+
 		public enum RewardType
 		{
 			Gems, Item

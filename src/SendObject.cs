@@ -1,6 +1,2 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
-
+// Hands out a value when asked (e.g. an objective's progress).
 public delegate T SendObject<T>();

@@ -1,9 +1,64 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using DUI;
 
+// A SkillBar per skill; a bar's button upgrades its skill.
 public class SkillMenu : DUIPanel
 {
-	public void UpdateSkills() { throw new System.NotImplementedException(); }
+	public SkillBar skillBar { get; private set; }
+
+	List<SkillBar> bars = new List<SkillBar>();
+
+	public override void Init()
+	{
+		base.Init();
+		BindTramsforms();
+		AddListeners();
+	}
+
+	private void BindTramsforms()
+	{
+		skillBar = transform.FindChild("skill_bar").GetComponent<SkillBar>();
+
+		Skill[] skills = Game.skillManager.skills;
+		RectTransform template = skillBar.GetComponent<RectTransform>();
+		for (int i = 0; i < skills.Length; i++)
+		{
+			SkillBar bar = Instantiate(skillBar);
+			bar.name = "skill" + i + "_bar";
+			RectTransform rect = bar.GetComponent<RectTransform>();
+			rect.SetParent(transform);
+			rect.localScale = new Vector3(1, 1, 1);
+			rect.anchoredPosition = new Vector2(template.anchoredPosition.x, template.anchoredPosition.y - i * template.sizeDelta.y);
+			bar.Init();
+			bar.actionDUIStateButton.onPointerDown += bar.Upgrade;
+			bar.SetUp(skills[i]);
+			bars.Add(bar);
+		}
+		skillBar.gameObject.SetActive(false);
+	}
+
+	private void AddListeners()
+	{
+		onShow += UpdateSkills;
+	}
+
+	// Levels and prices from the (re)loaded save.
+	public void UpdateSkills()
+	{
+		for (int i = 0; i < bars.Count; i++)
+		{
+			bars[i].SetUp(bars[i].skill);
+		}
+	}
+
+	// The bars are made after Local collects the panels it translates.
+	public override void UpdateLang()
+	{
+		base.UpdateLang();
+		for (int i = 0; i < bars.Count; i++)
+		{
+			bars[i].UpdateLang();
+		}
+	}
 }

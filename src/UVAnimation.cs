@@ -1,8 +1,7 @@
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using DUI;
+using System;
 
+// A named uv animation of a DynamicMesh (the mesh keeps them by name).
+[Serializable]
 public class UVAnimation
 {
 	public string name;

@@ -1,8 +1,8 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
-using UnityEngine.UI;
-using DUI;
 
+// A mesh vertex as MeshData keeps it: its index in the mesh, position, uv, normal and bone weights.
+[Serializable]
 public class Vertex
 {
 	public int index;
@@ -10,5 +10,5 @@ public class Vertex
 	public Vector2 uv;
 	public Vector3 normal;
 	public BoneWeight boneWeight;
-	public DynamicBoneWeight dynamicBoneWeight;
+	public DynamicBoneWeight dynamicBoneWeight = new DynamicBoneWeight();
 }

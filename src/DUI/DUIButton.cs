@@ -1,15 +1,36 @@
-using System.Collections.Generic;
+// DUIButton: a button of the game's library; the host presses it with OnPointerDown().
+// Layout: an Image on the button's own object (its `image`); no children needed.
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace DUI
 {
-	public class DUIButton : MonoBehaviour
+	public class DUIButton : DUIComponent
 	{
-		public Image image { get { throw new System.NotImplementedException(); } }
+		Image buttonImage;
+
+		public Image image
+		{
+			get
+			{
+				if (buttonImage == null)
+					buttonImage = GetComponent<Image>();
+				return buttonImage;
+			}
+		}
+
 		public event CoroutineAction onPointerDown;
-		public void Init() { throw new System.NotImplementedException(); }
-		public void Show(bool animate) { throw new System.NotImplementedException(); }
-		public void Hide(bool animate) { throw new System.NotImplementedException(); }
+
+		public void Init()
+		{
+			buttonImage = GetComponent<Image>();
+		}
+
+		// Press entry point.
+		public void OnPointerDown()
+		{
+			if (onPointerDown != null)
+				onPointerDown();
+		}
 	}
 }

@@ -1,6 +1,6 @@
-using System.Collections.Generic;
+// DUIWaitMenu: the "please wait" panel shown while a save loads; the game hides it when loading ends. An overlay panel.
+// Layout: any (e.g. a Text with the message).
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DUI
 {

@@ -1,21 +1,67 @@
+// Stand-in for the Google Mobile Ads interstitial ad: LoadAd loads at once (OnAdLoaded, or OnAdFailedToLoad when MobileAds.unavailable); Show opens it (OnAdOpening) and it closes by itself when played (OnAdClosed).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 namespace GoogleMobileAds.Api
 {
 	public class InterstitialAd
 	{
-		public InterstitialAd(string adUnitId) { throw new System.NotImplementedException(); }
+		readonly string adUnitId;
+		bool loaded;
+		bool destroyed;
+
+		public InterstitialAd(string adUnitId)
+		{
+			this.adUnitId = adUnitId;
+		}
+
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<EventArgs> OnAdOpening;
 		public event EventHandler<EventArgs> OnAdClosed;
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
-		public void LoadAd(AdRequest request) { throw new System.NotImplementedException(); }
-		public bool IsLoaded() { throw new System.NotImplementedException(); }
-		public void Show() { throw new System.NotImplementedException(); }
-		public void Destroy() { throw new System.NotImplementedException(); }
+
+		public void LoadAd(AdRequest request)
+		{
+			if (destroyed)
+				return;
+			if (MobileAds.unavailable)
+			{
+				loaded = false;
+				Debug.Log("[ads] AdMob interstitial " + adUnitId + ": no fill");
+				if (OnAdFailedToLoad != null)
+					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+				return;
+			}
+			loaded = true;
+			Debug.Log("[ads] AdMob interstitial " + adUnitId + ": loaded");
+			if (OnAdLoaded != null)
+				OnAdLoaded(this, EventArgs.Empty);
+		}
+
+		public bool IsLoaded() { return loaded && !destroyed; }
+
+		public void Show()
+		{
+			if (!IsLoaded())
+				return;
+			loaded = false;
+			Debug.Log("[ads] AdMob interstitial " + adUnitId + ": showing");
+			if (OnAdOpening != null)
+				OnAdOpening(this, EventArgs.Empty);
+			AdPlayback.Play("AdMob interstitial", () =>
+			{
+				Debug.Log("[ads] AdMob interstitial " + adUnitId + ": closed");
+				if (OnAdClosed != null)
+					OnAdClosed(this, EventArgs.Empty);
+			});
+		}
+
+		public void Destroy()
+		{
+			destroyed = true;
+			loaded = false;
+		}
 	}
 }

@@ -1,17 +1,65 @@
+// Stand-in for the Google Mobile Ads rewarded video (one shared instance): LoadAd loads at once (OnAdLoaded, or OnAdFailedToLoad when MobileAds.unavailable); Show raises OnAdOpening and OnAdStarted, and after playing OnAdRewarded then OnAdClosed.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 namespace GoogleMobileAds.Api
 {
 	public class RewardBasedVideoAd
 	{
-		public static RewardBasedVideoAd Instance { get { throw new System.NotImplementedException(); } }
-		public event EventHandler<EventArgs> OnAdClosed;
+		static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
+
+		bool loaded;
+		string adUnitId;
+
+		RewardBasedVideoAd() { }
+
+		public static RewardBasedVideoAd Instance { get { return instance; } }
+
+		public event EventHandler<EventArgs> OnAdLoaded;
+		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+		public event EventHandler<EventArgs> OnAdOpening;
+		public event EventHandler<EventArgs> OnAdStarted;
 		public event EventHandler<Reward> OnAdRewarded;
-		public void LoadAd(AdRequest request, string adUnitId) { throw new System.NotImplementedException(); }
-		public bool IsLoaded() { throw new System.NotImplementedException(); }
-		public void Show() { throw new System.NotImplementedException(); }
+		public event EventHandler<EventArgs> OnAdClosed;
+
+		public void LoadAd(AdRequest request, string adUnitId)
+		{
+			this.adUnitId = adUnitId;
+			if (MobileAds.unavailable)
+			{
+				loaded = false;
+				Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": no fill");
+				if (OnAdFailedToLoad != null)
+					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+				return;
+			}
+			loaded = true;
+			Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": loaded");
+			if (OnAdLoaded != null)
+				OnAdLoaded(this, EventArgs.Empty);
+		}
+
+		public bool IsLoaded() { return loaded; }
+
+		public void Show()
+		{
+			if (!loaded)
+				return;
+			loaded = false;
+			Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": showing");
+			if (OnAdOpening != null)
+				OnAdOpening(this, EventArgs.Empty);
+			if (OnAdStarted != null)
+				OnAdStarted(this, EventArgs.Empty);
+			AdPlayback.Play("AdMob rewarded video", () =>
+			{
+				Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": watched, reward given, closed");
+				if (OnAdRewarded != null)
+					OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+				if (OnAdClosed != null)
+					OnAdClosed(this, EventArgs.Empty);
+			});
+		}
 	}
 }

@@ -1,7 +1,27 @@
-using System.Collections.Generic;
+// Stand-in for the store's side of in-app purchases (billing): every purchase is answered unpaid, unless a test set nextPurchasePaid, which pays the next one only.
+using System;
 using UnityEngine;
 
 public class Purchaser : MonoBehaviour
 {
-	public void Init() { throw new System.NotImplementedException(); }
+	// Tests only: the next purchase is paid (then it resets).
+	public static bool nextPurchasePaid;
+
+	public bool initialized { get; private set; }
+
+	public void Init()
+	{
+		initialized = true;
+		Debug.Log("[billing] store ready (stand-in: purchases are not paid)");
+	}
+
+	// Asks the store to buy a product; onResult(productId, paid) is called with the answer.
+	public void BuyProductID(string productId, Action<string, bool> onResult)
+	{
+		bool paid = nextPurchasePaid;
+		nextPurchasePaid = false;
+		Debug.Log("[billing] purchase " + productId + ": " + (paid ? "paid" : "not paid"));
+		if (onResult != null)
+			onResult(productId, paid);
+	}
 }

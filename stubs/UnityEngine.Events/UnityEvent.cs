@@ -1,12 +1,52 @@
-using System;
-using System.Collections;
+// Stand-in for Unity's UnityEvent: a list of listeners called in the order they were added.
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace UnityEngine.Events
 {
+	public delegate void UnityAction();
+
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public abstract class UnityEventBase
+	{
+		// How many listeners are added now.
+		public abstract int listenerCount { get; }
+
+		public abstract void RemoveAllListeners();
+	}
+
 	public class UnityEvent : UnityEventBase
 	{
-		public void AddListener(UnityAction call) { throw new System.NotImplementedException(); }
+		readonly List<UnityAction> listeners = new List<UnityAction>();
+
+		public override int listenerCount { get { return listeners.Count; } }
+
+		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+		public override void RemoveAllListeners() { listeners.Clear(); }
+
+		// A listener added or removed while invoking takes effect from the next Invoke.
+		public void Invoke()
+		{
+			foreach (UnityAction call in listeners.ToArray())
+				call();
+		}
+	}
+
+	public abstract class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public override int listenerCount { get { return listeners.Count; } }
+
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+		public override void RemoveAllListeners() { listeners.Clear(); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray())
+				call(arg0);
+		}
 	}
 }

@@ -1,20 +1,91 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's AudioSource: no sound, only play state (by the clip's length in unscaled game time), volume and the last one-shot.
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float volume { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float pitch { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public bool loop { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public bool mute { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public void Play() { throw new System.NotImplementedException(); }
-		public void Stop() { throw new System.NotImplementedException(); }
-		public void Pause() { throw new System.NotImplementedException(); }
-		public void UnPause() { throw new System.NotImplementedException(); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { throw new System.NotImplementedException(); }
+		bool playing;
+		bool paused;
+		float startedAt;    // Time.realtimeSinceStartup when play (re)started
+		float startOffset;  // clip seconds already played when it started
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+
+		// The last clip given to PlayOneShot, its volume scale, and how many one-shots were played.
+		public AudioClip lastOneShot { get; private set; }
+		public float lastOneShotVolumeScale { get; private set; }
+		public int oneShotCount { get; private set; }
+
+		float played { get { return startOffset + (Time.realtimeSinceStartup - startedAt) * pitch; } }
+
+		public bool isPlaying
+		{
+			get { return playing && !paused && clip != null && (loop || played < clip.length); }
+		}
+
+		// Playback position in seconds within the clip.
+		public float time
+		{
+			get
+			{
+				if (clip == null || !playing)
+					return 0f;
+				float t = paused ? startOffset : played;
+				if (clip.length <= 0f)
+					return 0f;
+				return loop ? t % clip.length : System.Math.Min(t, clip.length);
+			}
+			set
+			{
+				startOffset = value;
+				startedAt = Time.realtimeSinceStartup;
+			}
+		}
+
+		public void Play()
+		{
+			playing = clip != null;
+			paused = false;
+			startOffset = 0f;
+			startedAt = Time.realtimeSinceStartup;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+			paused = false;
+		}
+
+		public void Pause()
+		{
+			if (playing && !paused)
+			{
+				startOffset = played;
+				paused = true;
+			}
+		}
+
+		public void UnPause()
+		{
+			if (playing && paused)
+			{
+				paused = false;
+				startedAt = Time.realtimeSinceStartup;
+			}
+		}
+
+		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
+
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			if (clip == null)
+				return;
+			lastOneShot = clip;
+			lastOneShotVolumeScale = volumeScale;
+			oneShotCount++;
+		}
 	}
 }

@@ -1,18 +1,18 @@
+// Stand-in for Unity's BoneWeight: up to four bone indices and their weights for one vertex.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	[Serializable]
 	public struct BoneWeight
 	{
-		public int boneIndex0 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public int boneIndex1 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public int boneIndex2 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public int boneIndex3 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float weight0 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float weight1 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float weight2 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float weight3 { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		public int boneIndex0;
+		public int boneIndex1;
+		public int boneIndex2;
+		public int boneIndex3;
+		public float weight0;
+		public float weight1;
+		public float weight2;
+		public float weight3;
 	}
 }

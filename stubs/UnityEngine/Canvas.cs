@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Canvas: the root of a UI tree; it draws nothing.
 namespace UnityEngine
 {
 	public sealed class Canvas : Behaviour

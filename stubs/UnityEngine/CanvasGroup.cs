@@ -1,11 +1,17 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's CanvasGroup: holds the group's alpha (0..1), interactable and blocksRaycasts.
 namespace UnityEngine
 {
 	public sealed class CanvasGroup : Component
 	{
-		public float alpha { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		float groupAlpha = 1f;
+
+		public float alpha
+		{
+			get { return groupAlpha; }
+			set { groupAlpha = value < 0f ? 0f : value > 1f ? 1f : value; }
+		}
+
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
 	}
 }

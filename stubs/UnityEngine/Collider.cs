@@ -1,10 +1,11 @@
+// Stand-in for Unity's 3D colliders: the game only finds them to remove them, so they hold nothing.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Collider : Component
-	{
-	}
+	public class Collider : Component { }
+
+	public sealed class SphereCollider : Collider { }
+
+	public sealed class CapsuleCollider : Collider { }
 }

@@ -1,3 +1,4 @@
+// Stand-in for Unity's Component: belongs to one GameObject; transform, gameObject, tag and the GetComponent* lookups pass through to it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,15 +7,24 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		public Transform transform { get { throw new System.NotImplementedException(); } }
-		public GameObject gameObject { get { throw new System.NotImplementedException(); } }
-		public T GetComponent<T>() { throw new System.NotImplementedException(); }
-		public T GetComponentInChildren<T>() { throw new System.NotImplementedException(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { throw new System.NotImplementedException(); }
-		public T[] GetComponentsInChildren<T>() { throw new System.NotImplementedException(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { throw new System.NotImplementedException(); }
-		public void GetComponentsInChildren<T>(List<T> results) { throw new System.NotImplementedException(); }
-		public T GetComponentInParent<T>() { throw new System.NotImplementedException(); }
-		public T[] GetComponents<T>() { throw new System.NotImplementedException(); }
+		[ThreadStatic] internal static GameObject constructingFor;   // set by AddComponent so gameObject is known in constructors
+		internal GameObject go;
+
+		public Component() { go = constructingFor; }
+
+		public Transform transform { get { return go.transform; } }
+		public GameObject gameObject { get { return go; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public bool CompareTag(string tag) { return go.tag == tag; }
+
+		public T GetComponent<T>() { return go.GetComponent<T>(); }
+		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public void GetComponentsInChildren<T>(List<T> results) { go.GetComponentsInChildren(false, results); }
+		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 	}
 }

@@ -1,14 +1,13 @@
-using System;
+// Stand-in for Unity's CustomYieldInstruction: a coroutine yielding it waits (checked each frame) while keepWaiting is true.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current { get { throw new System.NotImplementedException(); } }
-		public bool MoveNext() { throw new System.NotImplementedException(); }
-		public void Reset() { throw new System.NotImplementedException(); }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public void Reset() { }
 	}
 }

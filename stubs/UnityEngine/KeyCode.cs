@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's KeyCode: the keys the game reads (Unity's numbers).
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		Return, Escape, Space, S
+		Return = 13, Escape = 27, Space = 32, S = 115
 	}
 }

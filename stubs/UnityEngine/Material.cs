@@ -1,16 +1,73 @@
-using System;
-using System.Collections;
+// Stand-in for Unity's Material: a name, a shader name and the property values set on it (floats, colors, textures, offsets, scales).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Material : Object
 	{
-		public Color color { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public void SetFloat(string name, float value) { throw new System.NotImplementedException(); }
-		public Texture GetTexture(string name) { throw new System.NotImplementedException(); }
-		public void SetTexture(string name, Texture value) { throw new System.NotImplementedException(); }
-		public void SetTextureOffset(string name, Vector2 value) { throw new System.NotImplementedException(); }
-		public void SetTextureScale(string name, Vector2 value) { throw new System.NotImplementedException(); }
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		public Material() { }
+
+		// A blank material with that name.
+		public Material(string name)
+		{
+			this.name = name;
+		}
+
+		public Material(Material source)
+		{
+			shaderName = source.shaderName;
+			name = source.name;
+			values = new Dictionary<string, object>(source.values);
+		}
+
+		public string shaderName { get; set; } = "Standard";
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { SetTexture("_MainTex", value); }
+		}
+
+		public bool HasProperty(string name) { return values.ContainsKey(name); }
+
+		public void SetFloat(string name, float value) { Set(name, value); }
+		public float GetFloat(string name) { return Get(name, 0f); }
+
+		public void SetInt(string name, int value) { Set(name, (float)value); }
+		public int GetInt(string name) { return (int)Get(name, 0f); }
+
+		public void SetColor(string name, Color value) { Set(name, value); }
+		public Color GetColor(string name) { return Get(name, new Color(1f, 1f, 1f, 1f)); }
+
+		public void SetVector(string name, Vector3 value) { Set(name, value); }
+		public Vector3 GetVector(string name) { return Get(name, new Vector3(0f, 0f, 0f)); }
+
+		public void SetTexture(string name, Texture value) { Set(name, value); }
+		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
+
+		public void SetTextureOffset(string name, Vector2 value) { Set(name + "_ST.offset", value); }
+		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", new Vector2(0f, 0f)); }
+
+		public void SetTextureScale(string name, Vector2 value) { Set(name + "_ST.scale", value); }
+		public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", new Vector2(1f, 1f)); }
+
+		void Set(string name, object value)
+		{
+			values[name] = value;
+		}
+
+		T Get<T>(string name, T fallback)
+		{
+			object v;
+			return values.TryGetValue(name, out v) && v is T ? (T)v : fallback;
+		}
 	}
 }

@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's MeshRenderer: a Renderer for the MeshFilter beside it.
 namespace UnityEngine
 {
 	public class MeshRenderer : Renderer

@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's ParticleCollisionEvent: particles do not collide here, so there are never any.
 namespace UnityEngine
 {
 	public struct ParticleCollisionEvent

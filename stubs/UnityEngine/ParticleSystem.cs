@@ -1,15 +1,45 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's ParticleSystem: no particles are simulated; it keeps its play state and counts the particles emitted since the last Clear.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
-		public void Emit(int count) { throw new System.NotImplementedException(); }
-		public void Play() { throw new System.NotImplementedException(); }
-		public void Play(bool withChildren) { throw new System.NotImplementedException(); }
-		public void Stop() { throw new System.NotImplementedException(); }
-		public void Stop(bool withChildren) { throw new System.NotImplementedException(); }
+		public bool isPlaying { get; private set; }
+		public bool isStopped { get { return !isPlaying; } }
+		public int particleCount { get; private set; }
+
+		public void Emit(int count)
+		{
+			if (count > 0)
+				particleCount += count;
+		}
+
+		public void Play() { Play(true); }
+
+		public void Play(bool withChildren)
+		{
+			foreach (ParticleSystem ps in Systems(withChildren))
+				ps.isPlaying = true;
+		}
+
+		public void Stop() { Stop(true); }
+
+		public void Stop(bool withChildren)
+		{
+			foreach (ParticleSystem ps in Systems(withChildren))
+				ps.isPlaying = false;
+		}
+
+		public void Clear() { Clear(true); }
+
+		public void Clear(bool withChildren)
+		{
+			foreach (ParticleSystem ps in Systems(withChildren))
+				ps.particleCount = 0;
+		}
+
+		ParticleSystem[] Systems(bool withChildren)
+		{
+			return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+		}
 	}
 }

@@ -1,12 +1,14 @@
+// Stand-in for Unity's PhysicsMaterial2D: friction and bounciness settings (no collision response uses them here).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public sealed class PhysicsMaterial2D : Object
 	{
-		public float bounciness { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float friction { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		public PhysicsMaterial2D() { }
+		public PhysicsMaterial2D(string name) { this.name = name; }
+
+		public float bounciness { get; set; }
+		public float friction { get; set; } = 0.4f;
 	}
 }

@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's PrimitiveType.
 namespace UnityEngine
 {
 	public enum PrimitiveType
 	{
-		Sphere, Capsule
+		Sphere = 0, Capsule = 1
 	}
 }

@@ -1,16 +1,44 @@
+// Stand-in for Unity's Rect: x/y is the minimum corner, with width and height.
 using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
+	[Serializable]
 	public struct Rect
 	{
-		public Rect(float x, float y, float width, float height) : this() { throw new System.NotImplementedException(); }
-		public float x { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float y { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float width { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public float height { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public Vector2 center { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
+		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+
+		// Setting the centre moves the rect and keeps its size.
+		public Vector2 center
+		{
+			get { return new Vector2(x + width / 2f, y + height / 2f); }
+			set { x = value.x - width / 2f; y = value.y - height / 2f; }
+		}
+
+		public float xMin { get { return Math.Min(x, x + width); } }
+		public float xMax { get { return Math.Max(x, x + width); } }
+		public float yMin { get { return Math.Min(y, y + height); } }
+		public float yMax { get { return Math.Max(y, y + height); } }
+
+		public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
+
+		public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+		public override bool Equals(object other) { return other is Rect r && this == r; }
+		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+		}
 	}
 }

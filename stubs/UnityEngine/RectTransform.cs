@@ -1,12 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's RectTransform: a Transform for UI; anchoredPosition is the local x/y position, sizeDelta a plain value.
 namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public Vector2 sizeDelta { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		internal Vector2 sizeDeltaField;
+
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(lp.x, lp.y); }
+			set { lp.x = value.x; lp.y = value.y; }
+		}
+
+		public Vector2 sizeDelta { get { return sizeDeltaField; } set { sizeDeltaField = value; } }
 	}
 }

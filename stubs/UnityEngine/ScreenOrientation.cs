@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's ScreenOrientation.
 namespace UnityEngine
 {
 	public enum ScreenOrientation
 	{
-		AutoRotation
+		Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5
 	}
 }

@@ -1,3 +1,4 @@
+// Stand-in for Unity's ScriptableObject: a plain data object made with CreateInstance (Awake/OnEnable called if it has them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,6 +7,12 @@ namespace UnityEngine
 {
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject { throw new System.NotImplementedException(); }
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			var so = (T)Activator.CreateInstance(typeof(T), true);
+			Scene.Call(so, "Awake");
+			Scene.Call(so, "OnEnable");
+			return so;
+		}
 	}
 }

@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's SkinQuality.
 namespace UnityEngine
 {
 	public enum SkinQuality
 	{
-		Bone4
+		Bone4 = 4
 	}
 }

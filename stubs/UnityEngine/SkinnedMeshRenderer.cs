@@ -1,16 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's SkinnedMeshRenderer: holds mesh, bones and settings; BakeMesh gives a copy of the mesh as it is (bones do not deform it here).
 namespace UnityEngine
 {
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Transform[] bones { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public Mesh sharedMesh { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public Bounds localBounds { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public bool updateWhenOffscreen { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public SkinQuality quality { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public void BakeMesh(Mesh mesh) { throw new System.NotImplementedException(); }
+		public Transform[] bones { get; set; } = new Transform[0];
+		public Transform rootBone { get; set; }
+		public Mesh sharedMesh { get; set; }
+		public Bounds localBounds { get; set; }
+		public bool updateWhenOffscreen { get; set; }
+		public SkinQuality quality { get; set; } = SkinQuality.Bone4;
+
+		public void BakeMesh(Mesh mesh)
+		{
+			if (mesh == null)
+				return;
+			mesh.Clear();
+			if (sharedMesh != null)
+				sharedMesh.CopyTo(mesh);
+		}
 	}
 }

@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Space: whether coordinates are in the world or relative to an object.
 namespace UnityEngine
 {
 	public enum Space

@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Sprite: a blank, named placeholder (there is no art).
 namespace UnityEngine
 {
 	public sealed class Sprite : Object

@@ -1,11 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's SpriteRenderer: holds its sprite and tint color.
 namespace UnityEngine
 {
 	public sealed class SpriteRenderer : Renderer
 	{
-		public Color color { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 	}
 }

@@ -1,11 +1,16 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's TextAsset: a named piece of text (the host makes it from a file's contents).
 namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public string text { get { throw new System.NotImplementedException(); } }
+		readonly string content;
+
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { content = text ?? ""; }
+
+		public string text { get { return content; } }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
+
+		public override string ToString() { return content; }
 	}
 }

@@ -1,12 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Texture: a named size in pixels.
 namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public virtual int width { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
-		public virtual int height { get { throw new System.NotImplementedException(); } set { throw new System.NotImplementedException(); } }
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
 	}
 }

@@ -1,11 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's TextureFormat.
 namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		ARGB32
+		ARGB32 = 5, RGBA32 = 4
 	}
 }

@@ -1,11 +1,9 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's WaitForSeconds: a coroutine yielding it resumes after that many seconds of scaled game time.
 namespace UnityEngine
 {
 	public sealed class WaitForSeconds : YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { throw new System.NotImplementedException(); }
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }

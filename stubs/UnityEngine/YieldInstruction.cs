@@ -1,7 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's YieldInstruction: base of what a coroutine can yield to the Scene loop.
 namespace UnityEngine
 {
 	public class YieldInstruction

@@ -1,0 +1,50 @@
+// Stand-in for the Google Mobile Ads (AdMob) plugin's shared parts: the `unavailable` switch (only tests set it; ads then fail to load), requests and event arguments.
+using System;
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Api
+{
+	public static class MobileAds
+	{
+		// Tests only: every ad fails to load (OnAdFailedToLoad) and none is ever loaded.
+		public static bool unavailable;
+	}
+
+	public enum Gender
+	{
+		Unknown, Male, Female
+	}
+
+	public class AdFailedToLoadEventArgs : EventArgs
+	{
+		public string Message { get; set; }
+	}
+
+	public class Reward : EventArgs
+	{
+		public string Type { get; set; }
+		public double Amount { get; set; }
+	}
+
+	// What the game asks for; the stand-in serves the same ad whatever it asks.
+	public class AdRequest
+	{
+		public List<string> TestDevices { get; } = new List<string>();
+		public List<string> Keywords { get; } = new List<string>();
+		public Gender? Gender { get; private set; }
+		public bool? TagForChildDirectedTreatment { get; private set; }
+		public Dictionary<string, string> Extras { get; } = new Dictionary<string, string>();
+
+		public class Builder
+		{
+			readonly AdRequest request = new AdRequest();
+
+			public AdRequest.Builder AddTestDevice(string deviceId) { request.TestDevices.Add(deviceId); return this; }
+			public AdRequest.Builder AddKeyword(string keyword) { request.Keywords.Add(keyword); return this; }
+			public AdRequest.Builder SetGender(Gender gender) { request.Gender = gender; return this; }
+			public AdRequest.Builder TagForChildDirectedTreatment(bool tagForChildDirectedTreatment) { request.TagForChildDirectedTreatment = tagForChildDirectedTreatment; return this; }
+			public AdRequest.Builder AddExtra(string key, string value) { request.Extras[key] = value; return this; }
+			public AdRequest Build() { return request; }
+		}
+	}
+}

@@ -1,9 +1,0 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
-namespace UnityEngine.Events
-{
-	public delegate void UnityAction();
-}

@@ -1,0 +1,289 @@
+// Public-call jobs 19-27 of jobs.md: the game's geometry, meshes, bodies and spawning, with inputs made here.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GeometryTests
+{
+	// A square from (0,0) to (size,size), counter-clockwise.
+	static Vector2[] Square(float size)
+	{
+		return new[] { new Vector2(0, 0), new Vector2(size, 0), new Vector2(size, size), new Vector2(0, size) };
+	}
+
+	static Vector3[] Square3(float size)
+	{
+		return Square(size).Select(p => (Vector3)p).ToArray();
+	}
+
+	static void Near(Vector3 expected, Vector3 actual, int digits = 3)
+	{
+		Assert.Equal(expected.x, actual.x, digits);
+		Assert.Equal(expected.y, actual.y, digits);
+		Assert.Equal(expected.z, actual.z, digits);
+	}
+
+	static DynamicBox Box(Vector2 at, Vector2 size)
+	{
+		DynamicBox box = DynamicBox.CreateBox("box");
+		box.transform.position = at;
+		box.boxCollider.size = size;
+		return box;
+	}
+
+	[Fact]
+	public void Polygon2_FindsInsideAreaCentreClosestPointAndSlicesAlongAPath()
+	{
+		Transform parent = new GameObject("poly2").transform;
+		parent.position = new Vector3(100, 0, 0);
+		var poly = new Polygon2(Square(10), parent);
+
+		Assert.True(poly.Contains(new Vector2(105, 5)));
+		Assert.False(poly.Contains(new Vector2(111, 5)));
+		Assert.Equal(100f, poly.GetSquare(), 3);
+		Near(new Vector2(105, 5), poly.GetCenter(Space.World));
+		Near(new Vector2(102, 0), poly.GetClosestPoint(new Vector2(102, -3)));
+		Vector2 hit;
+		Assert.True(poly.GetIntersection(new Vector2(5, 5), new Vector2(5, 15), out hit));
+		Near(new Vector2(5, 10), hit);
+
+		// The path crosses the bottom at x=3 and the top at x=6 (world x 103 and 106).
+		Polygon2 piece;
+		Assert.True(poly.Slice(out piece, new List<Vector2> { new Vector2(102.7f, -1), new Vector2(106.3f, 11) }));
+		Assert.Equal(55f, poly.GetSquare(), 2);
+		Assert.Equal(45f, piece.GetSquare(), 2);
+		Assert.True(piece.Contains(new Vector2(101, 5)));
+		Assert.True(poly.Contains(new Vector2(109, 5)));
+		Assert.False(poly.Contains(new Vector2(101, 5)));
+	}
+
+	[Fact]
+	public void Polygon3_FindsInsideAreaCentreClosestPointAndSlicesAlongASegment()
+	{
+		Transform parent = new GameObject("poly3").transform;
+		parent.position = new Vector3(0, 50, 0);
+		var poly = new Polygon3(Square3(10), parent);
+
+		Assert.True(poly.Contains(new Vector3(5, 55)));
+		Assert.False(poly.Contains(new Vector3(5, 45)));
+		Assert.Equal(100f, poly.GetSquare(Space.World), 3);
+		Near(new Vector3(5, 55), poly.GetCenter(Space.World));
+		Near(new Vector3(10, 57), poly.GetClosestPoint(new Vector3(14, 57)));
+
+		Polygon3 piece;
+		Assert.True(poly.Slice(out piece, new Vector3(3, 49), new Vector3(3, 61)));
+		Assert.Equal(70f, poly.GetSquare(), 2);
+		Assert.Equal(30f, piece.GetSquare(), 2);
+		Assert.True(piece.Contains(new Vector3(1, 55)));
+		Assert.False(poly.Contains(new Vector3(1, 55)));
+	}
+
+	[Fact]
+	public void MeshData_ReadsAMeshAndWritesBackTrianglesFlipAndBoneWeights()
+	{
+		var mesh = new Mesh();
+		Vector3[] corners = { new Vector3(0, 0), new Vector3(0, 1), new Vector3(1, 1), new Vector3(1, 0) };
+		mesh.vertices = corners;
+		mesh.uv = corners.Select(c => (Vector2)c).ToArray();
+		mesh.normals = corners.Select(c => Vector3.forward).ToArray();
+		mesh.triangles = new[] { 0, 1, 2, 2, 3, 0 };
+		var data = new MeshData();
+		data.Init(mesh);
+
+		Assert.Equal(6, data.edges.Count);
+		Assert.Equal(2, data.edges.Count(e => e.complete)); // the diagonal, seen from both triangles
+		Near(new Vector2(0.25f, 0.5f), data.GetUVFromLocal(new Vector3(0.25f, 0.5f)));
+
+		data.AddVertex(new Vertex { index = 4, point = new Vector3(2, 0), uv = new Vector2(2, 0) });
+		Assert.Equal(new[] { 3, 2, 4 }, data.AddTriangle(3, 4, 2).vertices); // turned clockwise
+
+		// Vertex 0 at (0,0): bone 1 is nearer (its corner (0.9,1.9)) than bone 0 (corner (-2.9,0.4)).
+		var bones = new List<DynamicBody> { Box(new Vector2(-3, 0.5f), new Vector2(0.2f, 0.2f)), Box(new Vector2(1, 2), new Vector2(0.2f, 0.2f)) };
+		data.ComputeWeight(0, new GameObject("skin").transform, bones);
+		float far = new Vector2(-2.9f, 0.4f).magnitude, near = new Vector2(0.9f, 1.9f).magnitude;
+
+		data.Flip();
+		data.ProcessMesh(mesh);
+		Near(new Vector3(-2, 0), mesh.vertices[4]);
+		Assert.Equal(new[] { 4, 2, 3, 0, 3, 2, 2, 1, 0 }, mesh.triangles);
+		Assert.Equal(1, mesh.boneWeights[0].boneIndex0);
+		Assert.Equal(far / (far + near), mesh.boneWeights[0].weight0, 3);
+
+		data.RemoveVertex(data[4]);
+		Assert.Equal(2, data.trianglesCount);
+	}
+
+	[Fact]
+	public void DynamicMesh_TriangulatesNewOutlineWithUVsAndKeepsUVsWhenThePivotMoves()
+	{
+		DynamicSolidMesh m = DynamicSolidMesh.Create("mesh");
+		m.animations = new List<UVAnimation>();
+		m.Initilize();
+		m.pixelsPerUnit = 100;
+		m.originalTextureRect = new Rect(0, 0, 200, 200);
+		m.spriteRect = new Rect(0, 0, 200, 200); // a 2x2 sprite around the origin: uv (0,0) at (-1,-1)
+
+		Vector3[] ell = { new Vector3(-1, -1), new Vector3(1, -1), new Vector3(1, 0), new Vector3(0, 0), new Vector3(0, 1), new Vector3(-1, 1) };
+		m.SetVerticesAndTriangulate(ell);
+		int[] tris = m.mesh.triangles;
+		Assert.Equal(12, tris.Length);
+		float area = 0;
+		for (int i = 0; i < tris.Length; i += 3)
+		{
+			float cross = ColliderEditor.Cross3(ell[tris[i]], ell[tris[i + 1]], ell[tris[i + 2]]);
+			Assert.True(cross < 0); // clockwise, Unity's front face
+			area -= cross / 2;
+		}
+		Assert.Equal(3f, area, 3);
+		Near(new Vector2(0.5f, 1f), m.mesh.uv[4]);
+
+		m.alphaBounds = ell;
+		Vector2 before = m.GetUV(new Vector3(0.5f, -0.5f));
+		m.SetPivot(new Vector3(0.5f, 0.5f));
+		Near(new Vector3(0.5f, 0.5f), m.transform.position);
+		Near(new Vector3(-1.5f, -1.5f), m.mesh.vertices[0]);
+		Near(before, m.GetUV(new Vector3(0.5f, -0.5f)));
+	}
+
+	[Fact]
+	public void DynamicBox_FracturesIntoTwoBoxesAndHandsOverTheAnchorsOnTheCutOffPart()
+	{
+		DynamicBox box = Box(Vector2.zero, new Vector2(4, 1));
+		DynamicBox other = Box(new Vector2(3, 0), new Vector2(1, 1));
+		other.Connect(box, new Vector2(1.8f, 0));
+		HingeJoint2D hinge = other.hinges[0];
+
+		DynamicBody piece;
+		Assert.True(box.Fracture(new Vector2(1, 0), out piece)); // across the long side, at x=1
+		var sliver = (DynamicBox)piece;
+		Near(new Vector2(3, 1), box.boxCollider.size);
+		Near(new Vector2(-0.5f, 0), box.boxCollider.offset);
+		Near(new Vector2(1, 1), sliver.boxCollider.size);
+		Near(new Vector2(1.5f, 0), sliver.boxCollider.offset);
+		Assert.Same(sliver.body, hinge.connectedBody);
+		Assert.Contains(hinge, sliver.anchoredBodies);
+		Assert.Empty(box.anchoredBodies);
+	}
+
+	[Fact]
+	public void Bone_ChangesOneWeightAndSharesTheChangeAmongTheOthers()
+	{
+		var bw = new BoneWeight { boneIndex0 = 0, boneIndex1 = 1, boneIndex2 = 2, boneIndex3 = 3, weight0 = 0.4f, weight1 = 0.3f, weight2 = 0.2f, weight3 = 0.1f };
+		BoneWeight before = bw;
+		Bone.ChangeWeight(1, 0.6f, ref bw);
+		Assert.Equal(0.3f, bw.weight0, 4);
+		Assert.Equal(0.6f, bw.weight1, 4);
+		Assert.Equal(0.1f, bw.weight2, 4);
+		Assert.Equal(0f, bw.weight3, 4);
+
+		BoneWeight normalized = Bone.NormalizedWeight(bw, before);
+		Assert.Equal(1f, normalized.weight0 + normalized.weight1 + normalized.weight2 + normalized.weight3, 4);
+
+		Bone bone = Bone.CreateBone("arm");
+		Assert.Equal("arm", bone.gameObject.name);
+	}
+
+	[Fact]
+	public void QuadGrid_BuildsQuadsByRowsAndColumnsOrBySizeWithTwoTrianglesEach()
+	{
+		QuadGrid grid = QuadGrid.Generate(2, 3, new Vector3(3, 2), new Vector3(1, 1));
+		Assert.Equal(12, grid.vertices.Count);
+		Assert.Equal(6, grid.quads.Count);
+		Assert.Equal(1, grid.vertices[new Vector3(1, 2, 0)]);
+		List<int> tris = grid.GetTriangles();
+		Assert.Equal(36, tris.Count);
+		Assert.Equal(new[] { 0, 1, 4, 4, 3, 0 }, tris.Take(6)); // corners (1,1),(1,2),(2,2),(2,1)
+
+		QuadGrid bySize = QuadGrid.Generate(0.5f, new Vector3(2, 1));
+		Assert.Equal(8, bySize.quads.Count);
+		Assert.Equal(15, bySize.vertices.Count);
+	}
+
+	[Fact]
+	public void Spawner_LaysAGemChainAlongALineThenRoundCirclesFromASequence()
+	{
+		var spawner = new Spawner(10, 10, 200);
+		int count = 0;
+		SpawnSequence sequence = Spawner.GetSimmetricSequence(2, 0.1f);
+		Assert.Equal(2, sequence.Length);
+		spawner.SpawnGroup(Vector2.zero, 0, sequence, ref count);
+
+		// 360/10 gems per degree-unit of radius 10: a tenth of a turn is 36 gems, one degree apart.
+		Assert.Equal(3 * 36, count);
+		float step = 2 * 10 * Mathf.Sin(0.5f * Mathf.Deg2Rad);
+		Near(new Vector3(-step / 2, 0), spawner.GetPosition(0));
+		for (int i = 1; i < 2 * 36; i++)
+			Assert.Equal(step, Vector2.Distance(spawner.GetPosition(i - 1), spawner.GetPosition(i)), 2);
+
+		SpawnSequence random = Spawner.RandomSequence(3, 6, 0.1f, 0.2f, 0.5f);
+		Assert.InRange(random.Length, 3, 5);
+		for (int i = 0; i < random.Length; i++)
+		{
+			Assert.InRange(random[i].size, 0.1f, 0.2f);
+			Assert.False(i > 0 && random[i].type == SpawnVariant.Type.Line && random[i - 1].type == SpawnVariant.Type.Line);
+		}
+	}
+
+	[Fact]
+	public void SpawnGroup_SavesALayoutAndSpawnsItTurnedFromAPrefabOrAPool()
+	{
+		Transform root = new GameObject("root").transform;
+		Transform a = new GameObject("a").transform, b = new GameObject("b").transform;
+		a.SetParent(root);
+		b.SetParent(root);
+		a.localPosition = new Vector3(1, 0, 0);
+		b.localPosition = new Vector3(0, 2, 0);
+		var group = new SpawnGroup { root = root, previreRotation = new Vector3(0, 0, 90) };
+		group.Save();
+		Assert.Equal(2, group.data.Length);
+
+		GameObject prefab = new GameObject("gem");
+		prefab.AddComponent<SpriteRenderer>();
+		Transform target = new GameObject("target").transform;
+		target.position = new Vector3(10, 0, 0);
+		group.Spawn(prefab.transform, target);
+		Transform first = group.data[0].lastBindedTransform;
+		Assert.NotSame(a, first);
+		Assert.Null(first.parent);
+		Near(new Vector3(10, 1, 0), first.position);
+		Near(new Vector3(8, 0, 0), group.data[1].lastBindedTransform.position);
+
+		var pool = new Pool<Transform>(prefab, 2);
+		var objects = new ObjectGroup
+		{
+			instances = new List<ObjectGroup.Instance>
+			{
+				new ObjectGroup.Instance { prefab = prefab, spawned = new List<ObjectGroup.Instance.SpawnedObject>
+					{ new ObjectGroup.Instance.SpawnedObject { position = new Vector3(1, 0, 0), euler = new Vector3(0, 0, 45) } } }
+			}
+		};
+		pool.ResetRenderers();
+		objects.Spawn(new Vector3(5, 5, 0), new Vector3(0, 0, 10), pool);
+		Near(new Vector3(6, 5, 0), pool.transforms[0].position);
+		Assert.Equal(55f, pool.transforms[0].eulerAngles.z, 3);
+		Assert.True(pool.transforms[0].GetComponent<Renderer>().enabled);
+	}
+
+	[Fact]
+	public void Slicing_ThatMissesOrLeavesTooSmallAPieceIsRefused()
+	{
+		var poly2 = new Polygon2(Square(10), new GameObject("p2").transform);
+		Polygon2 piece2;
+		Assert.False(poly2.Slice(out piece2, new List<Vector2> { new Vector2(-5, -5), new Vector2(-5, 15) }));
+		Assert.Null(piece2);
+		// Cuts off the corner triangle (4,0),(10,0),(10,4) of area 12: less than the 20 asked for.
+		Assert.False(poly2.Slice(out piece2, new List<Vector2> { new Vector2(2.5f, -1), new Vector2(11.5f, 5) }, Space.Self, 20f));
+		Assert.Equal(100f, poly2.GetSquare(), 3);
+
+		var poly3 = new Polygon3(Square3(10), new GameObject("p3").transform);
+		Polygon3 piece3;
+		Assert.False(poly3.Slice(out piece3, new Vector3(5, 5), new Vector3(5, 15))); // starts inside
+
+		DynamicBox box = Box(Vector2.zero, new Vector2(4, 1));
+		DynamicBody sliver;
+		Assert.False(box.Fracture(new Vector2(5, 0), out sliver)); // not on the box
+		Assert.False(box.Fracture(new Vector2(1.995f, 0), out sliver)); // the sliver would be thinner than 0.01
+		Near(new Vector2(4, 1), box.boxCollider.size);
+	}
+}
