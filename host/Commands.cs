@@ -235,6 +235,8 @@ public class Host
 				string name = child.name == "label" ? child.parent.name : PathOf(child, panel);
 				texts.Append(" ").Append(name).Append("=\"").Append(text.text.Replace("\r", "").Replace("\n", " ")).Append('"');
 			}
+			if (child.name.EndsWith("eminder_image") && child.GetComponent<Image>() != null)   // a reminder dot
+				texts.Append(" ").Append(PathOf(child, panel)).Append("=(dot)");
 			AddTexts(panel, child, texts);
 		}
 	}

@@ -320,6 +320,7 @@ public static class SceneBuilder
 		go.AddComponent<SpriteRenderer>().sprite = Spr(name);
 		CircleCollider2D col = go.AddComponent<CircleCollider2D>();
 		col.radius = 0.8f;
+		col.isTrigger = true;   // picked up by distance (OrbManager); the player's bones take only obstacles as hits
 		T orb = go.AddComponent<T>();
 		orb.type = type;
 		orb.level = level;
@@ -725,7 +726,7 @@ public static class SceneBuilder
 		Label(UI<Slider>("musicVolume_slider", t).transform, "label", "Music");
 		Label(UI<Slider>("effectsVolume_slider", t).transform, "label", "Effects");
 		Btn(t, "resetSave_button", "Reset save");
-		Label(t, "version_text", "");
+		Label(t, "version_text", "0");   // texts the game writes hold numbers, which Local leaves alone
 		Label(t, "devMode_text", "Dev mode");
 		Btn(t, "report_button", "Report");
 		Btn(t, "lang_button", "Language");
@@ -801,7 +802,7 @@ public static class SceneBuilder
 	{
 		DUIProgressBar bar = UI<DUIProgressBar>(name, parent, typeof(Image));
 		Img(bar.transform, "fill");
-		Label(bar.transform, "value_text", "0/1");
+		Label(bar.transform, "value_text", "0");
 		return bar;
 	}
 
@@ -827,7 +828,7 @@ public static class SceneBuilder
 	{
 		DUIObjectiveBar bar = UI<DUIObjectiveBar>(name, parent, typeof(Image));
 		Rect(bar).sizeDelta = new Vector2(700, 100);
-		Label(bar.transform, "name_text", "");
+		Label(bar.transform, "name_text", "0");
 		Label(bar.transform, "reward_text", "0");
 		ProgressBar(bar.transform, "progress_dUIProgressBar");
 		Toggle(bar.transform, "state_dUIToggle", null);
@@ -869,7 +870,7 @@ public static class SceneBuilder
 		Label(ps, "gem_text", "0");
 		Label(ps, "distance_text", "0");
 		Label(ps, "score_text", "0");
-		Label(ps, "combo_text", "x0");
+		Label(ps, "combo_text", "0");
 		Label(ps, "lifes_text", "0");
 		Label(ps, "armor_text", "0");
 		ProgressBar(ps, "combo_dUIProgressBar");

@@ -180,7 +180,7 @@ public class CompleteObjectivesMenu : DUIPanel
             itemCounter++;
             if (itemCounter > itemsPerPage)
             {
-                itemCounter = 0;
+                itemCounter = 1;
                 maxPages++;
             }
         }

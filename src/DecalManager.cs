@@ -9,11 +9,8 @@ public class DecalManager : MonoBehaviour
 	public static int decalsPlaced;
 	public static int maxdDecals;
 
-	[SerializeField]
-	int maxDecals = 100;
-
-	[SerializeField]
-	MaterialPool[] pools = new MaterialPool[0];
+	public int maxDecals = 100;
+	public MaterialPool[] pools = new MaterialPool[0];
 
 	public void Init()
 	{

@@ -545,6 +545,8 @@ public class DynamicBox : DynamicBody
 
             DynamicBox piece_;
             piece_ = CreateBox(name + "(clone)");
+            piece_.transform.position = transform.position;
+            piece_.transform.rotation = transform.rotation;
             newCollider = piece_.boxCollider;
             newCollider.sharedMaterial = boxCollider.sharedMaterial;
             newCollider.size = size;

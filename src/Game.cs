@@ -329,7 +329,8 @@ public class Game: MonoBehaviour, IGameEventListener {
                 if (t.isFinished)
                 {
                     timers.Remove (t);
-                    return;
+                    i--;
+                    continue;
                 }
                 t.Click ();
             }

@@ -7,6 +7,8 @@ public class GemCount : DUIPanel
 {
 	public Text countText { get; private set; }
 
+	int shownGems;
+
 	public override void Init()
 	{
 		base.Init();
@@ -17,8 +19,17 @@ public class GemCount : DUIPanel
 	// Shows the total; gems given from a place on screen (source) fly from there.
 	public void SetGemCount(RectTransform source = null)
 	{
-		countText.text = Game.playerStats.gems.ToString("N0", UIManager.SPACE_FORMAT_INFO);
+		shownGems = Game.playerStats.gems;
+		countText.text = shownGems.ToString("N0", UIManager.SPACE_FORMAT_INFO);
 		if (source != null && Game.UI.gemParticles != null)
 			Game.UI.gemParticles.Emit(source);
+	}
+
+	// Some changes of the total don't call SetGemCount (objective rewards): follow them too.
+	protected override void Update()
+	{
+		base.Update();
+		if (countText != null && Game.playerStats != null && Game.playerStats.gems != shownGems)
+			SetGemCount();
 	}
 }

@@ -117,7 +117,7 @@ public class ObjectivesManager
 		{
 			return true;
 		})){incrementByOne=true});
-		_objectives.Add(new ContinuousObjective("1", "Ressurect & times", 2, new SendObject<int>(() => (Game.playerStats.totalResurrectionsCount)), 1800, _objectives.Count, new CoroutineCondition(() =>
+		_objectives.Add(new ContinuousObjective("1", "Ressurect $ times", 2, new SendObject<int>(() => (Game.playerStats.totalResurrectionsCount)), 1800, _objectives.Count, new CoroutineCondition(() =>
 		{
 			return true;
 		})){incrementByOne=true});

@@ -497,6 +497,9 @@ public class Player : MonoBehaviour {
 			costume.reset();
 			jetpack.reset();
 			helmet.reset();
+			_passiveMagnetLevel = 0f;
+			_passiveShieldLevel = 0;
+			_passiveSpeedLevel = 0;
 		}
 		
 		UpdateStats();
@@ -670,7 +673,7 @@ public class Player : MonoBehaviour {
 			armor = 0;
 			health = 0;
 			_dead = true;
-			newHighScore = false;
+			newHighScore = Game.runStats.score > Game.playerStats.highscore;
 			
 			Game.SoundManager.PlayDeath();
 			

@@ -661,7 +661,7 @@ public class Polygon2
 
         segments.Sort(( s1, s2) =>
                       {
-                          return (point - s1.a).sqrMagnitude.CompareTo((point - s2.a).sqrMagnitude);        
+                          return (point - s1.GetClosestPoint(point)).sqrMagnitude.CompareTo((point - s2.GetClosestPoint(point)).sqrMagnitude);
                       });
 
         return segments[0];

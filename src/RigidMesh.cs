@@ -51,6 +51,7 @@ public class RigidMesh : DynamicSolidMesh
 		collider2d = GetComponent<Collider2D>();
 		polygon.Init();
 		polygon.Load();
+		pool = new Pool<RigidMesh> (gameObject, poolSize);
 	}
 
 

@@ -220,6 +220,7 @@ public class ShopMenu : DUIPanel, IInitializable
 
         if (actionDUIStateButton.hidden)
             actionDUIStateButton.Show(true);
+        infoButton.Show(true);
 
         Item curItem = Game.ShopManager.Get(currentDatas.items[index]);
         priceText.gameObject.SetActive(true);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using DUI;
 
 // A SkillBar per skill; a bar's button upgrades its skill.
@@ -52,13 +53,16 @@ public class SkillMenu : DUIPanel
 		}
 	}
 
-	// The bars are made after Local collects the panels it translates.
+	// The bars are made after Local collects the texts it translates: their button labels copy the template's.
 	public override void UpdateLang()
 	{
 		base.UpdateLang();
+		Transform template = skillBar.transform.FindChild("actionPanel/action_dUIStateButton");
 		for (int i = 0; i < bars.Count; i++)
 		{
 			bars[i].UpdateLang();
+			foreach (Transform state in bars[i].actionDUIStateButton.transform)
+				state.GetComponent<Text>().text = template.FindChild(state.name).GetComponent<Text>().text;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Public-call jobs 28-29 of jobs.md: the serialized component snapshots and Serializator's round trips.
 using System;
+using System.IO;
 using System.Linq;
 using SerializedClasses;
 using UnityEngine;
@@ -7,6 +8,13 @@ using Xunit;
 
 public class DataTests
 {
+	// Saves go to a scratch folder, never to the player's own (unless a run already chose one).
+	static DataTests()
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SLOTH_DATA_PATH")))
+			Environment.SetEnvironmentVariable("SLOTH_DATA_PATH", Path.Combine(Path.GetTempPath(), "cosmic-sloth-tests"));
+	}
+
 	static string Unique(string stem)
 	{
 		return "/" + stem + "-" + Guid.NewGuid().ToString("N");
@@ -83,6 +91,9 @@ public class DataTests
 			Assert.Equal(2, loaded.level);
 			Assert.Equal(40, loaded.startProgress);
 		}
+		PlayerPrefs.DeleteKey(key);
+		File.Delete(Application.persistentDataPath + key + ".xml");
+		File.Delete(Application.persistentDataPath + key + ".dat");
 	}
 
 	[Fact]

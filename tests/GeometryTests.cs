@@ -1,6 +1,7 @@
 // Public-call jobs 19-27 of jobs.md: the game's geometry, meshes, bodies and spawning, with inputs made here.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -149,14 +150,18 @@ public class GeometryTests
 	[Fact]
 	public void DynamicBox_FracturesIntoTwoBoxesAndHandsOverTheAnchorsOnTheCutOffPart()
 	{
-		DynamicBox box = Box(Vector2.zero, new Vector2(4, 1));
-		DynamicBox other = Box(new Vector2(3, 0), new Vector2(1, 1));
-		other.Connect(box, new Vector2(1.8f, 0));
+		// Turned a quarter: local (x,y) is world (10-y, 5+x).
+		DynamicBox box = Box(new Vector2(10, 5), new Vector2(4, 1));
+		box.transform.rotation = Quaternion.Euler(0, 0, 90);
+		DynamicBox other = Box(new Vector2(10, 8), new Vector2(1, 1));
+		other.Connect(box, new Vector2(10, 6.8f));
 		HingeJoint2D hinge = other.hinges[0];
 
 		DynamicBody piece;
-		Assert.True(box.Fracture(new Vector2(1, 0), out piece)); // across the long side, at x=1
+		Assert.True(box.Fracture(new Vector2(10, 6), out piece)); // across the long side, at local x=1
 		var sliver = (DynamicBox)piece;
+		Near(box.transform.position, sliver.transform.position);
+		Assert.Equal(90f, sliver.transform.eulerAngles.z, 3);
 		Near(new Vector2(3, 1), box.boxCollider.size);
 		Near(new Vector2(-0.5f, 0), box.boxCollider.offset);
 		Near(new Vector2(1, 1), sliver.boxCollider.size);
@@ -164,6 +169,45 @@ public class GeometryTests
 		Assert.Same(sliver.body, hinge.connectedBody);
 		Assert.Contains(hinge, sliver.anchoredBodies);
 		Assert.Empty(box.anchoredBodies);
+	}
+
+	[Fact]
+	public void RigidMesh_SlicedIntoTwoBodiesEachWithItsOwnPieceOfMeshAndCollider()
+	{
+		// A 2x2 square at (5,3) turned a quarter: the cut at world x=5.5 is at local y=-0.5.
+		var go = new GameObject("rock");
+		go.AddComponent<Rigidbody2D>();
+		go.AddComponent<PolygonCollider2D>().points = Square(2).Select(p => p - Vector2.one).ToArray();
+		go.transform.position = new Vector3(5, 3);
+		go.transform.rotation = Quaternion.Euler(0, 0, 90);
+		RigidMesh rock = go.AddComponent<RigidMesh>();
+		rock.animations = new List<UVAnimation>();
+		rock.pixelsPerUnit = 100;
+		rock.originalTextureRect = rock.spriteRect = new Rect(0, 0, 200, 200);
+		rock.alphaBounds = Square3(2).Select(p => p - new Vector3(1, 1)).ToArray();
+		rock.Initilize();
+		rock.SetVerticesAndTriangulate(rock.alphaBounds);
+		rock.polygon.body.velocity = new Vector2(0, 2);
+
+		Assert.True(rock.Slice(new Vector2(5.5f, 0), new Vector2(5.5f, 6), 1, false));
+		var pool = (Pool<RigidMesh>)typeof(RigidMesh).GetField("pool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rock);
+		RigidMesh piece = pool.objects[0];
+		Assert.NotSame(rock, piece);
+		Assert.NotSame(rock.polygon.body, piece.polygon.body);
+		Near(new Vector2(0, 2), piece.polygon.body.velocity);
+		Near(new Vector3(5, 3, 0.1f), piece.transform.position);
+		Assert.Equal(90f, piece.transform.eulerAngles.z, 3);
+		foreach (RigidMesh m in new[] { rock, piece })
+		{
+			// Each body's mesh and collider are the same piece, on one side of the cut.
+			Vector2[] outline = m.polygon.polygonCollider.points;
+			float side = Mathf.Sign(ColliderEditor.GetCentroid(outline).y + 0.5f);
+			Assert.Equal(side > 0 ? 3f : 1f, Mathf.Abs(ColliderEditor.PolygonSquare(outline)), 3);
+			Assert.Equal(side > 0 ? 3f : 1f, Mathf.Abs(ColliderEditor.PolygonSquare(m.mesh.vertices)), 3);
+			Assert.All(m.mesh.vertices, v => Assert.True(side * (v.y + 0.5f) >= -0.001f));
+		}
+		Assert.NotEqual(Mathf.Sign(ColliderEditor.GetCentroid(rock.polygon.polygonCollider.points).y + 0.5f),
+			Mathf.Sign(ColliderEditor.GetCentroid(piece.polygon.polygonCollider.points).y + 0.5f));
 	}
 
 	[Fact]

@@ -207,10 +207,10 @@ namespace UnityEngine
 			if (go.destroyed || go.dying) return;
 			SetDying(go);
 			Refresh(go);          // OnDisable, coroutines stopped
-			CallOnDestroy(go);
 			Transform t = go.transform;
 			if (t.parentField != null) t.parentField.children.Remove(t);
 			else if (go.scene != null) go.scene.roots.Remove(go);
+			CallOnDestroy(go);
 		}
 
 		static void SetDying(GameObject go)
@@ -283,7 +283,7 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.go.activeInHierarchy)
 				{
 					if (arg == null) Call(mb, message);
-					else Call(mb, message, arg);
+					else SendTo(mb, message, arg);   // OnApplicationPause(bool) may be declared without its parameter
 				}
 		}
 

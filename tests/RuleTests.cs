@@ -1,0 +1,150 @@
+// The rules the game's jobs rest on, through the first commit's code in the host's scene: continue pricing, damage and
+// armor, gem combos, objective rewards and levels.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RuleTests : GameTest
+{
+	static void Die(Host host)
+	{
+		Game.Player.immortal = false;
+		Game.Player.Kill();
+		Assert.True(Game.Player.dead);
+		Do(host, "wait 1.5");
+		Assert.False(Game.UI.continueMenu.hidden);
+	}
+
+	[Fact]
+	public void Continue_Costs1000TimesFivePerSecondChanceUsed_OnlyWithTheGems()
+	{
+		Host host = StartRun();
+		ContinueMenu menu = Game.UI.continueMenu;
+		Game.playerStats.gems = 6000;
+		foreach (int price in new[] { 1000, 5000 })
+		{
+			Die(host);
+			Assert.Equal(price.ToString(), menu.priceText.text);
+			Assert.False(menu.buyGemsButton.gameObject.activeSelf);
+			int gems = Game.playerStats.gems;
+			Do(host, "click PlayCanvas/ContinueMenu/buyHeart_button");
+			Assert.Equal(gems - price, Game.playerStats.gems);
+			Assert.False(Game.Player.dead);
+			Assert.True(Game.Player.health > 0);
+			Do(host, "wait 1.5");
+		}
+		Assert.Equal(2, Game.runStats.secondChancesUsed);
+
+		Die(host);   // 25000 now, with no gems left
+		Assert.False(menu.buyHeartButton.gameObject.activeSelf);
+		Assert.True(menu.buyGemsButton.gameObject.activeSelf);
+		Assert.Equal("", menu.priceText.text);
+	}
+
+	[Fact]
+	public void Damage_CostsArmorFirstThenALife_OnceASecond_AndKillsAtNoLives()
+	{
+		Host host = StartRun();
+		Player player = Game.Player;
+		player.armor = 1;
+		player.health = 2;
+		player.immortal = true;
+		player.Damage(1);
+		Assert.Equal(new[] { 1, 2 }, new[] { player.armor, player.health });
+
+		player.immortal = false;
+		player.Damage(1);
+		Assert.Equal(new[] { 0, 2 }, new[] { player.armor, player.health });
+		player.Damage(1);   // within a second of the last hit: ignored
+		Assert.Equal(new[] { 0, 2 }, new[] { player.armor, player.health });
+
+		Hit(host, 1, 2, 2);   // more than the armor: the armor goes and a life too
+		Assert.Equal(new[] { 0, 1 }, new[] { player.armor, player.health });
+		Assert.False(player.dead);
+
+		Hit(host, 0, 1, 1);
+		Assert.Equal(0, player.health);
+		Assert.True(player.dead);
+		Assert.True(Game.paused);
+		Do(host, "wait 1.5");
+		Assert.False(Game.UI.continueMenu.hidden);
+	}
+
+	// Waits out the one-hit-a-second guard (immortal meanwhile), then hits the player with that armor and health.
+	static void Hit(Host host, int armor, int health, int damage)
+	{
+		Player player = Game.Player;
+		player.immortal = true;
+		Do(host, "wait 1.1");
+		player.immortal = false;
+		player.armor = armor;
+		player.health = health;
+		player.Damage(damage);
+	}
+
+	[Fact]
+	public void GemPickups_ScoreTimesComboAndRaiseItEveryCombo_x_12_5_Gems_AHitEndsIt()
+	{
+		StartRun();
+		Player player = Game.Player;
+		player.immortal = false;
+		Gem gem = new GameObject("Gem").AddComponent<Gem>();
+		gem.cost = 2;
+		gem.cachedTransform = gem.transform;
+		Assert.Equal(1, player.combo);
+		int score = Game.runStats.score, runGems = Game.runStats.gems, earned = Game.playerStats.totalGemsEarned;
+
+		for (int i = 0; i < 12; i++)
+			player.PickUpGem(gem);
+		Assert.Equal(1, player.combo);
+		player.PickUpGem(gem);   // 13 >= 1 * 0.5 * 25
+		Assert.Equal(2, player.combo);
+		Assert.Equal(2, Game.runStats.maxCombo);
+		Assert.Equal(score + 13 * 2, Game.runStats.score);
+		Assert.Equal(runGems + 26, Game.runStats.gems);
+		Assert.Equal(earned + 26, Game.playerStats.totalGemsEarned);
+
+		for (int i = 0; i < 24; i++)
+			player.PickUpGem(gem);
+		Assert.Equal(2, player.combo);
+		Assert.Equal(score + 26 + 24 * 2 * 2, Game.runStats.score);
+		player.PickUpGem(gem);   // 25 >= 2 * 0.5 * 25
+		Assert.Equal(3, player.combo);
+
+		player.Damage(1);
+		Assert.Equal(Game.Enviroment.stage == EnviromentManager.Stage.GemsOnly ? 3 : 1, player.combo);
+	}
+
+	[Fact]
+	public void Objectives_FinishedOnePaysItsRewardAndIsReplaced_FinishingTheLevelRaisesIt()
+	{
+		StartGame();
+		Game.runStats.Reset();
+		ObjectiveStats stats = Game.objectiveStats;
+		Assert.Equal(new[] { 0, 1, 2 }, stats.currentObjectives.Select(o => o.index));
+		Objective travel = stats.currentObjectives[0];   // "Travel $ m": 100 * level 1 * 1.5 m, pays 1500 * 1 * 2
+		Assert.Equal(150, travel.total);
+		Assert.Equal(3000, travel.reward);
+		Game.playerStats.totalDistance += 150;
+		int gems = Game.playerStats.gems;
+
+		ObjectivesMenu menu = Game.UI.endSessionMenu.objectivesMenu;
+		menu.InitiateObjectives();
+		menu.CompleteAllObjectivesImmediate();
+		Assert.Equal(gems + 3000, Game.playerStats.gems);
+		Assert.Equal(new[] { 1, 2, 3 }, stats.currentObjectives.Select(o => o.index).OrderBy(i => i));
+		Assert.Equal(new[] { 1, 2, 3 }, stats.currentObjectivesData.Select(d => d.index).OrderBy(i => i));
+		Assert.Equal(0, stats.completedObjectives[0].index);
+
+		// A level's sequence holds all 20 objectives and 4 are used: the 17th completion from here starts level 2.
+		int completions = 0;
+		while (stats.objectivesLevel == 1 && completions < 30)
+		{
+			stats.CompleteObjective(stats.currentObjectives[0]);
+			completions++;
+		}
+		Assert.Equal(17, completions);
+		Assert.Equal(2, stats.currentObjectives.Last().level);
+		Assert.Equal(18, stats.completedObjectivesData.Length);
+	}
+}
