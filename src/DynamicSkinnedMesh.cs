@@ -236,8 +236,7 @@ public class DynamicSkinnedMesh : DynamicMesh
         // Bake mesh and cache the altered mesh
         skinnedMesh.BakeMesh(bakedMesh);
 
-        if (vertices == null)
-            LoadMeshArrays();
+        LoadMeshArrays();
 
         if (space == Space.World)
         {
@@ -506,23 +505,6 @@ public class DynamicSkinnedMesh : DynamicMesh
                 else
                 {
                     vertex = data[index];
-                }
-
-                if (edge.complete)
-                {
-                    SliceJob job = jobs.Find(sb => sb.triangle == edge.triangle1);
-                    ins_a = edge.triangle1.GetIndex(edge.a);
-                    if (job == null)
-                        jobs.Add(new SliceJob() {
-                        a = vertex,
-                        triangle = edge.triangle1,
-                        ins_a = ins_a,
-                    });
-                    else
-                    {
-                        job.b = vertex;
-                        job.ins_b = ins_a;
-                    }
                 }
 
                 {

@@ -17,12 +17,6 @@ public class Edge
 		this.triangle0 = triangle0;
 	}
 
-	// Shared by two triangles.
-	public bool complete
-	{
-		get { return triangle1 != null; }
-	}
-
 	// Where this side crosses segment a-b in the x-y plane (z taken from this side).
 	public bool GetIntersection(Vector3 a, Vector3 b, out Vector3 intersection)
 	{

@@ -1,12 +1,17 @@
 // Job 30: the scene components as the game joins them (CameraMovement, Parallax, Cluster, PlanetManager, AnalogMeter,
 // Ball, Game.StartTimer with Timer), each on small objects built here or in the host's scene.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class ComponentTests : GameTest
+public class ComponentTests : IDisposable
 {
+	readonly GameSession session = new GameSession(startWait: 0);   // a fresh data folder; the tests load their own scenes
+
+	public void Dispose() { session.Dispose(); }
+
 	static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.05f)
 	{
 		Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + ", got " + actual);
@@ -253,18 +258,20 @@ public class ComponentTests : GameTest
 	[Fact]
 	public void GameStartTimer_TicksEachTimerDownOncePerSecond()
 	{
-		Host host = StartGame();
-		var shortTicks = new List<int>();
-		var longTicks = new List<int>();
-		var longTimes = new List<float>();
-		float start = Time.unscaledTime;
-		Game.StartTimer(shortTicks.Add, 1);
-		Game.StartTimer(v => { longTicks.Add(v); longTimes.Add(Time.unscaledTime - start); }, 3);
-		Do(host, "wait 4");
-		Assert.Equal(new[] { 0 }, shortTicks);
-		Assert.Equal(new[] { 2, 1, 0 }, longTicks);
-		Assert.InRange(longTimes[0], 0f, 1.1f);
-		Assert.InRange(longTimes[1] - longTimes[0], 0.9f, 1.1f);   // the short timer ending must not hold it up
-		Assert.InRange(longTimes[2] - longTimes[1], 0.9f, 1.1f);
+		using (var s = new GameSession())
+		{
+			var shortTicks = new List<int>();
+			var longTicks = new List<int>();
+			var longTimes = new List<float>();
+			float start = Time.unscaledTime;
+			Game.StartTimer(shortTicks.Add, 1);
+			Game.StartTimer(v => { longTicks.Add(v); longTimes.Add(Time.unscaledTime - start); }, 3);
+			s.Run("wait 4");
+			Assert.Equal(new[] { 0 }, shortTicks);
+			Assert.Equal(new[] { 2, 1, 0 }, longTicks);
+			Assert.InRange(longTimes[0], 0f, 1.1f);
+			Assert.InRange(longTimes[1] - longTimes[0], 0.9f, 1.1f);   // the short timer ending must not hold it up
+			Assert.InRange(longTimes[2] - longTimes[1], 0.9f, 1.1f);
+		}
 	}
 }

@@ -40,7 +40,14 @@ public class DataTests
 		PolygonCollider2D collider = go.AddComponent<PolygonCollider2D>();
 		Vector2[] outline = { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1) };
 		collider.points = outline;
+		collider.sharedMaterial = new PhysicsMaterial2D { bounciness = 0.3f, friction = 0.7f };
 		var colliderState = new SCPolygonCollider2D(collider);
+
+		SkinnedMeshRenderer skin = go.AddComponent<SkinnedMeshRenderer>();
+		Transform bone = new GameObject("bone").transform;
+		bone.localPosition = new Vector3(0, 1, 0);
+		skin.bones = new[] { bone };
+		var skinState = new SCSkinnedMesh(skin);
 
 		t.localPosition = Vector3.zero;
 		t.localScale = Vector3.one;
@@ -49,10 +56,13 @@ public class DataTests
 		hinge.limits = new JointAngleLimits2D();
 		hinge.useLimits = false;
 		collider.points = new[] { new Vector2(5, 5), new Vector2(6, 5), new Vector2(5, 6), new Vector2(6, 6) };
+		collider.sharedMaterial.bounciness = collider.sharedMaterial.friction = 0;
+		bone.localPosition = Vector3.zero;
 
 		transformState.Process(t);
 		hingeState.Process(go);
 		colliderState.Process(collider);
+		skinState.Process(skin);
 		Assert.Equal(new Vector3(1, 2, 3), t.localPosition);
 		Assert.Equal(new Vector3(2, 2, 2), t.localScale);
 		Assert.Equal(30f, t.localEulerAngles.z, 3);
@@ -61,6 +71,9 @@ public class DataTests
 		Assert.Equal(20f, hinge.limits.max);
 		Assert.True(hinge.useLimits);
 		Assert.Equal(outline, collider.points);
+		Assert.Equal(0.3f, collider.sharedMaterial.bounciness);
+		Assert.Equal(0.7f, collider.sharedMaterial.friction);
+		Assert.Equal(new Vector3(0, 1, 0), bone.localPosition);
 
 		var stack = new SCStack(3);
 		stack.Add(transformState, "transform");

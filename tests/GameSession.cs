@@ -19,7 +19,8 @@ public sealed class GameSession : IDisposable
 	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 	readonly string previousDataPath = Environment.GetEnvironmentVariable("SLOTH_DATA_PATH");
 
-	// Starts the game over a new data folder (or the given one) in that culture and lets it load (home shows at 1.5 s).
+	// Starts the game over a new data folder (or the given one) in that culture and lets it load (home shows at 1.5 s);
+	// startWait 0 starts no host (for tests that load their own scene).
 
 	public GameSession(string dataPath = null, int seed = 7, float startWait = 2f, string cultureName = "en-US")
 	{
@@ -44,9 +45,11 @@ public sealed class GameSession : IDisposable
 		Purchaser.nextPurchasePaid = false;
 		UnityEngine.Random.InitState(seed);
 		Environment.SetEnvironmentVariable("SLOTH_DATA_PATH", dataPath);
+		if (startWait <= 0)
+			return;
 		host = new Host { output = TextWriter.Null };
-		if (startWait > 0)
-			Run("wait " + startWait.ToString(CultureInfo.InvariantCulture));
+		Run("wait " + startWait.ToString(CultureInfo.InvariantCulture));
+		Assert.True(Game.loaded);
 	}
 
 	// Quits the game (it saves) and starts it again over the same data folder; without quit, as if it was killed.

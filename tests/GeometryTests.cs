@@ -25,6 +25,32 @@ public class GeometryTests
 		Assert.Equal(expected.z, actual.z, digits);
 	}
 
+	// A unit square mesh of two clockwise triangles, its uvs its corners scaled by uvScale.
+	static Mesh SquareMesh(float uvScale)
+	{
+		var mesh = new Mesh();
+		Vector3[] corners = { new Vector3(0, 0), new Vector3(0, 1), new Vector3(1, 1), new Vector3(1, 0) };
+		mesh.vertices = corners;
+		mesh.uv = corners.Select(c => (Vector2)c * uvScale).ToArray();
+		mesh.normals = corners.Select(c => Vector3.forward).ToArray();
+		mesh.triangles = new[] { 0, 1, 2, 2, 3, 0 };
+		return mesh;
+	}
+
+	// A skin at (10,0) on that mesh (uv half the local point). Its list of uv animations is serialized on the game's prefabs;
+	// DynamicSkinnedMesh.Create cannot set it before its own Initilize, so the skin is built as a prefab would be.
+	static DynamicSkinnedMesh Skin(params DynamicBody[] bones)
+	{
+		var go = new GameObject("skin");
+		go.transform.position = new Vector3(10, 0);
+		DynamicSkinnedMesh skin = go.AddComponent<DynamicSkinnedMesh>();
+		skin.animations = new List<UVAnimation>();
+		skin.GetComponent<SkinnedMeshRenderer>().sharedMesh = SquareMesh(0.5f);
+		skin.bones = bones.ToList();
+		skin.Initilize();
+		return skin;
+	}
+
 	static DynamicBox Box(Vector2 at, Vector2 size)
 	{
 		DynamicBox box = DynamicBox.CreateBox("box");
@@ -71,6 +97,9 @@ public class GeometryTests
 		Assert.Equal(100f, poly.GetSquare(Space.World), 3);
 		Near(new Vector3(5, 55), poly.GetCenter(Space.World));
 		Near(new Vector3(10, 57), poly.GetClosestPoint(new Vector3(14, 57)));
+		Vector3 hit;
+		Assert.True(poly.GetIntersection(new Vector3(5, 55), new Vector3(5, 65), out hit, Space.World));
+		Near(new Vector3(5, 60), hit);
 
 		Polygon3 piece;
 		Assert.True(poly.Slice(out piece, new Vector3(3, 49), new Vector3(3, 61)));
@@ -83,18 +112,14 @@ public class GeometryTests
 	[Fact]
 	public void MeshData_ReadsAMeshAndWritesBackTrianglesFlipAndBoneWeights()
 	{
-		var mesh = new Mesh();
-		Vector3[] corners = { new Vector3(0, 0), new Vector3(0, 1), new Vector3(1, 1), new Vector3(1, 0) };
-		mesh.vertices = corners;
-		mesh.uv = corners.Select(c => (Vector2)c).ToArray();
-		mesh.normals = corners.Select(c => Vector3.forward).ToArray();
-		mesh.triangles = new[] { 0, 1, 2, 2, 3, 0 };
+		Mesh mesh = SquareMesh(1);
 		var data = new MeshData();
 		data.Init(mesh);
 
 		Assert.Equal(6, data.edges.Count);
 		Assert.Equal(2, data.edges.Count(e => e.complete)); // the diagonal, seen from both triangles
 		Near(new Vector2(0.25f, 0.5f), data.GetUVFromLocal(new Vector3(0.25f, 0.5f)));
+		Near(new Vector2(0.75f, 0.2f), data.GetUV(new Vector3(0.75f, 0.2f)));
 
 		data.AddVertex(new Vertex { index = 4, point = new Vector3(2, 0), uv = new Vector2(2, 0) });
 		Assert.Equal(new[] { 3, 2, 4 }, data.AddTriangle(3, 4, 2).vertices); // turned clockwise
@@ -145,6 +170,67 @@ public class GeometryTests
 		Near(new Vector3(0.5f, 0.5f), m.transform.position);
 		Near(new Vector3(-1.5f, -1.5f), m.mesh.vertices[0]);
 		Near(before, m.GetUV(new Vector3(0.5f, -0.5f)));
+
+		// A decal: a 100x100 texture from the manager's pool, the brush's pixel put at the point's uv (0.75,0.75) as before.
+		var decals = new GameObject("decals").AddComponent<DecalManager>();
+		decals.pools = new[] { new DecalManager.MaterialPool { material = new Material(), size = 1, textureSize = 100 } };
+		decals.Init();
+		var brush = new DecalBrush { map = new Texture2D(3, 3), pixelPoints = { new PixelPoint(1, 1) { color = Color.red } } };
+		m.PlaceDecal(new Vector2(0.5f, 0.5f), brush);
+		Assert.Equal(Color.red, m.decal.GetPixel(75, 75));
+		Assert.Equal(1, DecalManager.decalsPlaced);
+		m.ClearDecal();
+		Assert.Equal(new Color(0, 0, 0, 0), m.decal.GetPixel(75, 75));
+	}
+
+	[Fact]
+	public void DynamicSkinnedMesh_BindsItsBonesGivesTheUVOfAPointAndRipsAtTheNearestBone()
+	{
+		DynamicBox left = Box(new Vector2(10.25f, 0.5f), new Vector2(0.5f, 1)), right = Box(new Vector2(10.75f, 0.5f), new Vector2(0.5f, 1));
+		right.Connect(left, new Vector2(10.5f, 0.5f));
+		DynamicSkinnedMesh skin = Skin(left, right);
+
+		// Each bone's bind pose takes the skin's points into that bone's space.
+		Assert.Equal(new[] { left.transform, right.transform }, skin.skinnedMesh.bones);
+		Near(new Vector3(-0.25f, 0), skin.mesh.bindposes[1].MultiplyPoint(new Vector3(0.5f, 0.5f)));
+		Near(new Vector2(0.125f, 0.375f), skin.GetUV(new Vector3(10.25f, 0.75f)));
+
+		// The cut at x=0.5 adds a vertex, with its uv, where it crosses the top, the diagonal and the bottom.
+		var data = new MeshData();
+		data.Init(skin.mesh);
+		Assert.True(skin.SliceMeshTriangles(new Vector2(10.5f, -1), new Vector2(10.5f, 2), data));
+		Assert.Equal(new[] { 1f, 0.5f, 0f }, data.vertices.Skip(4).Select(v => v.point.y));
+		Assert.All(data.vertices.Skip(4), v => { Assert.Equal(0.5f, v.point.x, 3); Near(v.point * 0.5f, v.uv); });
+
+		var torn = new GameObject("torn");
+		torn.SetActive(false);
+		skin.slices.Add(new SliceInstance { bone = right.gameObject, pieces = { new SliceInstance.Piece { skin = torn.AddComponent<DynamicSkinnedMesh>(), snippet = torn.AddComponent<DynamicSet>() } } });
+		Assert.False(skin.Rip(new Vector2(20, 0))); // no bone near
+		Assert.True(skin.Rip(new Vector2(10.9f, 0.5f)));
+		Assert.True(torn.activeSelf);
+		Assert.False(skin.skinnedMesh.enabled);
+		Assert.False(right.hinges[0].enabled);
+		Assert.Null(right.transform.parent);
+	}
+
+	[Fact]
+	public void DynamicSkinnedMesh_CutsEachTriangleItCrossesIntoPiecesOnEitherSideOfTheLine()
+	{
+		DynamicSkinnedMesh skin = Skin();
+		var data = new MeshData();
+		data.Init(skin.mesh);
+		skin.SliceMeshTriangles(new Vector2(10.5f, -1), new Vector2(10.5f, 2), data);
+		Assert.Equal(6, data.trianglesCount);
+		float area = 0;
+		foreach (Triangle t in data.triangles)
+		{
+			Vector3[] p = t.vertices.Select(i => data[i].point).ToArray();
+			float cross = ColliderEditor.Cross3(p[0], p[1], p[2]);
+			Assert.True(cross < 0);
+			Assert.True(p.All(v => v.x < 0.501f) || p.All(v => v.x > 0.499f));
+			area -= cross / 2;
+		}
+		Assert.Equal(1f, area, 3);
 	}
 
 	[Fact]
@@ -169,6 +255,114 @@ public class GeometryTests
 		Assert.Same(sliver.body, hinge.connectedBody);
 		Assert.Contains(hinge, sliver.anchoredBodies);
 		Assert.Empty(box.anchoredBodies);
+	}
+
+	[Fact]
+	public void DynamicBox_ConnectsAnchorsIsSlicedInHalfByASegmentFlipsAndMovesItsPivot()
+	{
+		DynamicBox box = Box(new Vector2(2, 0), new Vector2(4, 1));
+		DynamicBox arm = Box(new Vector2(3.5f, 3), new Vector2(1, 1));
+		arm.Connect(box, new Vector2(3.5f, 0));
+		HingeJoint2D hinge = arm.hinges[0];
+		Near(new Vector2(0, -3), hinge.anchor);
+		Near(new Vector2(1.5f, 0), hinge.connectedAnchor);
+		Assert.Same(box.body, hinge.connectedBody);
+		Assert.Same(box.transform, arm.transform.parent);
+		box.anchoredBodies.Clear();
+		arm.SendAnchors();
+		Assert.Equal(new[] { hinge }, box.anchoredBodies);
+		arm.transform.position = new Vector3(3.5f, 3.25f);
+		arm.JoinHingeAnchors();
+		Near(new Vector2(1.5f, 0.25f), hinge.connectedAnchor);
+
+		Scene scene = Scene.Load(box.gameObject);
+		try
+		{
+			Assert.False(box.Slice(new Vector3(2, 3), new Vector3(2, 6)));
+			Assert.True(box.Slice(new Vector3(1, -3), new Vector3(1, 3))); // cut at its centre, across the long side
+		}
+		finally { scene.Unload(); }
+		var half = hinge.connectedBody.GetComponent<DynamicBox>(); // the half with the arm's anchor
+		Assert.NotSame(box, half);
+		Near(new Vector2(2, 1), box.boxCollider.size);
+		Near(new Vector2(-1, 0), box.boxCollider.offset);
+		Near(new Vector2(1, 0), half.boxCollider.offset);
+
+		box.Flip(); // mirrored about its own origin
+		Near(new Vector2(1, 0), box.boxCollider.offset);
+		box.SetPivot(box.GetCenter()); // the collider is measured from there
+		Near(Vector2.zero, box.boxCollider.offset);
+	}
+
+	[Fact]
+	public void DynamicPolygon_GivesItsCentreAnswersWhetherAPathCutsItAndMovesItsPivot()
+	{
+		var go = new GameObject("plank");
+		go.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(0, 0), new Vector2(4, 0), new Vector2(4, 2), new Vector2(0, 2) };
+		go.transform.position = new Vector3(10, 0);
+		Transform child = new GameObject("child").transform;
+		child.SetParent(go.transform);
+		child.localPosition = new Vector3(1, 1);
+		HingeJoint2D hinge = go.AddComponent<HingeJoint2D>();
+		hinge.anchor = new Vector2(3, 1);
+		DynamicPolygon poly = go.AddComponent<DynamicPolygon>();
+		poly.Init();
+
+		Near(new Vector3(12, 1), poly.GetCenter());
+		Assert.True(poly.Slice(new List<Vector2> { new Vector2(12, -1), new Vector2(12, 3) }));
+		Assert.False(poly.Slice(new List<Vector2> { new Vector2(2, -1), new Vector2(2, 3) }));
+
+		poly.SetPivot(new Vector3(12, 1)); // outline, children and hinges measured from the centre
+		Assert.Equal(new[] { new Vector2(-2, -1), new Vector2(2, -1), new Vector2(2, 1), new Vector2(-2, 1) }, poly.polygonCollider.points);
+		Near(new Vector3(-1, 0), child.localPosition);
+		Near(new Vector2(1, 0), hinge.anchor);
+	}
+
+	[Fact]
+	public void DynamicObject_SavesAndRestoresItsPlaceMovesItsPivotFlipsAndARagdollFindsItsParts()
+	{
+		Transform parent = new GameObject("parent").transform;
+		parent.position = new Vector3(5, 5);
+		var go = new GameObject("set");
+		go.transform.SetParent(parent);
+		go.transform.localPosition = new Vector3(1, 2);
+		go.transform.localEulerAngles = new Vector3(0, 0, 30);
+		go.AddComponent<BoxCollider2D>().offset = new Vector2(1, 1);
+		HingeJoint2D hinge = go.AddComponent<HingeJoint2D>();
+		hinge.anchor = new Vector2(2, 0);
+		Transform child = new GameObject("child").transform;
+		child.SetParent(go.transform, false);
+		child.localPosition = new Vector3(1, 0);
+		DynamicObject obj = go.AddComponent<DynamicSet>();
+
+		obj.SaveLocalPosition();
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localEulerAngles = Vector3.zero;
+		obj.RestoreLocalPosition();
+		Near(new Vector3(1, 2), go.transform.localPosition);
+		Assert.Equal(30f, go.transform.localEulerAngles.z, 3);
+		obj.SavePosition();
+		parent.position = Vector3.zero;
+		obj.RestorePosition();
+		Near(new Vector3(6, 7), go.transform.position);
+
+		Vector3 childAt = child.position;
+		obj.SetPivot(childAt); // the object moves onto its child; child, collider and hinge stay where they were
+		Near(childAt, go.transform.position);
+		Near(childAt, child.position);
+		Near(new Vector2(0, 1), go.GetComponent<BoxCollider2D>().offset);
+		Near(new Vector2(1, 0), hinge.anchor);
+		Vector3 local = go.transform.localPosition;
+		obj.flipped = true;
+		Near(new Vector3(-local.x, local.y), go.transform.localPosition);
+		Assert.Equal(330f, go.transform.localEulerAngles.z, 3);
+
+		var ragdoll = new GameObject("ragdoll").AddComponent<DynamicRagdoll>();
+		DynamicBox torso = Box(Vector2.zero, Vector2.one), arm = Box(Vector2.one, Vector2.one);
+		torso.transform.SetParent(ragdoll.transform);
+		arm.transform.SetParent(torso.transform);
+		ragdoll.Initilize();
+		Assert.Equal(new DynamicBody[] { torso, arm }, ragdoll.bodyParts);
 	}
 
 	[Fact]
@@ -221,11 +415,16 @@ public class GeometryTests
 		Assert.Equal(0.1f, bw.weight2, 4);
 		Assert.Equal(0f, bw.weight3, 4);
 
+		// Each edited weight in turn is taken and its change shared among the other three.
 		BoneWeight normalized = Bone.NormalizedWeight(bw, before);
-		Assert.Equal(1f, normalized.weight0 + normalized.weight1 + normalized.weight2 + normalized.weight3, 4);
+		Assert.Equal(0.2457f, normalized.weight0, 3);
+		Assert.Equal(0.6346f, normalized.weight1, 3);
+		Assert.Equal(0.1198f, normalized.weight2, 3);
+		Assert.Equal(0f, normalized.weight3, 4);
 
 		Bone bone = Bone.CreateBone("arm");
 		Assert.Equal("arm", bone.gameObject.name);
+		Assert.Same(bone, bone.gameObject.GetComponent<Bone>());
 	}
 
 	[Fact]
@@ -259,13 +458,18 @@ public class GeometryTests
 		Near(new Vector3(-step / 2, 0), spawner.GetPosition(0));
 		for (int i = 1; i < 2 * 36; i++)
 			Assert.Equal(step, Vector2.Distance(spawner.GetPosition(i - 1), spawner.GetPosition(i)), 2);
+		// The two circles turn opposite ways: an S whose halves mirror each other through the joint.
+		Vector2 twiceJoint = spawner.GetPosition(36) + spawner.GetPosition(72);
+		for (int i = 37; i < 72; i++)
+			Near(twiceJoint, spawner.GetPosition(i) + spawner.GetPosition(i + 36), 2);
 
-		SpawnSequence random = Spawner.RandomSequence(3, 6, 0.1f, 0.2f, 0.5f);
+		// With lines always wanted, they alternate with circles (never two in a row).
+		SpawnSequence random = Spawner.RandomSequence(3, 6, 0.1f, 0.2f, 1f);
 		Assert.InRange(random.Length, 3, 5);
 		for (int i = 0; i < random.Length; i++)
 		{
 			Assert.InRange(random[i].size, 0.1f, 0.2f);
-			Assert.False(i > 0 && random[i].type == SpawnVariant.Type.Line && random[i - 1].type == SpawnVariant.Type.Line);
+			Assert.True(i == 0 || (random[i].type == SpawnVariant.Type.Line) == (random[i - 1].type == SpawnVariant.Type.Circle));
 		}
 	}
 
@@ -294,6 +498,11 @@ public class GeometryTests
 		Near(new Vector3(8, 0, 0), group.data[1].lastBindedTransform.position);
 
 		var pool = new Pool<Transform>(prefab, 2);
+		root.position = new Vector3(5, 0, 0);
+		group.Spawn(pool);
+		Near(new Vector3(5, 1, 0), pool.transforms[0].position);
+		Near(new Vector3(3, 0, 0), pool.transforms[1].position);
+		Assert.Null(pool.transforms[1].parent);
 		var objects = new ObjectGroup
 		{
 			instances = new List<ObjectGroup.Instance>

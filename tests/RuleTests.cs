@@ -1,41 +1,53 @@
 // The rules the game's jobs rest on, through the first commit's code in the host's scene: continue pricing, damage and
 // armor, gem combos, objective rewards and levels.
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class RuleTests : GameTest
+public class RuleTests : IDisposable
 {
-	static void Die(Host host)
+	readonly GameSession s = new GameSession();
+
+	public void Dispose() { s.Dispose(); }
+
+	// Starts a run (Return on the home menu).
+	void StartRun()
+	{
+		s.Run("key Return", "wait 0.5");
+		Assert.True(Game.isPlaying);
+	}
+
+	void Die()
 	{
 		Game.Player.immortal = false;
 		Game.Player.Kill();
 		Assert.True(Game.Player.dead);
-		Do(host, "wait 1.5");
+		s.Run("wait 1.5");
 		Assert.False(Game.UI.continueMenu.hidden);
 	}
 
 	[Fact]
 	public void Continue_Costs1000TimesFivePerSecondChanceUsed_OnlyWithTheGems()
 	{
-		Host host = StartRun();
+		StartRun();
 		ContinueMenu menu = Game.UI.continueMenu;
 		Game.playerStats.gems = 6000;
 		foreach (int price in new[] { 1000, 5000 })
 		{
-			Die(host);
+			Die();
 			Assert.Equal(price.ToString(), menu.priceText.text);
 			Assert.False(menu.buyGemsButton.gameObject.activeSelf);
 			int gems = Game.playerStats.gems;
-			Do(host, "click PlayCanvas/ContinueMenu/buyHeart_button");
+			s.Run("click PlayCanvas/ContinueMenu/buyHeart_button");
 			Assert.Equal(gems - price, Game.playerStats.gems);
 			Assert.False(Game.Player.dead);
 			Assert.True(Game.Player.health > 0);
-			Do(host, "wait 1.5");
+			s.Run("wait 1.5");
 		}
 		Assert.Equal(2, Game.runStats.secondChancesUsed);
 
-		Die(host);   // 25000 now, with no gems left
+		Die();   // 25000 now, with no gems left
 		Assert.False(menu.buyHeartButton.gameObject.activeSelf);
 		Assert.True(menu.buyGemsButton.gameObject.activeSelf);
 		Assert.Equal("", menu.priceText.text);
@@ -44,7 +56,7 @@ public class RuleTests : GameTest
 	[Fact]
 	public void Damage_CostsArmorFirstThenALife_OnceASecond_AndKillsAtNoLives()
 	{
-		Host host = StartRun();
+		StartRun();
 		Player player = Game.Player;
 		player.armor = 1;
 		player.health = 2;
@@ -58,24 +70,24 @@ public class RuleTests : GameTest
 		player.Damage(1);   // within a second of the last hit: ignored
 		Assert.Equal(new[] { 0, 2 }, new[] { player.armor, player.health });
 
-		Hit(host, 1, 2, 2);   // more than the armor: the armor goes and a life too
+		Hit(1, 2, 2);   // more than the armor: the armor goes and a life too
 		Assert.Equal(new[] { 0, 1 }, new[] { player.armor, player.health });
 		Assert.False(player.dead);
 
-		Hit(host, 0, 1, 1);
+		Hit(0, 1, 1);
 		Assert.Equal(0, player.health);
 		Assert.True(player.dead);
 		Assert.True(Game.paused);
-		Do(host, "wait 1.5");
+		s.Run("wait 1.5");
 		Assert.False(Game.UI.continueMenu.hidden);
 	}
 
 	// Waits out the one-hit-a-second guard (immortal meanwhile), then hits the player with that armor and health.
-	static void Hit(Host host, int armor, int health, int damage)
+	void Hit(int armor, int health, int damage)
 	{
 		Player player = Game.Player;
 		player.immortal = true;
-		Do(host, "wait 1.1");
+		s.Run("wait 1.1");
 		player.immortal = false;
 		player.armor = armor;
 		player.health = health;
@@ -118,7 +130,6 @@ public class RuleTests : GameTest
 	[Fact]
 	public void Objectives_FinishedOnePaysItsRewardAndIsReplaced_FinishingTheLevelRaisesIt()
 	{
-		StartGame();
 		Game.runStats.Reset();
 		ObjectiveStats stats = Game.objectiveStats;
 		Assert.Equal(new[] { 0, 1, 2 }, stats.currentObjectives.Select(o => o.index));
