@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using DUI;
 using UnityEngine;
@@ -261,19 +260,11 @@ public class Host
 			Game.playerStats.gems, run.distance, run.score, run.gems, player.combo, player.health, player.armor, state, FaceState(player.Face));
 	}
 
-	// The face's expression, read from its state member.
+	// The face's expression.
 	static string FaceState(Face face)
 	{
 		if (face == null)
 			return "-";
-		const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		PropertyInfo neutral = typeof(Face).GetProperty("isNeutral", all);
-		if (neutral != null && (bool)neutral.GetValue(face, null))
-			return "neutral";
-		PropertyInfo p = typeof(Face).GetProperty("state", all);
-		if (p != null)
-			return Convert.ToString(p.GetValue(face, null));
-		FieldInfo f = typeof(Face).GetField("state", all) ?? typeof(Face).GetField("_state", all);
-		return f != null ? Convert.ToString(f.GetValue(face)) : "?";
+		return face.isNeutral ? "neutral" : face.state.ToString();
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 // Helpers on lists and arrays: a random item, shuffling, and walking a list as a ring.
 public static class CollectionExtensions

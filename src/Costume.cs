@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The sloth's suit: a ragdoll of bones. With the muscles on, each bone is pulled toward its avatar pose
 // (DynamicBody.Animate); relaxed, the ragdoll hangs limp; frozen, the bones are held still as they are.
 public class Costume : Item {

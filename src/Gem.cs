@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // A gem orb: picking it up earns `cost` gems (and as much score).
 public class Gem : Orb
 {

@@ -11,8 +11,6 @@ public class Helmet : Item {
 	private HingeJoint2D[] _joints = new HingeJoint2D[0];
 	private bool _fallen;
 
-	public bool fallen{ get{ return _fallen; } }
-
 	public override void Init(){
 		base.Init();
 		for(int i = 0; i < bones.Length; i++)

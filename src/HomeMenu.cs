@@ -1,6 +1,4 @@
-using UnityEngine;
 using UnityEngine.UI;
-using DUI;
 
 // The home screen: EntryMenu (its play button starts a run) with the ways to the other menus.
 public class HomeMenu : EntryMenu

@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.UI;
 using DUI;
 
@@ -21,17 +20,11 @@ public class InAppPurchaseMenu : DUIPanel
 		productButton = transform.FindChild("product_button").GetComponent<Button>();
 
 		GemProduct[] products = Game.InAppPurchaseManager.products;
-		RectTransform template = productButton.GetComponent<RectTransform>();
 		buttons = new Button[products.Length];
 		for (int i = 0; i < products.Length; i++)
 		{
 			GemProduct product = products[i];
-			Button button = Instantiate(productButton);
-			button.name = "product" + i + "_button";
-			RectTransform rect = button.GetComponent<RectTransform>();
-			rect.SetParent(transform);
-			rect.localScale = new Vector3(1, 1, 1);
-			rect.anchoredPosition = new Vector2(template.anchoredPosition.x, template.anchoredPosition.y - i * template.sizeDelta.y);
+			Button button = CopyRow(productButton, "product" + i + "_button", i);
 			button.transform.FindChild("gems_text").GetComponent<Text>().text = product.gems.ToString("N0", UIManager.SPACE_FORMAT_INFO);
 			button.onClick.AddListener(() => Buy(product));
 			buttons[i] = button;

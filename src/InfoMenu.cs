@@ -1,4 +1,3 @@
-using UnityEngine;
 using DUI;
 
 // The objectives list (current and completed, five a page; its page number is this menu's pageNumber_text) and the statistics.

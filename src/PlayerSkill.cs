@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 // A skill's saved state (in PlayerStats.skills): which orb it improves and its level (1 to Skill.MAX_LEVEL).
 [Serializable]

@@ -34,13 +34,7 @@ public class Segment2
 	// The point of the segment nearest to point.
 	public Vector2 GetClosestPoint(Vector2 point)
 	{
-		Vector2 ab = b - a;
-		float length = ab.sqrMagnitude;
-		if (length == 0)
-			return a;
-		float t = ((point.x - a.x) * ab.x + (point.y - a.y) * ab.y) / length;
-		t = Mathf.Clamp(t, 0f, 1f);
-		return Vector2.Lerp(a, b, t);
+		return Segment3.ClosestPoint(a, b, point);
 	}
 
 	// Takes the segment from world space into parent's space.

@@ -38,6 +38,12 @@ public class Segment3
 	// The point of the segment nearest to point.
 	public Vector3 GetClosestPoint(Vector3 point)
 	{
+		return ClosestPoint(a, b, point);
+	}
+
+	// The point of segment a-b nearest to point (Segment2's too, in the z = 0 plane).
+	internal static Vector3 ClosestPoint(Vector3 a, Vector3 b, Vector3 point)
+	{
 		Vector3 ab = b - a;
 		float length = ab.sqrMagnitude;
 		if (length == 0)

@@ -22,15 +22,9 @@ public class SkillMenu : DUIPanel
 		skillBar = transform.FindChild("skill_bar").GetComponent<SkillBar>();
 
 		Skill[] skills = Game.skillManager.skills;
-		RectTransform template = skillBar.GetComponent<RectTransform>();
 		for (int i = 0; i < skills.Length; i++)
 		{
-			SkillBar bar = Instantiate(skillBar);
-			bar.name = "skill" + i + "_bar";
-			RectTransform rect = bar.GetComponent<RectTransform>();
-			rect.SetParent(transform);
-			rect.localScale = new Vector3(1, 1, 1);
-			rect.anchoredPosition = new Vector2(template.anchoredPosition.x, template.anchoredPosition.y - i * template.sizeDelta.y);
+			SkillBar bar = CopyRow(skillBar, "skill" + i + "_bar", i);
 			bar.Init();
 			bar.actionDUIStateButton.onPointerDown += bar.Upgrade;
 			bar.SetUp(skills[i]);

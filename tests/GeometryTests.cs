@@ -117,7 +117,7 @@ public class GeometryTests
 		data.Init(mesh);
 
 		Assert.Equal(6, data.edges.Count);
-		Assert.Equal(2, data.edges.Count(e => e.complete)); // the diagonal, seen from both triangles
+		Assert.Equal(2, data.edges.Count(e => e.triangle1 != null)); // the diagonal, seen from both triangles
 		Near(new Vector2(0.25f, 0.5f), data.GetUVFromLocal(new Vector3(0.25f, 0.5f)));
 		Near(new Vector2(0.75f, 0.2f), data.GetUV(new Vector3(0.75f, 0.2f)));
 

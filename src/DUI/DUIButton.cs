@@ -1,6 +1,5 @@
 // DUIButton: a button of the game's library; the host presses it with OnPointerDown().
 // Layout: an Image on the button's own object (its `image`); no children needed.
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace DUI

@@ -2,7 +2,6 @@
 // Layout (children of the dialog):
 //   Input (Text)   the field: ShowDialog puts the given text in it, the player types into it (host: set PATH TEXT)
 //   OK (Button)    hides the dialog, then passes the field's text to onSubmit; an empty field just closes it
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace DUI

@@ -137,6 +137,18 @@ namespace DUI
 		{
 		}
 
+		// A copy of a row template (a child of this panel), named and placed i rows below the template.
+		protected T CopyRow<T>(T template, string name, int i) where T : Component
+		{
+			T copy = Instantiate(template);
+			copy.name = name;
+			RectTransform rect = copy.GetComponent<RectTransform>(), from = template.GetComponent<RectTransform>();
+			rect.SetParent(transform);
+			rect.localScale = new Vector3(1, 1, 1);
+			rect.anchoredPosition = new Vector2(from.anchoredPosition.x, from.anchoredPosition.y - i * from.sizeDelta.y);
+			return copy;
+		}
+
 		// Nothing runs per frame: showing and hiding are immediate. Panels override it for their own work.
 		protected virtual void Update()
 		{

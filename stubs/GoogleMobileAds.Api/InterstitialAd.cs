@@ -26,18 +26,8 @@ namespace GoogleMobileAds.Api
 		{
 			if (destroyed)
 				return;
-			if (MobileAds.unavailable)
-			{
-				loaded = false;
-				Debug.Log("[ads] AdMob interstitial " + adUnitId + ": no fill");
-				if (OnAdFailedToLoad != null)
-					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-				return;
-			}
-			loaded = true;
-			Debug.Log("[ads] AdMob interstitial " + adUnitId + ": loaded");
-			if (OnAdLoaded != null)
-				OnAdLoaded(this, EventArgs.Empty);
+			loaded = !MobileAds.unavailable;
+			MobileAds.Answer(this, "AdMob interstitial " + adUnitId, loaded, OnAdLoaded, OnAdFailedToLoad);
 		}
 
 		public bool IsLoaded() { return loaded && !destroyed; }

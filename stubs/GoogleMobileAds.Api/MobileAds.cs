@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads (AdMob) plugin's shared parts: the `unavailable` switch (only tests set it; ads then fail to load), requests and event arguments.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -8,11 +9,21 @@ namespace GoogleMobileAds.Api
 	{
 		// Tests only: every ad fails to load (OnAdFailedToLoad) and none is ever loaded.
 		public static bool unavailable;
+
+		// An ad's LoadAd answers at once: OnAdLoaded when loaded, else OnAdFailedToLoad.
+		internal static void Answer(object ad, string what, bool loaded, EventHandler<EventArgs> onLoaded, EventHandler<AdFailedToLoadEventArgs> onFailed)
+		{
+			Debug.Log("[ads] " + what + (loaded ? ": loaded" : ": no fill"));
+			if (loaded && onLoaded != null)
+				onLoaded(ad, EventArgs.Empty);
+			else if (!loaded && onFailed != null)
+				onFailed(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+		}
 	}
 
 	public enum Gender
 	{
-		Unknown, Male, Female
+		Male
 	}
 
 	public class AdFailedToLoadEventArgs : EventArgs
@@ -20,11 +31,7 @@ namespace GoogleMobileAds.Api
 		public string Message { get; set; }
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
+	public class Reward : EventArgs { }
 
 	// What the game asks for; the stand-in serves the same ad whatever it asks.
 	public class AdRequest

@@ -26,18 +26,8 @@ namespace GoogleMobileAds.Api
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
 			this.adUnitId = adUnitId;
-			if (MobileAds.unavailable)
-			{
-				loaded = false;
-				Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": no fill");
-				if (OnAdFailedToLoad != null)
-					OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-				return;
-			}
-			loaded = true;
-			Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": loaded");
-			if (OnAdLoaded != null)
-				OnAdLoaded(this, EventArgs.Empty);
+			loaded = !MobileAds.unavailable;
+			MobileAds.Answer(this, "AdMob rewarded video " + adUnitId, loaded, OnAdLoaded, OnAdFailedToLoad);
 		}
 
 		public bool IsLoaded() { return loaded; }
@@ -56,7 +46,7 @@ namespace GoogleMobileAds.Api
 			{
 				Debug.Log("[ads] AdMob rewarded video " + adUnitId + ": watched, reward given, closed");
 				if (OnAdRewarded != null)
-					OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+					OnAdRewarded(this, new Reward());
 				if (OnAdClosed != null)
 					OnAdClosed(this, EventArgs.Empty);
 			});

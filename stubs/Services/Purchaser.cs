@@ -7,11 +7,8 @@ public class Purchaser : MonoBehaviour
 	// Tests only: the next purchase is paid (then it resets).
 	public static bool nextPurchasePaid;
 
-	public bool initialized { get; private set; }
-
 	public void Init()
 	{
-		initialized = true;
 		Debug.Log("[billing] store ready (stand-in: purchases are not paid)");
 	}
 

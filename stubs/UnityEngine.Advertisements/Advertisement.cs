@@ -26,8 +26,6 @@ namespace UnityEngine.Advertisements
 
 		public static bool IsReady(string placementId) { return !unavailable && !isShowing; }
 
-		public static void Show(string placementId) { Show(placementId, null); }
-
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			Action<ShowResult> callback = showOptions != null ? showOptions.resultCallback : null;

@@ -7,23 +7,13 @@ namespace UnityEngine.Events
 
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	public abstract class UnityEventBase
-	{
-		// How many listeners are added now.
-		public abstract int listenerCount { get; }
-
-		public abstract void RemoveAllListeners();
-	}
+	public abstract class UnityEventBase { }
 
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 
-		public override int listenerCount { get { return listeners.Count; } }
-
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public override void RemoveAllListeners() { listeners.Clear(); }
 
 		// A listener added or removed while invoking takes effect from the next Invoke.
 		public void Invoke()
@@ -37,11 +27,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
-		public override int listenerCount { get { return listeners.Count; } }
-
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-		public override void RemoveAllListeners() { listeners.Clear(); }
 
 		public void Invoke(T0 arg0)
 		{

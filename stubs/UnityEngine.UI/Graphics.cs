@@ -18,13 +18,7 @@ namespace UnityEngine.UI
 			get { return transform as RectTransform ?? GetComponent<RectTransform>(); }
 		}
 
-		// The alpha the last CrossFadeAlpha faded to (1 until faded); the fade is immediate.
-		public float canvasAlpha { get; private set; } = 1f;
-
-		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-		{
-			canvasAlpha = alpha;
-		}
+		public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
 	}
 
 	public abstract class MaskableGraphic : Graphic
@@ -40,8 +34,6 @@ namespace UnityEngine.UI
 			get { return content; }
 			set { content = value ?? ""; }
 		}
-
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : MaskableGraphic

@@ -8,9 +8,6 @@ namespace UnityEngine.UI
 	{
 		Image targetImage;
 
-		// The selected control (Select), as the event system would keep it.
-		public static Selectable currentSelected { get; private set; }
-
 		public bool interactable { get; set; } = true;
 
 		// The control's image: the one set, else the Image on the same object.
@@ -20,10 +17,7 @@ namespace UnityEngine.UI
 			set { targetImage = value; }
 		}
 
-		public virtual void Select()
-		{
-			currentSelected = this;
-		}
+		public virtual void Select() { }
 	}
 
 	public class Button : Selectable
@@ -87,12 +81,6 @@ namespace UnityEngine.UI
 				current = v;
 				onValueChanged.Invoke(v);
 			}
-		}
-
-		public float normalizedValue
-		{
-			get { return maxValue == minValue ? 0f : (current - minValue) / (maxValue - minValue); }
-			set { this.value = minValue + value * (maxValue - minValue); }
 		}
 	}
 }

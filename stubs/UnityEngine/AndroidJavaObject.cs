@@ -1,4 +1,4 @@
-// Stand-in for Unity's AndroidJavaObject/AndroidJavaClass: there is no Java here; every call is recorded on the object and written to the log.
+// Stand-in for Unity's AndroidJavaObject/AndroidJavaClass: there is no Java here; every call is written to the log.
 // An android.content.Intent describes itself by its action, type and extras, so a logged startActivity shows the whole share intent.
 using System;
 using System.Collections.Generic;
@@ -18,7 +18,6 @@ namespace UnityEngine
 		};
 
 		readonly string description;
-		readonly List<string> callList = new List<string>();
 		string action;
 		string mimeType;
 		readonly List<KeyValuePair<string, object>> extras = new List<KeyValuePair<string, object>>();
@@ -38,9 +37,6 @@ namespace UnityEngine
 
 		public string className { get; }
 
-		// Every call made on this object, as logged.
-		public IList<string> calls { get { return callList.AsReadOnly(); } }
-
 		public void Call(string methodName, params object[] args)
 		{
 			Record(methodName, args);
@@ -52,11 +48,6 @@ namespace UnityEngine
 			return Result<ReturnType>(call);
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			Record(methodName, args);
-		}
-
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			string call = Record(methodName, args);
@@ -66,7 +57,6 @@ namespace UnityEngine
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			string field = className + "." + fieldName;
-			callList.Add(field);
 			if (typeof(FieldType) == typeof(string))
 			{
 				string value;
@@ -93,7 +83,6 @@ namespace UnityEngine
 			else if (methodName == "putExtra" && args.Length > 1)
 				extras.Add(new KeyValuePair<string, object>(Convert.ToString(args[0]), args[1]));
 			string call = methodName + "(" + Args(args) + ")";
-			callList.Add(call);
 			Debug.Log("[android] " + description + "." + call);
 			return description + "." + call;
 		}

@@ -18,14 +18,7 @@ namespace UnityEngine
 	{
 		Keyframe[] m_Keys = new Keyframe[0];
 
-		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-		// A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
 
 		// The keys in time order (a copy).
 		public Keyframe[] keys
@@ -37,19 +30,6 @@ namespace UnityEngine
 				list.Sort((a, b) => a.time.CompareTo(b.time));
 				m_Keys = list.ToArray();
 			}
-		}
-
-		public int length { get { return m_Keys.Length; } }
-
-		// Adds a key and returns its index in time order.
-		public int AddKey(float time, float value)
-		{
-			var list = new List<Keyframe>(m_Keys);
-			int i = 0;
-			while (i < list.Count && list[i].time <= time) i++;
-			list.Insert(i, new Keyframe(time, value));
-			m_Keys = list.ToArray();
-			return i;
 		}
 
 		// The value at `time`; 0 for a curve without keys.

@@ -4,14 +4,13 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		public int samples { get; private set; }
-		public int channels { get; private set; } = 1;
 		public int frequency { get; private set; } = 44100;
 
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			var clip = new AudioClip { samples = lengthSamples, channels = channels, frequency = frequency };
+			var clip = new AudioClip { samples = lengthSamples, frequency = frequency };
 			clip.name = name;
 			return clip;
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioSource: no sound, only play state (by the clip's length in unscaled game time), volume and the last one-shot.
+// Stand-in for Unity's AudioSource: no sound, only play state (by the clip's length in unscaled game time), volume and a count of one-shots.
 namespace UnityEngine
 {
 	public sealed class AudioSource : Behaviour
@@ -14,9 +14,7 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 
-		// The last clip given to PlayOneShot, its volume scale, and how many one-shots were played.
-		public AudioClip lastOneShot { get; private set; }
-		public float lastOneShotVolumeScale { get; private set; }
+		// How many one-shots were played.
 		public int oneShotCount { get; private set; }
 
 		float played { get { return startOffset + (Time.realtimeSinceStartup - startedAt) * pitch; } }
@@ -24,25 +22,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return playing && !paused && clip != null && (loop || played < clip.length); }
-		}
-
-		// Playback position in seconds within the clip.
-		public float time
-		{
-			get
-			{
-				if (clip == null || !playing)
-					return 0f;
-				float t = paused ? startOffset : played;
-				if (clip.length <= 0f)
-					return 0f;
-				return loop ? t % clip.length : System.Math.Min(t, clip.length);
-			}
-			set
-			{
-				startOffset = value;
-				startedAt = Time.realtimeSinceStartup;
-			}
 		}
 
 		public void Play()
@@ -77,14 +56,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip == null)
 				return;
-			lastOneShot = clip;
-			lastOneShotVolumeScale = volumeScale;
 			oneShotCount++;
 		}
 	}

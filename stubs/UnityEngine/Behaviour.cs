@@ -1,8 +1,4 @@
 // Stand-in for Unity's Behaviour: the enabled switch (scripts get OnEnable/OnDisable when it changes while active).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Behaviour : Component
@@ -19,7 +15,5 @@ namespace UnityEngine
 				if (this is MonoBehaviour mb) Scene.Reconcile(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledField && go != null && go.activeInHierarchy; } }
 	}
 }

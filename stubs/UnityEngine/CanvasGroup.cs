@@ -1,4 +1,4 @@
-// Stand-in for Unity's CanvasGroup: holds the group's alpha (0..1), interactable and blocksRaycasts.
+// Stand-in for Unity's CanvasGroup: holds the group's alpha (0..1).
 namespace UnityEngine
 {
 	public sealed class CanvasGroup : Component
@@ -10,8 +10,5 @@ namespace UnityEngine
 			get { return groupAlpha; }
 			set { groupAlpha = value < 0f ? 0f : value > 1f ? 1f : value; }
 		}
-
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 }

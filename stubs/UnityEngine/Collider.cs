@@ -1,6 +1,4 @@
 // Stand-in for Unity's 3D colliders: the game only finds them to remove them, so they hold nothing.
-using System;
-
 namespace UnityEngine
 {
 	public class Collider : Component { }

@@ -43,7 +43,7 @@ namespace UnityEngine
 		// The shape in world space (the base collider has none: a point at the object).
 		internal virtual Physics2D.Shape WorldShape()
 		{
-			return Physics2D.Shape.Circle(this, transform.TransformPoint(m_Offset), 0f);
+			return Physics2D.Shape.Circle(transform.TransformPoint(m_Offset), 0f);
 		}
 
 		// Area in world units, for Rigidbody2D.useAutoMass.
@@ -64,7 +64,7 @@ namespace UnityEngine
 			float hx = m_Size.x / 2f, hy = m_Size.y / 2f;
 			var corners = new[] { WorldPoint(m, new Vector2(-hx, -hy)), WorldPoint(m, new Vector2(hx, -hy)),
 				WorldPoint(m, new Vector2(hx, hy)), WorldPoint(m, new Vector2(-hx, hy)) };
-			return Physics2D.Shape.Polygons(this, new List<Vector2[]> { corners });
+			return Physics2D.Shape.Polygons(new List<Vector2[]> { corners });
 		}
 
 		internal override float WorldArea()
@@ -92,7 +92,7 @@ namespace UnityEngine
 
 		internal override Physics2D.Shape WorldShape()
 		{
-			return Physics2D.Shape.Circle(this, WorldPoint(transform.localToWorldMatrix, Vector2.zero), WorldRadius);
+			return Physics2D.Shape.Circle(WorldPoint(transform.localToWorldMatrix, Vector2.zero), WorldRadius);
 		}
 
 		internal override float WorldArea() { float r = WorldRadius; return (float)Math.PI * r * r; }
@@ -103,16 +103,6 @@ namespace UnityEngine
 	{
 		// A new polygon collider is a regular pentagon of radius 0.5 (Unity takes a sprite's outline or a default shape).
 		List<Vector2[]> m_Paths = new List<Vector2[]> { Pentagon() };
-
-		public int pathCount
-		{
-			get { return m_Paths.Count; }
-			set
-			{
-				while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]);
-				if (m_Paths.Count > value) m_Paths.RemoveRange(Math.Max(0, value), m_Paths.Count - Math.Max(0, value));
-			}
-		}
 
 		// Path 0; setting it makes it the only path.
 		public Vector2[] points
@@ -125,17 +115,11 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector2[] GetPath(int index)
-		{
-			if (index < 0 || index >= m_Paths.Count) throw new ArgumentOutOfRangeException("index", "Path " + index + " does not exist.");
-			return (Vector2[])m_Paths[index].Clone();
-		}
-
 		// Sets one path; paths up to `index` are added as needed.
 		public void SetPath(int index, Vector2[] points)
 		{
 			if (index < 0) throw new ArgumentOutOfRangeException("index");
-			if (index >= m_Paths.Count) pathCount = index + 1;
+			while (m_Paths.Count <= index) m_Paths.Add(new Vector2[0]);
 			m_Paths[index] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
 		}
 
@@ -151,7 +135,7 @@ namespace UnityEngine
 				paths.Add(world);
 			}
 			if (paths.Count == 0) return base.WorldShape();
-			return Physics2D.Shape.Polygons(this, paths);
+			return Physics2D.Shape.Polygons(paths);
 		}
 
 		internal override float WorldArea()
@@ -185,15 +169,13 @@ namespace UnityEngine
 			set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
 		}
 
-		public int pointCount { get { return m_Points.Length; } }
-
 		internal override Physics2D.Shape WorldShape()
 		{
 			if (m_Points.Length == 0) return base.WorldShape();
 			Matrix4x4 m = transform.localToWorldMatrix;
 			var world = new Vector2[m_Points.Length];
 			for (int i = 0; i < m_Points.Length; i++) world[i] = WorldPoint(m, m_Points[i]);
-			return Physics2D.Shape.Chain(this, world);
+			return Physics2D.Shape.Chain(world);
 		}
 	}
 }

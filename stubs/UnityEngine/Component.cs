@@ -1,6 +1,5 @@
-// Stand-in for Unity's Component: belongs to one GameObject; transform, gameObject, tag and the GetComponent* lookups pass through to it.
+// Stand-in for Unity's Component: belongs to one GameObject; transform, gameObject and the GetComponent* lookups pass through to it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,8 +13,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return go.transform; } }
 		public GameObject gameObject { get { return go; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) { return go.tag == tag; }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
@@ -25,6 +22,5 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void GetComponentsInChildren<T>(List<T> results) { go.GetComponentsInChildren(false, results); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's 2D effectors: they hold their settings; Physics2D does not apply them.
-using System;
-
 namespace UnityEngine
 {
 	public class Effector2D : Behaviour { }

@@ -2,7 +2,6 @@
 // UI objects: `new GameObject(name, typeof(RectTransform))`, or `new GameObject(name)` then AddComponent<RectTransform>(),
 // which replaces the plain Transform (keeping parent, children and local values).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,8 +12,6 @@ namespace UnityEngine
 		internal bool activeSelfField = true;
 		internal Scene scene;      // the scene this object belongs to (null: not loaded yet, or a prefab kept out of the scene)
 		internal bool dying;       // being destroyed: gets no more messages
-
-		public GameObject() : this("New Game Object") { }
 
 		// After a scene is loaded, a new object is a root of it (AddComponent then gives Awake/OnEnable at once);
 		// before Load it belongs to no scene until it is passed to Scene.Load (or parented under such an object).
@@ -146,8 +143,6 @@ namespace UnityEngine
 			Collect(list, includeInactive, false);
 			return list.ToArray();
 		}
-
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: the host sets the touch/mouse, keys and axes; the scene calls EndFrame after each frame.
+// Stand-in for Unity's Input: the host sets the touch/mouse and keys (axes read 0); the scene calls EndFrame after each frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,7 +9,6 @@ namespace UnityEngine
 		static bool mouseHeldLastFrame;
 		static Vector3 mousePos;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly Gyroscope gyroscope = new Gyroscope();
 
 		// Host side: hold (or release) the touch/left mouse button at a screen position in pixels.
@@ -25,12 +24,6 @@ namespace UnityEngine
 			keysDown.Add(key);
 		}
 
-		// Host side: an axis such as "Mouse ScrollWheel" reads this value until set back to 0.
-		public static void SetAxis(string axisName, float value)
-		{
-			axes[axisName] = value;
-		}
-
 		// Called by the scene at the end of every frame: key presses and button edges last one frame.
 		public static void EndFrame()
 		{
@@ -41,11 +34,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return mousePos; } }
 		public static Gyroscope gyro { get { return gyroscope; } }
 
-		public static float GetAxis(string axisName)
-		{
-			float value;
-			return axes.TryGetValue(axisName, out value) ? value : 0f;
-		}
+		public static float GetAxis(string axisName) { return 0f; }
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 

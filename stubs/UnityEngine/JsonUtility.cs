@@ -56,19 +56,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Sets the fields the text has on an existing object, without constructing it.
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (string.IsNullOrEmpty(json) || objectToOverwrite == null)
-				return;
-			using (JsonDocument doc = Parse(json))
-			{
-				if (doc.RootElement.ValueKind != JsonValueKind.Object)
-					throw new ArgumentException("JSON must represent an object type.");
-				Populate(doc.RootElement, objectToOverwrite);
-			}
-		}
-
 		static JsonDocument Parse(string json)
 		{
 			try

@@ -1,4 +1,4 @@
-// Stand-in for Unity's LayerMask: a bit mask of layers, and the project's layer names (Unity's built-in ones plus "Ignore" and "Player").
+// Stand-in for Unity's LayerMask: the project's layer names (Unity's built-in ones plus "Ignore" and "Player").
 using System;
 
 namespace UnityEngine
@@ -8,11 +8,6 @@ namespace UnityEngine
 	{
 		// The project's layers: Unity's built-in names, then the two user layers the game asks for (Player.SetIgnoreLayer).
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ignore", "Player" };
-
-		public int value;
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int intVal) { LayerMask m; m.value = intVal; return m; }
 
 		// The layer's number, or -1 for a name that is not a layer.
 		public static int NameToLayer(string layerName)

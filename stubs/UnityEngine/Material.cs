@@ -30,34 +30,17 @@ namespace UnityEngine
 			set { SetColor("_Color", value); }
 		}
 
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
-		public bool HasProperty(string name) { return values.ContainsKey(name); }
-
 		public void SetFloat(string name, float value) { Set(name, value); }
-		public float GetFloat(string name) { return Get(name, 0f); }
-
-		public void SetInt(string name, int value) { Set(name, (float)value); }
-		public int GetInt(string name) { return (int)Get(name, 0f); }
 
 		public void SetColor(string name, Color value) { Set(name, value); }
 		public Color GetColor(string name) { return Get(name, new Color(1f, 1f, 1f, 1f)); }
-
-		public void SetVector(string name, Vector3 value) { Set(name, value); }
-		public Vector3 GetVector(string name) { return Get(name, new Vector3(0f, 0f, 0f)); }
 
 		public void SetTexture(string name, Texture value) { Set(name, value); }
 		public Texture GetTexture(string name) { return Get<Texture>(name, null); }
 
 		public void SetTextureOffset(string name, Vector2 value) { Set(name + "_ST.offset", value); }
-		public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", new Vector2(0f, 0f)); }
 
 		public void SetTextureScale(string name, Vector2 value) { Set(name + "_ST.scale", value); }
-		public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", new Vector2(1f, 1f)); }
 
 		void Set(string name, object value)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Matrix4x4: a 4x4 matrix (mRowColumn fields) for transforms: TRS, product, inverse, point/vector transforms.
+// Stand-in for Unity's Matrix4x4: a 4x4 matrix (mRowColumn fields) for transforms: TRS, product, inverse, point transforms.
 using System;
 using System.Globalization;
 
@@ -13,16 +13,6 @@ namespace UnityEngine
 		public float m30, m31, m32, m33;
 
 		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				m.m00 = m.m11 = m.m22 = m.m33 = 1f;
-				return m;
-			}
-		}
 
 		public float this[int row, int column]
 		{
@@ -97,26 +87,6 @@ namespace UnityEngine
 				m00 * point.x + m01 * point.y + m02 * point.z + m03,
 				m10 * point.x + m11 * point.y + m12 * point.z + m13,
 				m20 * point.x + m21 * point.y + m22 * point.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 vector)
-		{
-			return new Vector3(
-				m00 * vector.x + m01 * vector.y + m02 * vector.z,
-				m10 * vector.x + m11 * vector.y + m12 * vector.z,
-				m20 * vector.x + m21 * vector.y + m22 * vector.z);
-		}
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 r = new Matrix4x4();
-				for (int i = 0; i < 4; i++)
-					for (int j = 0; j < 4; j++)
-						r[i, j] = this[j, i];
-				return r;
-			}
 		}
 
 		// Gauss-Jordan with partial pivoting; a singular matrix gives zero (as Unity).

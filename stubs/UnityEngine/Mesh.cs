@@ -8,7 +8,6 @@ namespace UnityEngine
 		Vector3[] _vertices = new Vector3[0];
 		Vector3[] _normals = new Vector3[0];
 		Vector2[] _uv = new Vector2[0];
-		Color[] _colors = new Color[0];
 		int[] _triangles = new int[0];
 		BoneWeight[] _boneWeights = new BoneWeight[0];
 		Matrix4x4[] _bindposes = new Matrix4x4[0];
@@ -17,7 +16,6 @@ namespace UnityEngine
 		public Vector3[] vertices { get { return Copy(_vertices); } set { _vertices = Copy(value); } }
 		public Vector3[] normals { get { return Copy(_normals); } set { _normals = Copy(value); } }
 		public Vector2[] uv { get { return Copy(_uv); } set { _uv = Copy(value); } }
-		public Color[] colors { get { return Copy(_colors); } set { _colors = Copy(value); } }
 		public BoneWeight[] boneWeights { get { return Copy(_boneWeights); } set { _boneWeights = Copy(value); } }
 		public Matrix4x4[] bindposes { get { return Copy(_bindposes); } set { _bindposes = Copy(value); } }
 
@@ -41,7 +39,6 @@ namespace UnityEngine
 			_vertices = new Vector3[0];
 			_normals = new Vector3[0];
 			_uv = new Vector2[0];
-			_colors = new Color[0];
 			_triangles = new int[0];
 			_boneWeights = new BoneWeight[0];
 			_bounds = new Bounds();
@@ -89,7 +86,6 @@ namespace UnityEngine
 			target._vertices = Copy(_vertices);
 			target._normals = Copy(_normals);
 			target._uv = Copy(_uv);
-			target._colors = Copy(_colors);
 			target._triangles = Copy(_triangles);
 			target._boneWeights = Copy(_boneWeights);
 			target._bindposes = Copy(_bindposes);

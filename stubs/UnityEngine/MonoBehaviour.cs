@@ -1,7 +1,6 @@
 // Stand-in for Unity's MonoBehaviour: the base of scripts; coroutines and Invoke timers run by the Scene's frame loop.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -24,7 +23,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { Scene.StopCoroutines(this, routine); }
 		public void StopAllCoroutines() { Scene.StopCoroutines(this, null); }
 
 		// Calls the named method (private too, no parameters) after `time` seconds of scaled game time, from the frame
@@ -33,8 +31,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Scene.CancelInvokes(this, null); }
 		public void CancelInvoke(string methodName) { Scene.CancelInvokes(this, methodName); }
-		public bool IsInvoking() { return Scene.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Scene.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

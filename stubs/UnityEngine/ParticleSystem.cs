@@ -1,10 +1,9 @@
-// Stand-in for Unity's ParticleSystem: no particles are simulated; it keeps its play state and counts the particles emitted since the last Clear.
+// Stand-in for Unity's ParticleSystem: no particles are simulated; it keeps its play state and counts the particles emitted.
 namespace UnityEngine
 {
 	public sealed class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool isStopped { get { return !isPlaying; } }
 		public int particleCount { get; private set; }
 
 		public void Emit(int count)
@@ -27,14 +26,6 @@ namespace UnityEngine
 		{
 			foreach (ParticleSystem ps in Systems(withChildren))
 				ps.isPlaying = false;
-		}
-
-		public void Clear() { Clear(true); }
-
-		public void Clear(bool withChildren)
-		{
-			foreach (ParticleSystem ps in Systems(withChildren))
-				ps.particleCount = 0;
 		}
 
 		ParticleSystem[] Systems(bool withChildren)

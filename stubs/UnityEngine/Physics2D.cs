@@ -96,8 +96,8 @@ namespace UnityEngine
 				if (!c.a.collider.isTrigger && !c.b.collider.isTrigger)
 				{
 					Vector2 va = Velocity(c.a), vb = Velocity(c.b);
-					c.forA = new Collision2D(c.a.collider, c.a.body, c.b.collider, c.b.body, vb - va, c.point, c.normal);
-					c.forB = new Collision2D(c.b.collider, c.b.body, c.a.collider, c.a.body, va - vb, c.point, -c.normal);
+					c.forA = new Collision2D(c.b.collider, c.b.body, vb - va, c.point, c.normal);
+					c.forB = new Collision2D(c.a.collider, c.a.body, va - vb, c.point, -c.normal);
 				}
 			foreach (Contact c in news)
 			{
@@ -166,9 +166,8 @@ namespace UnityEngine
 			foreach (Collider2D c in QueryColliders(layerMask))
 			{
 				float t;
-				Vector2 normal;
-				if (Raycast(c.WorldShape(), origin, dir, distance, out t, out normal))
-					hits.Add(new RaycastHit2D(c, origin + dir * t, normal, t, float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance));
+				if (Raycast(c.WorldShape(), origin, dir, distance, out t))
+					hits.Add(new RaycastHit2D(c, t));
 			}
 			hits.Sort((p, q) => p.distance.CompareTo(q.distance));
 			return hits.ToArray();
@@ -178,7 +177,7 @@ namespace UnityEngine
 		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers)
 		{
 			int count = 0;
-			Shape circle = Shape.Circle(null, point, radius);
+			Shape circle = Shape.Circle(point, radius);
 			foreach (Collider2D c in QueryColliders(layerMask))
 			{
 				if (count >= results.Length) break;
@@ -206,7 +205,6 @@ namespace UnityEngine
 		// A collider's outline in world space: a circle, closed polygons, or an open chain of segments.
 		internal sealed class Shape
 		{
-			internal Collider2D collider;
 			internal bool isCircle, isChain;
 			internal Vector2 center;
 			internal float radius;
@@ -215,18 +213,18 @@ namespace UnityEngine
 
 			internal Vector2 middle { get { return isCircle ? center : new Vector2((minX + maxX) / 2f, (minY + maxY) / 2f); } }
 
-			internal static Shape Circle(Collider2D collider, Vector2 center, float radius)
+			internal static Shape Circle(Vector2 center, float radius)
 			{
-				return new Shape { collider = collider, isCircle = true, center = center, radius = radius,
+				return new Shape { isCircle = true, center = center, radius = radius,
 					minX = center.x - radius, maxX = center.x + radius, minY = center.y - radius, maxY = center.y + radius };
 			}
 
-			internal static Shape Polygons(Collider2D collider, List<Vector2[]> paths) { return Outline(collider, paths, false); }
-			internal static Shape Chain(Collider2D collider, Vector2[] points) { return Outline(collider, new List<Vector2[]> { points }, true); }
+			internal static Shape Polygons(List<Vector2[]> paths) { return Outline(paths, false); }
+			internal static Shape Chain(Vector2[] points) { return Outline(new List<Vector2[]> { points }, true); }
 
-			static Shape Outline(Collider2D collider, List<Vector2[]> paths, bool chain)
+			static Shape Outline(List<Vector2[]> paths, bool chain)
 			{
-				var s = new Shape { collider = collider, isChain = chain, paths = paths,
+				var s = new Shape { isChain = chain, paths = paths,
 					minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue };
 				foreach (Vector2[] path in paths)
 					foreach (Vector2 p in path)
@@ -358,10 +356,9 @@ namespace UnityEngine
 			return n.sqrMagnitude > 0f ? n : Vector2.up;
 		}
 
-		static bool Raycast(Shape s, Vector2 origin, Vector2 dir, float maxDistance, out float t, out Vector2 normal)
+		static bool Raycast(Shape s, Vector2 origin, Vector2 dir, float maxDistance, out float t)
 		{
 			t = 0f;
-			normal = -dir;
 			if (s.Contains(origin)) return true;
 			if (s.isCircle)
 			{
@@ -370,9 +367,7 @@ namespace UnityEngine
 				float disc = b * b - c;
 				if ((c > 0f && b > 0f) || disc < 0f) return false;
 				t = Math.Max(0f, -b - (float)Math.Sqrt(disc));
-				if (t > maxDistance) return false;
-				normal = (origin + dir * t - s.center).normalized;
-				return true;
+				return t <= maxDistance;
 			}
 			bool hit = false;
 			t = float.MaxValue;
@@ -385,8 +380,6 @@ namespace UnityEngine
 				float along = CrossZ(w, edge) / denom, u = CrossZ(w, dir) / denom;
 				if (along < 0f || along > maxDistance || u < 0f || u > 1f || along >= t) continue;
 				t = along;
-				Vector2 n = new Vector2(edge.y, -edge.x).normalized;
-				normal = Vector2.Dot(n, dir) <= 0f ? n : -n;
 				hit = true;
 			}
 			return hit;

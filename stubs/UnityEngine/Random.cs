@@ -1,6 +1,4 @@
 // Stand-in for Unity's Random: System.Random behind Unity's calls; InitState(seed) makes runs repeatable.
-using System;
-
 namespace UnityEngine
 {
 	public static class Random
@@ -21,17 +19,6 @@ namespace UnityEngine
 			if (max > min) return rng.Next(min, max);
 			if (max < min) return rng.Next(max + 1, min + 1);
 			return min;
-		}
-
-		// A random point inside (or on) the circle of radius 1.
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double angle = rng.NextDouble() * 2.0 * Math.PI;
-				float r = (float)Math.Sqrt(value);
-				return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-			}
 		}
 	}
 }

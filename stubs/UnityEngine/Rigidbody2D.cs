@@ -7,23 +7,21 @@ namespace UnityEngine
 
 	public enum CollisionDetectionMode2D { Discrete, Continuous }
 
-	// The body's place is its transform's: position and rotation read and write the transform, so a body that is the child
+	// The body's place is its transform's: position reads and writes the transform, so a body that is the child
 	// of another moves with it and adds its own motion.
 	public sealed class Rigidbody2D : Component
 	{
-		float m_Mass = 1f, m_LinearDrag, m_AngularDrag = 0.05f, m_GravityScale = 1f;
+		float m_Mass = 1f, m_AngularDrag = 0.05f, m_GravityScale = 1f;
 		float m_Inertia = -1f;   // below 0: worked out from the colliders
-		bool m_IsKinematic, m_Simulated = true, m_UseAutoMass, m_FreezeRotation;
+		bool m_IsKinematic, m_Simulated = true, m_UseAutoMass;
 		Vector2 m_Velocity;
 		float m_AngularVelocity;
 		CollisionDetectionMode2D m_CollisionDetection;
 
 		// Pending until the next step; a new copy starts awake and with nothing pending.
 		[NonSerialized] Vector2 force;
-		[NonSerialized] float torque;
-		[NonSerialized] bool sleeping, moving, rotating;
+		[NonSerialized] bool sleeping, moving;
 		[NonSerialized] Vector2 moveTarget;
-		[NonSerialized] float rotationTarget;
 		[NonSerialized] Vector2 stepVelocity;   // of the last MovePosition step
 		[NonSerialized] bool movedLastStep;
 
@@ -31,13 +29,6 @@ namespace UnityEngine
 		{
 			get { return transform.position; }
 			set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
-		}
-
-		// Degrees about z.
-		public float rotation
-		{
-			get { return transform.eulerAngles.z; }
-			set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
 		}
 
 		public Vector2 velocity
@@ -88,13 +79,10 @@ namespace UnityEngine
 			set { m_Inertia = Math.Max(value, 0f); }
 		}
 
-		public float drag { get { return m_LinearDrag; } set { m_LinearDrag = Math.Max(value, 0f); } }
-		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = Math.Max(value, 0f); } }
 		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
 		public bool useAutoMass { get { return m_UseAutoMass; } set { m_UseAutoMass = value; } }
-		public bool freezeRotation { get { return m_FreezeRotation; } set { m_FreezeRotation = value; } }
 		public CollisionDetectionMode2D collisionDetectionMode { get { return m_CollisionDetection; } set { m_CollisionDetection = value; } }
 
 		// Force: applied over the next step. Impulse: changes the velocity at once.
@@ -102,17 +90,6 @@ namespace UnityEngine
 		{
 			if (mode == ForceMode2D.Impulse) m_Velocity += force / mass;
 			else this.force += force;
-			sleeping = false;
-		}
-
-		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-		{
-			if (mode == ForceMode2D.Impulse)
-			{
-				float i = inertia;
-				if (i > 0f) m_AngularVelocity += torque / i * Mathf.Rad2Deg;
-			}
-			else this.torque += torque;
 			sleeping = false;
 		}
 
@@ -124,25 +101,14 @@ namespace UnityEngine
 			sleeping = false;
 		}
 
-		public void MoveRotation(float angle)
-		{
-			rotating = true;
-			rotationTarget = angle;
-			sleeping = false;
-		}
-
-		// Stops the body (velocity, forces) until something moves it again (velocity, force, MovePosition, WakeUp).
+		// Stops the body (velocity, forces) until something moves it again (velocity, force, MovePosition).
 		public void Sleep()
 		{
 			sleeping = true;
 			m_Velocity = Vector2.zero;
 			m_AngularVelocity = 0f;
 			force = Vector2.zero;
-			torque = 0f;
 		}
-
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
 
 		// One physics step: forces, gravity and drag change the velocities of a dynamic body; then the body moves by its
 		// velocity (kinematic ones too) or to its MovePosition target.
@@ -154,14 +120,9 @@ namespace UnityEngine
 			{
 				float m = mass;
 				m_Velocity += (Physics2D.gravity * m_GravityScale + force / m) * dt;
-				float i = inertia;
-				if (i > 0f) m_AngularVelocity += torque / i * Mathf.Rad2Deg * dt;
-				m_Velocity *= 1f / (1f + dt * m_LinearDrag);
 				m_AngularVelocity *= 1f / (1f + dt * m_AngularDrag);
 			}
 			force = Vector2.zero;
-			torque = 0f;
-			if (m_FreezeRotation) m_AngularVelocity = 0f;
 
 			if (moving)
 			{
@@ -177,12 +138,7 @@ namespace UnityEngine
 				transform.position = new Vector3(p.x + m_Velocity.x * dt, p.y + m_Velocity.y * dt, p.z);
 			}
 
-			if (rotating)
-			{
-				rotating = false;
-				rotation = rotationTarget;
-			}
-			else if (m_AngularVelocity != 0f)
+			if (m_AngularVelocity != 0f)
 				transform.rotation = Quaternion.AngleAxis(m_AngularVelocity * dt, Vector3.forward) * transform.rotation;
 		}
 

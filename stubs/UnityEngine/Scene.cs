@@ -379,14 +379,6 @@ namespace UnityEngine
 					t.cancelled = true;
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (Timer t in timers)
-				if (!t.cancelled && t.owner == owner && (method == null || t.method == method))
-					return true;
-			return false;
-		}
-
 		static void RunInvokes()
 		{
 			foreach (Timer t in timers.ToArray())

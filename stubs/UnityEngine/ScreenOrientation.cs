@@ -3,6 +3,6 @@ namespace UnityEngine
 {
 	public enum ScreenOrientation
 	{
-		Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5
+		Portrait = 1, AutoRotation = 5
 	}
 }

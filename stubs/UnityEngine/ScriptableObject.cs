@@ -1,7 +1,5 @@
 // Stand-in for Unity's ScriptableObject: a plain data object made with CreateInstance (Awake/OnEnable called if it has them).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
 		public Mesh sharedMesh { get; set; }
 		public Bounds localBounds { get; set; }
 		public bool updateWhenOffscreen { get; set; }

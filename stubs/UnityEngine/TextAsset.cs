@@ -5,11 +5,9 @@ namespace UnityEngine
 	{
 		readonly string content;
 
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text ?? ""; }
 
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 
 		public override string ToString() { return content; }
 	}

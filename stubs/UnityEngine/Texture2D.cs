@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		public TextureFormat format { get; private set; }
 
-		Texture2D() : this(2, 2) { }
-
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -49,23 +47,6 @@ namespace UnityEngine
 			Store(Pixels, y * width + x, color.r, color.g, color.b, color.a);
 		}
 
-		public Color[] GetPixels()
-		{
-			var result = new Color[width * height];
-			byte[] p = Pixels;
-			for (int i = 0; i < result.Length; i++)
-				result[i] = new Color(p[i * 4] / 255f, p[i * 4 + 1] / 255f, p[i * 4 + 2] / 255f, p[i * 4 + 3] / 255f);
-			return result;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			byte[] p = Pixels;
-			int n = Math.Min(colors.Length, width * height);
-			for (int i = 0; i < n; i++)
-				Store(p, i, colors[i].r, colors[i].g, colors[i].b, colors[i].a);
-		}
-
 		public void SetPixels32(Color32[] colors)
 		{
 			byte[] p = Pixels;
@@ -91,13 +72,6 @@ namespace UnityEngine
 
 		// Pixels are used as soon as they are set; Apply uploads nothing.
 		public void Apply() { }
-
-		public void Resize(int width, int height)
-		{
-			this.width = Math.Max(1, width);
-			this.height = Math.Max(1, height);
-			rgba = null;
-		}
 
 		public byte[] EncodeToPNG()
 		{

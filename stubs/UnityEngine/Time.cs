@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
 		public static float time { get { return (float)(inFixedStep ? _fixedTime : _time); } }
 		public static float unscaledTime { get { return (float)_unscaledTime; } }
-		public static float fixedTime { get { return (float)_fixedTime; } }
 		public static float realtimeSinceStartup { get { return (float)_unscaledTime; } }
 		public static int frameCount { get { return _frameCount; } }
 

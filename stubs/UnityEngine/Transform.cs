@@ -37,10 +37,6 @@ namespace UnityEngine
 		// Product of the scales up the hierarchy (exact when parents are not rotated against their scale, as in Unity).
 		public Vector3 lossyScale { get { return parentField == null ? ls : Scale(parentField.lossyScale, ls); } }
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 v = lp + lr * Scale(ls, position);
@@ -69,7 +65,6 @@ namespace UnityEngine
 
 		// ---- hierarchy ----
 		public Transform parent { get { return parentField; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
@@ -136,7 +131,6 @@ namespace UnityEngine
 			s.Insert(Math.Max(0, Math.Min(index, s.Count)), me);
 		}
 
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		// ---- find ----
