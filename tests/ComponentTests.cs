@@ -98,7 +98,9 @@ public class ComponentTests : IDisposable
 		Vector2[] points = bounds.GetComponent<EdgeCollider2D>().points;
 		Assert.Equal(5, points.Length);
 		Near(new Vector2(x, y), points[0], 0.001f);
+		Near(new Vector2(-x, y), points[1], 0.001f);
 		Near(new Vector2(-x, -y), points[2], 0.001f);
+		Near(new Vector2(x, -y), points[3], 0.001f);
 		Assert.Equal(points[0], points[4]);
 		Assert.True(bounds.GetComponent<Rigidbody2D>().isKinematic);
 		move.DestroyBounds();

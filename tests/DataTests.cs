@@ -35,6 +35,9 @@ public class DataTests
 		hinge.anchor = new Vector2(0.5f, 0);
 		hinge.limits = new JointAngleLimits2D { min = -10, max = 20 };
 		hinge.useLimits = true;
+		hinge.connectedAnchor = new Vector2(0, 1);
+		hinge.motor = new JointMotor2D { motorSpeed = 30, maxMotorTorque = 5 };
+		hinge.useMotor = true;
 		var hingeState = new SCHingeJoint2D(hinge);
 
 		PolygonCollider2D collider = go.AddComponent<PolygonCollider2D>();
@@ -46,7 +49,9 @@ public class DataTests
 		SkinnedMeshRenderer skin = go.AddComponent<SkinnedMeshRenderer>();
 		Transform bone = new GameObject("bone").transform;
 		bone.localPosition = new Vector3(0, 1, 0);
-		skin.bones = new[] { bone };
+		Transform bone2 = new GameObject("bone2").transform;
+		bone2.localPosition = new Vector3(2, 0, 0);
+		skin.bones = new[] { bone, bone2 };
 		var skinState = new SCSkinnedMesh(skin);
 
 		t.localPosition = Vector3.zero;
@@ -55,9 +60,12 @@ public class DataTests
 		hinge.anchor = Vector2.zero;
 		hinge.limits = new JointAngleLimits2D();
 		hinge.useLimits = false;
+		hinge.connectedAnchor = Vector2.zero;
+		hinge.motor = new JointMotor2D();
+		hinge.useMotor = false;
 		collider.points = new[] { new Vector2(5, 5), new Vector2(6, 5), new Vector2(5, 6), new Vector2(6, 6) };
 		collider.sharedMaterial.bounciness = collider.sharedMaterial.friction = 0;
-		bone.localPosition = Vector3.zero;
+		bone.localPosition = bone2.localPosition = Vector3.zero;
 
 		transformState.Process(t);
 		hingeState.Process(go);
@@ -70,10 +78,15 @@ public class DataTests
 		Assert.Equal(-10f, hinge.limits.min);
 		Assert.Equal(20f, hinge.limits.max);
 		Assert.True(hinge.useLimits);
+		Assert.Equal(new Vector2(0, 1), hinge.connectedAnchor);
+		Assert.Equal(30f, hinge.motor.motorSpeed);
+		Assert.Equal(5f, hinge.motor.maxMotorTorque);
+		Assert.True(hinge.useMotor);
 		Assert.Equal(outline, collider.points);
 		Assert.Equal(0.3f, collider.sharedMaterial.bounciness);
 		Assert.Equal(0.7f, collider.sharedMaterial.friction);
 		Assert.Equal(new Vector3(0, 1, 0), bone.localPosition);
+		Assert.Equal(new Vector3(2, 0, 0), bone2.localPosition);
 
 		var stack = new SCStack(3);
 		stack.Add(transformState, "transform");

@@ -16,6 +16,7 @@ public class GameJobTests
 		{
 			Assert.True(Game.loaded);
 			Assert.True(Game.UI.homeMenu.hidden);
+			Assert.True(Camera.main.GetComponents<AudioSource>()[1].oneShotCount > 0, "the intro has played");
 			s.Run("wait 1.5");
 			Assert.True(s.Shows(Game.UI.homeMenu));
 			Assert.True(Game.UI.settingsMenu.hidden && Game.UI.shopMenu.hidden && Game.UI.dialog.hidden);
@@ -98,12 +99,23 @@ public class GameJobTests
 	{
 		using (var s = new GameSession())
 		{
+			Game.playerStats.skills.First(k => k.type == Orb.OrbType.Shield).level = 2;
 			s.Run("click UI/HomeMenu/play_button", "wait 2.5");
-			int health = Game.Player.health;
+			int health = Game.Player.health, armor = Game.Player.armor;
 			OrbAhead(Game.OrbManager.heart);
+			OrbAhead(Game.OrbManager.armor);
 			s.Run("wait 0.2");
 			Assert.Equal(health + 1, Game.Player.health);
 			Assert.Equal((health + 1).ToString(), s.Text("PlayCanvas/PlayScreen/lifes_text"));
+			Assert.Equal(armor + 1, Game.Player.armor);
+
+			OrbAhead(Game.OrbManager.magnet);
+			s.Run("wait 0.2");
+			Orb gem = OrbAhead(Game.OrbManager.gem);
+			gem.cachedTransform.localPosition += new Vector3(-Game.Player.velocity.y, Game.Player.velocity.x).normalized * 5f;
+			Vector3 at = gem.cachedTransform.localPosition;   // beyond the passive pull, within the magnet's
+			s.Run("wait 0.1");
+			Assert.NotEqual(at, gem.cachedTransform.localPosition);
 
 			Orb shield = OrbAhead(Game.OrbManager.shield);
 			s.Run("wait 0.2");
@@ -259,8 +271,10 @@ public class GameJobTests
 			Assert.Same(Game.objectiveStats.currentObjectives[2], Game.UI.pauseObjectives.thirdBar.objective);
 			Assert.Equal(Game.objectiveStats.currentObjectives[0].description, s.Text("PlayCanvas/PauseMenu/Objectives/first_dUIObjectiveBar/name_text"));
 			int distance = Game.runStats.distance;
+			Vector2 position = Game.Player.position2;
 			s.Run("wait 1");
 			Assert.Equal(distance, Game.runStats.distance);
+			Assert.Equal(position, Game.Player.position2);
 
 			s.Run("click PlayCanvas/PauseMenu/muteMusic_dUIToggle");
 			Assert.True(Game.data.soundSettings.muteMusic);
@@ -301,7 +315,10 @@ public class GameJobTests
 	{
 		using (var s = new GameSession())
 		{
-			PlayARun(s, 10);
+			PlayARun(s, 10);   // two completed: with the three current, one page
+			s.Run("click UI/EndSessionMenu/goHome_button", "wait 1", "click UI/HomeMenu/info_button", "wait 0.5");
+			Assert.Equal("1/1", s.Text("UI/InfoMenu/pageNumber_text"));
+			s.Run("click UI/back_button", "wait 0.5");
 			PlayARun(s, 10);
 			ObjectiveStats objectives = Game.objectiveStats;
 			Assert.Equal(3, objectives.completedObjectives.Count);   // travel 150 m, 37.5 m in one run, 30 m without a hit
@@ -505,6 +522,12 @@ public class GameJobTests
 			Assert.Equal(0.9f, s.host.FindPath("UI/SettingsMenu/effectsVolume_slider").GetComponent<UnityEngine.UI.Slider>().value);
 			Assert.Equal("ИГРАТЬ", s.Text("UI/HomeMenu/play_button/label"));
 			Assert.True(File.Exists(oldSave));
+
+			s.Run("click UI/HomeMenu/play_button", "wait 1", "key Escape", "click PlayCanvas/PauseMenu/homeMenu_button", "wait 0.5");
+			s.Answer("Yes");
+			int distance = Game.playerStats.totalDistance;   // the run's metres, saved by going home
+			s.Restart(quit: false);
+			Assert.Equal(distance, Game.playerStats.totalDistance);
 		}
 	}
 

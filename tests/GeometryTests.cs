@@ -414,6 +414,15 @@ public class GeometryTests
 		Assert.Equal(0.6f, bw.weight1, 4);
 		Assert.Equal(0.1f, bw.weight2, 4);
 		Assert.Equal(0f, bw.weight3, 4);
+		float[] start = { 0.4f, 0.3f, 0.2f, 0.1f };
+		for (int b = 0; b < 4; b++)   // whichever bone is changed, the other three share the change
+		{
+			BoneWeight w = before;
+			Bone.ChangeWeight(b, 0.7f, ref w);
+			float[] got = { w.weight0, w.weight1, w.weight2, w.weight3 };
+			for (int i = 0; i < 4; i++)
+				Assert.Equal(i == b ? 0.7f : start[i] - (0.7f - start[b]) / 3, got[i], 4);
+		}
 
 		// Each edited weight in turn is taken and its change shared among the other three.
 		BoneWeight normalized = Bone.NormalizedWeight(bw, before);
@@ -462,6 +471,7 @@ public class GeometryTests
 		Vector2 twiceJoint = spawner.GetPosition(36) + spawner.GetPosition(72);
 		for (int i = 37; i < 72; i++)
 			Near(twiceJoint, spawner.GetPosition(i) + spawner.GetPosition(i + 36), 2);
+		Assert.Equal(step, Vector2.Distance(spawner.GetPosition(71), spawner.GetPosition(107)), 2);   // the joint: both circles end there
 
 		// With lines always wanted, they alternate with circles (never two in a row).
 		SpawnSequence random = Spawner.RandomSequence(3, 6, 0.1f, 0.2f, 1f);

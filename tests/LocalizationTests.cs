@@ -36,6 +36,7 @@ public class LocalizationTests
 			Local.SwitchLang();
 			Assert.Equal(Lang.RU, Local.currentLang);
 			Assert.Equal("ИГРАТЬ", play.text);
+			Assert.Equal("УСКОРЕНИЕ", host.FindPath("UI/SkillMenu/skill2_bar/infopanel/name_text").GetComponent<Text>().text);   // panels too
 			Assert.Equal(Lang.RU, Game.data.lang);
 
 			// The language was saved: the next start comes up in Russian.

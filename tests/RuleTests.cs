@@ -74,6 +74,11 @@ public class RuleTests : IDisposable
 		Assert.Equal(new[] { 0, 1 }, new[] { player.armor, player.health });
 		Assert.False(player.dead);
 
+		Hit(1, 1, 0);
+		player.PutOnFire(1.5f);   // burning costs the armor after a second, not a life
+		s.Run("wait 1.1");
+		Assert.Equal(new[] { 0, 1 }, new[] { player.armor, player.health });
+
 		Hit(0, 1, 1);
 		Assert.Equal(0, player.health);
 		Assert.True(player.dead);
