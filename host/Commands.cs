@@ -1,5 +1,5 @@
 // The command interpreter of the console host (the stand-in for the Unity player): builds and loads the scene, then
-// runs one command a line (wait, click, slide, set, key, touch, screen, quit), echoing each. Tests drive it through Run.
+// runs one command a line (wait, click, slide, set, key, touch, screen, background, quit), echoing each. Tests drive it through Run.
 using System;
 using System.Globalization;
 using System.IO;
@@ -59,8 +59,9 @@ public class Host
 				case "key": Key(rest); break;
 				case "touch": Touch(rest); break;
 				case "screen": Screen(); break;
+				case "background": scene.Pause(true); break;
 				case "quit": scene.Quit(); quit = true; break;
-				default: Error("unknown command '" + parts[0] + "' (wait S, click PATH, slide PATH V, set PATH TEXT, key NAME, touch X Y S, screen, quit)"); break;
+				default: Error("unknown command '" + parts[0] + "' (wait S, click PATH, slide PATH V, set PATH TEXT, key NAME, touch X Y S, screen, background, quit)"); break;
 			}
 		}
 		catch (Exception e)

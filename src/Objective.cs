@@ -139,14 +139,14 @@ public class OneRunObjective : Objective
 		if (readyToPick != null) 
 		{
 			return new OneRunObjective (_name, _desc, _total, progressBinding, _reward, index, readyToPick) { 
-				levelStartedCallback = levelStartedCallback 
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict 
 			};
 		}
 		else 
 		{
 			return new OneRunObjective (_name, _desc, _total, progressBinding, _reward, index, canPick)
 			{ 
-				levelStartedCallback = levelStartedCallback 
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict 
 			};
 		}
 	}
@@ -186,14 +186,14 @@ public class ContinuousObjective : OneRunObjective
 		{
 			return new ContinuousObjective (_name, _desc, _total, progressBinding, _reward, index, readyToPick) 
 			{ 
-				levelStartedCallback = levelStartedCallback
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict
 			};
 		}
 		else 
 		{
 			return new ContinuousObjective (_name, _desc, _total, progressBinding, _reward, index, canPick)
 			{ 
-				levelStartedCallback = levelStartedCallback 
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict 
 			};
 		}
 	}

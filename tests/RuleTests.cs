@@ -163,4 +163,23 @@ public class RuleTests : IDisposable
 		Assert.Equal(2, stats.currentObjectives.Last().level);
 		Assert.Equal(18, stats.completedObjectivesData.Length);
 	}
+
+	// The objectives in play are clones bound to a level (ObjectiveStats.Init): they keep incrementByOne and strict.
+	[Fact]
+	public void Objectives_InPlayAtLevelTwo_ByOneTargetsGrowByTheLevel_AStrictOneNeedsTheExactNumber()
+	{
+		Objective Played(int index)
+		{
+			Objective objective = ObjectivesManager.Objectives[index].Clone();
+			objective.BindData(new ObjectiveData { index = index, level = 2 });
+			return objective;
+		}
+		Assert.Equal("PICK UP 3 SHIELDS IN ONE RUN", Played(6).description.ToUpperInvariant());   // 1 + level
+		Assert.Equal(4, Played(7).total);   // "Ressurect $ times", continuous: 2 + level
+		Objective die = Played(9);   // "Die at $ m", strict: 25 * 2 * 1.5
+		Game.runStats.distance = 75;
+		Assert.True(die.IsReady());
+		Game.runStats.distance = 76;
+		Assert.False(die.IsReady());
+	}
 }
