@@ -165,7 +165,6 @@ public class ComponentTests : IDisposable
 		cluster.diameter = 4;
 		cluster.frequency = 2;
 		cluster.damping = 0.3f;
-		SceneBuilder.Set(cluster, "nodes", new Rigidbody2D[0]);   // the editor's empty serialized array
 		Scene scene = Scene.Load(nodeGo, go);
 		cluster.BuildCluster();
 		cluster.BuildCluster();   // a rebuild replaces the nodes

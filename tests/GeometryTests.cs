@@ -37,6 +37,12 @@ public class GeometryTests
 		return mesh;
 	}
 
+	// Left corners (x=0) on bone 0, right ones (x=1) on bone 1, as an artist's skinned mesh comes.
+	static BoneWeight[] LeftAndRight(Mesh mesh)
+	{
+		return mesh.vertices.Select(v => new BoneWeight { boneIndex0 = (int)v.x, weight0 = 1 }).ToArray();
+	}
+
 	// A skin at (10,0) on that mesh (uv half the local point). Its list of uv animations is serialized on the game's prefabs;
 	// DynamicSkinnedMesh.Create cannot set it before its own Initilize, so the skin is built as a prefab would be.
 	static DynamicSkinnedMesh Skin(params DynamicBody[] bones)
@@ -113,6 +119,7 @@ public class GeometryTests
 	public void MeshData_ReadsAMeshAndWritesBackTrianglesFlipAndBoneWeights()
 	{
 		Mesh mesh = SquareMesh(1);
+		mesh.boneWeights = LeftAndRight(mesh);
 		var data = new MeshData();
 		data.Init(mesh);
 
@@ -135,6 +142,7 @@ public class GeometryTests
 		Assert.Equal(new[] { 4, 2, 3, 0, 3, 2, 2, 1, 0 }, mesh.triangles);
 		Assert.Equal(1, mesh.boneWeights[0].boneIndex0);
 		Assert.Equal(far / (far + near), mesh.boneWeights[0].weight0, 3);
+		Assert.Equal(new[] { 1, 1 }, mesh.boneWeights.Skip(2).Take(2).Select(w => w.boneIndex0));   // the mesh's own weights kept
 
 		data.RemoveVertex(data[4]);
 		Assert.Equal(2, data.trianglesCount);
@@ -194,6 +202,11 @@ public class GeometryTests
 		Assert.Equal(new[] { left.transform, right.transform }, skin.skinnedMesh.bones);
 		Near(new Vector3(-0.25f, 0), skin.mesh.bindposes[1].MultiplyPoint(new Vector3(0.5f, 0.5f)));
 		Near(new Vector2(0.125f, 0.375f), skin.GetUV(new Vector3(10.25f, 0.75f)));
+		// The right bone one to the right stretches the right half: the uv there follows the moved corners.
+		skin.mesh.boneWeights = LeftAndRight(skin.mesh);
+		right.transform.position += Vector3.right;
+		Near(new Vector2(0.375f, 0.25f), skin.GetUV(new Vector3(11.5f, 0.5f)));
+		right.transform.position -= Vector3.right;
 
 		// The cut at x=0.5 adds a vertex, with its uv, where it crosses the top, the diagonal and the bottom.
 		var data = new MeshData();
@@ -217,9 +230,12 @@ public class GeometryTests
 	public void DynamicSkinnedMesh_CutsEachTriangleItCrossesIntoPiecesOnEitherSideOfTheLine()
 	{
 		DynamicSkinnedMesh skin = Skin();
+		skin.mesh.boneWeights = LeftAndRight(skin.mesh);
 		var data = new MeshData();
 		data.Init(skin.mesh);
-		skin.SliceMeshTriangles(new Vector2(10.5f, -1), new Vector2(10.5f, 2), data);
+		skin.DivideTriangles(new Vector2(10.5f, -1), new Vector2(10.5f, 2), data);
+		// The corners keep their bones; each new vertex takes the bone of the first corner of the side it cuts.
+		Assert.Equal(new[] { 0, 0, 1, 1, 0, 1, 1 }, skin.mesh.boneWeights.Select(w => w.boneIndex0));
 		Assert.Equal(6, data.trianglesCount);
 		float area = 0;
 		foreach (Triangle t in data.triangles)

@@ -3,6 +3,7 @@
 // which replaces the plain Transform (keeping parent, children and local values).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -87,8 +88,21 @@ namespace UnityEngine
 			c.go = this;
 			components.Add(c);
 			if (c is MonoBehaviour mb)
+			{
+				EmptyCollections(mb);
 				Scene.Reconcile(mb);
+			}
 			return c;
+		}
+
+		// As Unity does for a new script: its serialized array and list fields that hold nothing get an empty one.
+		static void EmptyCollections(MonoBehaviour mb)
+		{
+			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly
+						&& f.GetValue(mb) == null && JsonUtility.IsSerializedCollection(f.FieldType))
+						f.SetValue(mb, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
 		}
 
 		void ReplaceTransform(Transform next)

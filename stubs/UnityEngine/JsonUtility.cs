@@ -130,6 +130,13 @@ namespace UnityEngine
 			return (type.Attributes & TypeAttributes.Serializable) != 0 && (type.IsClass || type.IsValueType);
 		}
 
+		// An array or list that Unity serializes on a script: of the types above, or of object references.
+		internal static bool IsSerializedCollection(Type type)
+		{
+			Type element = ElementType(type);
+			return element != null && (IsSerializable(element, false) || typeof(Object).IsAssignableFrom(element));
+		}
+
 		static Type ElementType(Type type)
 		{
 			if (type.IsArray)
