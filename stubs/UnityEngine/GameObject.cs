@@ -100,8 +100,7 @@ namespace UnityEngine
 		{
 			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly
-						&& f.GetValue(mb) == null && JsonUtility.IsSerializedCollection(f.FieldType))
+					if (JsonUtility.IsSerializedField(f) && f.GetValue(mb) == null && JsonUtility.IsSerializedCollection(f.FieldType))
 						f.SetValue(mb, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
 		}
 

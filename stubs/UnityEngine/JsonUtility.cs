@@ -87,11 +87,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (f.IsInitOnly || f.IsNotSerialized)
-							continue;
-						if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))
-							continue;
-						if (!IsSerializable(f.FieldType, true))
+						if (!IsSerializedField(f) || !IsSerializable(f.FieldType, true))
 							continue;
 						fields.Add(f);
 					}
@@ -128,6 +124,12 @@ namespace UnityEngine
 			if (type.IsAbstract || type.IsInterface || type.IsGenericTypeDefinition || typeof(Object).IsAssignableFrom(type) || typeof(Delegate).IsAssignableFrom(type))
 				return false;
 			return (type.Attributes & TypeAttributes.Serializable) != 0 && (type.IsClass || type.IsValueType);
+		}
+
+		// Public or [SerializeField], and not readonly or [NonSerialized].
+		internal static bool IsSerializedField(FieldInfo f)
+		{
+			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 		}
 
 		// An array or list that Unity serializes on a script: of the types above, or of object references.
