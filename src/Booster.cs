@@ -90,14 +90,13 @@ public class Booster : MonoBehaviour
         isActive = true;
         isFlickering = false;
 
-        flickerTimer = Mathf.Clamp(flickerTimer, 0, _duration);
-
         if (render)
         {
             render.enabled = true;
         }
 
         _duration = minDuration + durationMultipiller * level;
+        this.flickerTimer = Mathf.Clamp(flickerTimer, 0, _duration);
 
         Game.playerStats.distanceUsingOrbs += (int)duration;
         Game.SoundManager.Play(pickUpSound);
@@ -131,7 +130,8 @@ public class Booster : MonoBehaviour
 
     public virtual void Disable()
     {     
-        onDisable();
+        if (onDisable != null)
+            onDisable();
 
         Reset();
     }
@@ -176,6 +176,7 @@ public class Booster : MonoBehaviour
                 timer = 0;
 
                 onDisable();
+                onDisable = null;
 
                 StopAllCoroutines();
             }

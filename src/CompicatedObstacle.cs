@@ -38,7 +38,6 @@ public class CompicatedObstacle : Obstacle
         if (IsReadyToReset() && !Game.Player.controller.speedUpEnabled)
         {
             reset();
-            Invoke("Spawn", Random.Range(minSpawnRate, maxSpawnRate));
             transform.localPosition = playerPos + new Vector3(0, height);
         }
         else

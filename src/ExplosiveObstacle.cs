@@ -25,6 +25,7 @@ public class ExplosiveObstacle : Obstacle {
 
 	public override void reset () {
 		base.reset ();
+		StopAllCoroutines ();
 		rend.color = Color.white;
 		_collider2d.enabled = true;
 		rend.color = Color.white;
@@ -49,6 +50,7 @@ public class ExplosiveObstacle : Obstacle {
 		base.OnPositionChanged ();
 
 		if (exploded) {
+			StopAllCoroutines ();
 			collider2d.enabled = true;
 			exploded = false;
 			rend.color = Color.white;

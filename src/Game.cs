@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using UnityEngine.Advertisements;
 
 public delegate void CoroutineAction();
@@ -148,12 +149,12 @@ public class Game: MonoBehaviour, IGameEventListener {
         FindObjectOfType<Local> ().Init ();
         Local.LocalizeAll ();
         ObjectivesManager.Init ();
+        data.playerStats.Init ();
+        Load ();
         if (resetOnStart)
         {
             ResetProgress ();
         }
-        data.playerStats.Init ();
-        Load ();
 
         loaded = true;
     }
@@ -597,7 +598,7 @@ public class Game: MonoBehaviour, IGameEventListener {
     {
         if (data != null)
         {
-            playerStats.lastSessionTime = DateTime.Now.ToString ();
+            playerStats.lastSessionTime = DateTime.Now.ToString (CultureInfo.InvariantCulture);
             Serializator.SerializeJSON (data, GetSaveFileName ());
             OverwriteCommonSave ();
         }
@@ -617,10 +618,9 @@ public class Game: MonoBehaviour, IGameEventListener {
         if (!PlayerPrefs.HasKey ("saveTransfered") && System.IO.File.Exists (persistentPath))
         {
             PlayerPrefs.SetInt ("saveTransfered", 1);
-            var sr = System.IO.File.OpenText (persistentPath);
-            data = JsonUtility.FromJson<SaveData> (sr.ReadToEnd ());
+            using (var sr = System.IO.File.OpenText (persistentPath))
+                data = JsonUtility.FromJson<SaveData> (sr.ReadToEnd ());
             System.IO.File.Delete (persistentPath);
-            sr.Close ();
             SaveProgress ();
         } else
             data = Serializator.DeserializeJSON<SaveData> (fileName);
@@ -635,8 +635,9 @@ public class Game: MonoBehaviour, IGameEventListener {
         {
             data.version = Application.version;
         }
-        if (!String.IsNullOrEmpty (playerStats.lastSessionTime))
-            timeSinceLastSession = DateTime.Now - DateTime.Parse (playerStats.lastSessionTime);
+        DateTime lastSession;
+        if (!String.IsNullOrEmpty (playerStats.lastSessionTime) && DateTime.TryParse (playerStats.lastSessionTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastSession))
+            timeSinceLastSession = DateTime.Now - lastSession;
     }
 
     void InformAboutResetingProgress ()
@@ -783,7 +784,7 @@ public class PlayerStats
 
     public PlayerStats ()
     {
-        firstLaunchTime = DateTime.Now.ToString ();
+        firstLaunchTime = DateTime.Now.ToString (CultureInfo.InvariantCulture);
         itemGroups = Game.ShopManager.GetItemData ();
         unlockedAchievements = new string[0];
         objectiveStats = new ObjectiveStats ();
@@ -792,7 +793,7 @@ public class PlayerStats
     public TimeSpan TotalPlayedTime ()
     {
         DateTime firstLaunch;
-        TimeSpan time = DateTime.TryParse (firstLaunchTime, out firstLaunch) ? DateTime.Now - firstLaunch : new TimeSpan ();
+        TimeSpan time = DateTime.TryParse (firstLaunchTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out firstLaunch) ? DateTime.Now - firstLaunch : new TimeSpan ();
         return time;
     }
 
@@ -889,7 +890,7 @@ public class PlayerStats
         totalSessionsPlayed = 0;
         sessionBeforeSurveyPlayed = 0;
         totalMagnetsPickedUp = 0;
-        firstLaunchTime = DateTime.Now.ToString ();
+        firstLaunchTime = DateTime.Now.ToString (CultureInfo.InvariantCulture);
         unlockedAchievements = new string[0];
         itemGroups = Game.ShopManager.GetItemData ();
         objectiveStats.Reset ();

@@ -319,14 +319,14 @@ public class ProgressiveConditionalObjective : OneRunObjective
 		{
 			return new ProgressiveConditionalObjective (_name, _desc, _total, progressBinding, condition, _reward, index, readyToPick) 
 			{ 
-				levelStartedCallback = levelStartedCallback
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict
 			};
 		}
 		else 
 		{
 			return new ProgressiveConditionalObjective (_name, _desc, _total, progressBinding, condition, _reward, index, canPick)
 			{
-				levelStartedCallback = levelStartedCallback
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict
 			};
 		}
 	}
@@ -369,14 +369,14 @@ public class ClampedProgressiveObjective : OneRunObjective
 		{
 			return new ClampedProgressiveObjective (_name, _desc, _total, progressBinding, minimalProgress, _reward, index, readyToPick) 
 			{
-				levelStartedCallback = levelStartedCallback
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict
 			};
 		}
 		else 
 		{
 			return new ClampedProgressiveObjective (_name, _desc, _total, progressBinding, minimalProgress, _reward, index, canPick)
 			{ 
-				levelStartedCallback = levelStartedCallback
+				levelStartedCallback = levelStartedCallback, incrementByOne = incrementByOne, strict = strict
 			};
 		}
 	}

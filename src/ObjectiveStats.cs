@@ -116,11 +116,11 @@ public class ObjectiveStats {
 
 	public Objective CompleteObjective (Objective objective) 
 	{
-		Game.playerStats.objectivesCompleted = Game.playerStats.objectiveStats.completedObjectives.Count;
-
 		var obj = currentObjectives.Find (o => o.index == objective.index);
 
 		completedObjectives.Insert (0, obj);
+
+		Game.playerStats.objectivesCompleted = Game.playerStats.objectiveStats.completedObjectives.Count;
 
 		currentObjectives.Remove (obj);
 

@@ -708,7 +708,8 @@ public class Player : MonoBehaviour {
 		int nextPerma = Mathf.Clamp(Game.runStats.distance / 100, 1, 100);
 		if(nextPerma != _permanentCombo){
 			_permanentCombo = nextPerma;
-			onComboChanged(combo);
+			if(onComboChanged != null)
+				onComboChanged(combo);
 		}
 
 		if(!controller.isSteering)

@@ -48,6 +48,12 @@ public class PlayerBone : DynamicBox {
 		Game.onPlayerDead += PlayedDidDIe;
 		
 	}
+
+	private void OnDestroy(){
+		Game.onSessionDidStart -= OnRestart;
+		Game.onContinue -= OnRestart;
+		Game.onPlayerDead -= PlayedDidDIe;
+	}
 	
 	private void PlayedDidDIe(){
 		
@@ -109,7 +115,8 @@ public class PlayerBone : DynamicBox {
 				Player p = Game.Player;
 				
 				if(IsDamagable()){
-					obst.Hit(normal, point, force);
+					if(obst)
+						obst.Hit(normal, point, force);
 					p.Damage(Mathf.Clamp((int)(force / 250f), 1, 3));
 				}
 

@@ -262,8 +262,8 @@ public class ShopManager : MonoBehaviour , IInitializable, IGameEventListener
 
     bool BumUnlocked()
     {
-        Item item1 = instances.Find(i => i.level == 2);
-        Item item2 = instances.Find(i => i.level == 2);
+        Item item1 = instances.Find(i => i.level == 2 && i.type == Item.Type.Costume);
+        Item item2 = instances.Find(i => i.level == 2 && i.type == Item.Type.Helmet);
         return item1.purchased && item2.purchased;
     }
 

@@ -1,6 +1,7 @@
 // Game jobs 1-17 of jobs.md, played through the host's commands as a player would, each on its own fresh data folder;
 // then the rules they rest on: buying and equipping in the shop, skill upgrades, saving and loading.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -133,6 +134,23 @@ public class GameJobTests
 		}
 	}
 
+	// The owner hears of the end once: when the time runs out, not again when the booster has faded away.
+	[Fact]
+	public void Boosters_ABoosterWhoseTimeRunsOutTellsItsOwnerOnce()
+	{
+		using (var s = new GameSession())
+		{
+			s.Run("click UI/HomeMenu/play_button", "wait 1");
+			Game.Player.immortal = true;
+			Booster magnet = Game.OrbManager.magnet.orbPool[0].booster;
+			int ended = 0;
+			magnet.Activate(Game.Player.playerTransform, 1, () => ended++);
+			s.Run("wait " + (magnet.duration + 2));
+			Assert.Equal(1, ended);
+			Assert.False(Game.OrbManager.isMagnetActive);
+		}
+	}
+
 	[Fact]
 	public void Job04_Hazards_FrostFreezesAndCostsArmorExplosiveKnocksDownBurnsAndHurtsLastLifeDiesThenContinueMenu()
 	{
@@ -164,6 +182,21 @@ public class GameJobTests
 			Assert.True(Game.UI.continueMenu.hidden);
 			s.Run("wait 1");
 			Assert.True(s.Shows(Game.UI.continueMenu));
+		}
+	}
+
+	// A wall with no Obstacle on it, hit hard by the head and body, costs the armor as an asteroid does.
+	[Fact]
+	public void Hazards_AHardHitOnWhatIsNoObstacleHurtsToo()
+	{
+		using (var s = new GameSession())
+		{
+			s.Run("click UI/HomeMenu/play_button", "wait 2.5");
+			BoxCollider2D wall = new GameObject("Wall").AddComponent<BoxCollider2D>();
+			wall.size = new Vector2(4, 1);
+			wall.transform.position = Game.Player.position2 + Game.Player.velocity.normalized * 4f;
+			s.Run("wait 0.3");
+			Assert.Equal(0, Game.Player.armor);
 		}
 	}
 
@@ -686,6 +719,21 @@ public class GameJobTests
 	}
 
 	[Fact]
+	public void Shop_TheBumAchievementWantsBothTheLevelTwoSuitAndHelmet()
+	{
+		using (var s = new GameSession())
+		{
+			GetGems(s);
+			OpenShopAt(s, 0, 2);
+			s.Run("click UI/ShopMenu/action_dUIStateButton");
+			Assert.False(s.Logged("ACHIEVEMENT_ID_BUM_UNLOCKED"));
+			s.Run("click UI/ShopMenu/switch_dUIRadio 1", "click UI/ShopMenu/rightSwipe_button", "click UI/ShopMenu/rightSwipe_button", "wait 0.5");
+			s.Run("click UI/ShopMenu/action_dUIStateButton");
+			Assert.True(s.Logged("achievement unlocked: ACHIEVEMENT_ID_BUM_UNLOCKED"));
+		}
+	}
+
+	[Fact]
 	public void Skills_AtTheLastLevelTheButtonIsOff_AndAnotherPressChargesNothing()
 	{
 		using (var s = new GameSession())
@@ -727,6 +775,39 @@ public class GameJobTests
 			Assert.Equal(current, Game.objectiveStats.currentObjectives.Select(o => o.index));
 			Assert.Equal(new[] { 2 }, Game.objectiveStats.completedObjectives.Select(o => o.index));
 			Assert.Equal(1, Game.playerStats.totalSessionsPlayed);
+		}
+	}
+
+	// The last session's time is written in one form for every culture (a Korean one was unreadable in en-US).
+	[Fact]
+	public void SaveAndLoad_ASaveWrittenUnderOneCultureLoadsUnderAnother()
+	{
+		using (var s = new GameSession(cultureName: "ko-KR"))
+		{
+			Game.playerStats.gems = 1234;
+			s.Run("quit");
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			s.Restart(quit: false);
+			Assert.Equal(1234, Game.playerStats.gems);
+		}
+	}
+
+	// The inspector's reset-on-start option: the game loads, then starts over from a new save.
+	[Fact]
+	public void SaveAndLoad_TheResetOnStartOptionStartsOver()
+	{
+		using (var s = new GameSession())
+		{
+			GetGems(s);
+			s.Run("quit");
+			Scene.current.Unload();
+			typeof(Game).GetProperty("loaded").GetSetMethod(true).Invoke(null, new object[] { false });
+			var host = new Host { output = TextWriter.Null };
+			typeof(Game).GetField("resetOnStart", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game.Main, true);
+			host.Run("wait 2");
+			Assert.True(Game.loaded);
+			Assert.Equal(0, Game.playerStats.gems);
+			Assert.True(s.Shows(Game.UI.homeMenu));
 		}
 	}
 }

@@ -2,6 +2,7 @@
 // armor, gem combos, objective rewards and levels.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,39 @@ public class RuleTests : IDisposable
 		Assert.Equal(Game.Enviroment.stage == EnviromentManager.Stage.GemsOnly ? 3 : 1, player.combo);
 	}
 
+	// Every 100 m from 200 m raises the run's combo; with no one listening to that change the metre still counts.
+	[Fact]
+	public void Distance_WithNoComboListenerThe200thMetreStillCountsAndShows()
+	{
+		StartRun();
+		typeof(Player).GetField("onComboChanged", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Game.Player, null);
+		Game.runStats.distance = 199;
+		Game.Player.IncrementDistance();
+		Assert.Equal("200 m", s.Text("PlayCanvas/PlayScreen/distance_text"));
+	}
+
+	class CountedObstacle : CompicatedObstacle
+	{
+		public int spawns;
+		public override void Spawn() { spawns++; base.Spawn(); }
+	}
+
+	// A complicated obstacle out of sight is reset ahead of the player; during a speed-up it only waits for its next spawn time.
+	[Fact]
+	public void Obstacles_AComplicatedOneSpawnsOncePerSpawnTime()
+	{
+		StartRun();
+		Game.Player.immortal = true;
+		CountedObstacle obstacle = new GameObject("Complicated").AddComponent<CountedObstacle>();
+		obstacle.minSpawnRate = obstacle.maxSpawnRate = 1;
+		obstacle.Init();
+		obstacle.transform.localPosition = Game.Player.position3 + new Vector3(1000, 0);
+		obstacle.Spawn();
+		Game.Player.controller.SpeedUp(5f, 30f, delegate { });
+		s.Run("wait 3.5");
+		Assert.Equal(4, obstacle.spawns);
+	}
+
 	[Fact]
 	public void Objectives_FinishedOnePaysItsRewardAndIsReplaced_FinishingTheLevelRaisesIt()
 	{
@@ -181,5 +215,24 @@ public class RuleTests : IDisposable
 		Assert.True(die.IsReady());
 		Game.runStats.distance = 76;
 		Assert.False(die.IsReady());
+	}
+
+	// Progressive conditional and clamped objectives are cloned the same way (ObjectivesManager makes none yet).
+	[Fact]
+	public void Objectives_ProgressiveAndClampedClonesKeepIncrementByOneAndStrict()
+	{
+		int progress = 0;
+		Objective Played(Objective objective)
+		{
+			Objective clone = objective.Clone();
+			clone.BindData(new ObjectiveData { level = 2 });
+			return clone;
+		}
+		Assert.Equal(4, Played(new ProgressiveConditionalObjective("1", "$", 2, () => progress, () => true, 100, 0) { incrementByOne = true }).total);
+		Objective clamped = Played(new ClampedProgressiveObjective("1", "$", 3, () => progress, () => 0, 100, 0) { incrementByOne = true, strict = true });
+		progress = 5;
+		Assert.True(clamped.IsReady());
+		progress = 6;
+		Assert.False(clamped.IsReady());
 	}
 }
