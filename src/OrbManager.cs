@@ -53,7 +53,13 @@ public class OrbManager : MonoBehaviour, IInitializable
 
     private void SpawnOrRetry(OrbClass orb) {
         if (lastSpawned == orb) {
-            SpawnOrb(1f);
+            // The same orb never spawns twice in a row: retry only while another one is ready.
+            foreach (OrbClass other in orbGroups) {
+                if (other != gem && other != orb && other.IsReadyToSpawn()) {
+                    SpawnOrb(1f);
+                    return;
+                }
+            }
             return;
         }
         orb.SpawnSingle();
@@ -126,7 +132,6 @@ public class OrbManager : MonoBehaviour, IInitializable
                 if (Game.Player.dead) {
                     return;
                 }
-                Game.SoundManager.Play(orb.pickUpSound);
                 player.health++;
                 Game.runStats.healthPickedUp++;
                 Game.playerStats.totalHeartsPickedUp++;
@@ -691,7 +696,7 @@ public class OrbManager : MonoBehaviour, IInitializable
                     fromReady.Spawn(pos);
                     break;
                 }
-                fromReady = _gems[UnityEngine.Random.Range(0, readyToSpawnIndexes.Count)];
+                fromReady = _gems[readyToSpawnIndexes.Random()];
             }
         }
         private void SpawnGroups() {

@@ -24,9 +24,9 @@ public class PlanetManager : MonoBehaviour
                 force -= planetPosition;
                 float distance = force.magnitude;
                 float strength = this.gravity / Mathf.Pow(distance, 2f);
-                force *= -1f;
+                force *= -1f / distance;
                 force *= strength;
-                this.asteroids[asteroidIndex].AddForce((Vector2) (force * this.gravity));
+                this.asteroids[asteroidIndex].AddForce((Vector2) force);
                 planetIndex++;
             }
         }

@@ -56,6 +56,15 @@ public class ReusableSpawnSequence : SpawnSequence
     int lenght;
     public override void SetLenght(int lenght)
     {
+        int capacity = _variants.Length;
+        if (lenght > capacity)
+        {
+            System.Array.Resize(ref _variants, lenght);
+            for (int i = capacity; i < lenght; i++)
+            {
+                _variants[i] = new SpawnVariant(1, SpawnVariant.Type.Circle);
+            }
+        }
         this.lenght = lenght;
     }
     public override int Length { get { return lenght; } }
@@ -74,7 +83,7 @@ public class SpawnSequence
     public override string ToString()
     {
         var str = string.Empty;
-        for (int i = 0; i < _variants.Length; i++)
+        for (int i = 0; i < Length; i++)
         {
             var v = _variants[i];
             str += string.Format("{0}({1:0.000}); ", v.type, v.size);

@@ -190,7 +190,7 @@ public class ComponentTests : IDisposable
 	}
 
 	[Fact]
-	public void PlanetManager_PullsAsteroidsTowardPlanets_GravitySquaredOverDistance()
+	public void PlanetManager_PullsAsteroidsTowardPlanets_GravityOverDistanceSquared()
 	{
 		var planetGo = new GameObject("Planet");
 		CircleCollider2D planet = planetGo.AddComponent<CircleCollider2D>();
@@ -203,11 +203,11 @@ public class ComponentTests : IDisposable
 		Scene scene = Scene.Load(planetGo, near.gameObject, far.gameObject, go);
 		scene.Run(0.2f);
 
-		// Force toward the planet: 2² / 2 m = 2 for the near one, 2² / 4 m = 1 for the far one, over 0.2 s.
-		Assert.InRange(near.velocity.x, -0.46f, -0.34f);
+		// Force toward the planet: 2 / 2² m = 0.5 for the near one, 2 / 4² m = 0.125 for the far one, over 0.2 s.
+		Assert.InRange(near.velocity.x, -0.115f, -0.085f);
 		Assert.Equal(0f, near.velocity.y, 3);
 		Assert.Equal(0f, far.velocity.x, 3);
-		Assert.Equal(2.0, near.velocity.x / far.velocity.y, 1);
+		Assert.Equal(4.0, near.velocity.x / far.velocity.y, 1);
 	}
 
 	[Fact]

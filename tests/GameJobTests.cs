@@ -134,6 +134,25 @@ public class GameJobTests
 	}
 
 	[Fact]
+	public void Boosters_OnlyTheLastSpawnedTokenReady_NoOrbSpawnsInsteadOfRetryingForever()
+	{
+		using (var s = new GameSession())
+		{
+			s.Run("click UI/HomeMenu/play_button", "wait 2.5");
+			Game.Player.immortal = true;
+			Game.OrbManager.isMagnetActive = true;   // with full health and armor, in the gems-only stage only a token is ready
+			Game.Enviroment.ForceStage(EnviromentManager.Stage.GemsOnly);
+			for (int i = 0; i < 40; i++)
+			{
+				OrbManager.GemOrbClass.lastGemPos = Game.Player.position2 - Vector2.up * 2;   // a gem chain passed: an orb may spawn
+				Game.OrbManager.gem.spawned = true;
+				s.Run("wait 0.02");
+			}
+			Assert.Single(Game.OrbManager.token.orbPool, o => o.isRendered);
+		}
+	}
+
+	[Fact]
 	public void Job04_Hazards_FrostFreezesAndCostsArmorExplosiveKnocksDownBurnsAndHurtsLastLifeDiesThenContinueMenu()
 	{
 		using (var s = new GameSession())

@@ -500,6 +500,15 @@ public class GeometryTests
 	}
 
 	[Fact]
+	public void Spawner_RandomAndSymmetricSequencesLongerThanTenHoldEveryVariant()
+	{
+		SpawnSequence random = Spawner.RandomSequence(12, 13, 0.1f, 0.2f, 0f);
+		Assert.Equal(12, random.Length);
+		Assert.InRange(random[11].size, 0.1f, 0.2f);
+		Assert.Equal(0.3f, Spawner.GetSimmetricSequence(11, 0.3f)[10].size);
+	}
+
+	[Fact]
 	public void SpawnGroup_SavesALayoutAndSpawnsItTurnedFromAPrefabOrAPool()
 	{
 		Transform root = new GameObject("root").transform;
