@@ -515,7 +515,7 @@ public class Polygon2
         {
             return (point - s1.a).sqrMagnitude.CompareTo((point - s2.a).sqrMagnitude);
         });
-        return GetSegmentIndex(segments[0].a);
+        return segments[0].index_a;
     }
     #endregion
     #region GETTERS
@@ -672,13 +672,14 @@ public class Polygon2
     {
         List<Vector2> fistSlice = new List<Vector2>(points.Count);
         List<Vector2> secondSlice = new List<Vector2>(points.Count);
+        List<Vector2> unsliced = new List<Vector2>(points);
 
         IntersectedPoint a = intersection.a;
         IntersectedPoint b = intersection.b;
 
         if (ReferenceEquals(a.intersectedSegment, b.intersectedSegment))
         {
-            a.intersectedSegment = GetClosestSegment(a.point, Space.World);
+            a.intersectedSegment = GetClosestSegment(a.point, Space.Self);
 
             Vector2 mid = Vector2.MoveTowards(a.intersectedSegment.a, a.intersectedSegment.b, 
                           Vector2.Distance(a.intersectedSegment.a, a.intersectedSegment.b) / 2);
@@ -714,6 +715,8 @@ public class Polygon2
 
         if (aSquare < minSquare || bSquare < minSquare)
         {
+            _points = unsliced;
+            UpdateSegments();
             return null;
         }
         if (aSquare > bSquare)
@@ -752,7 +755,7 @@ public class Polygon2
     /// <returns>The line segments.</returns>
     public List<Segment2> GetLineSegments()
     {
-        segments.Clear();
+        List<Segment2> segments = new List<Segment2>(points.Count);
 
         for (int i = 0; i < points.Count - 1; i++)
         {
@@ -896,7 +899,7 @@ public class Polygon2
         List<IntersectedPoint> result = new List<IntersectedPoint>(); 
 
         if (space == Space.World)
-            segment.ToSelf(parent);      
+            segment = new Segment2(parent.InverseTransformPoint(segment.a), parent.InverseTransformPoint(segment.b), segment.index_a, segment.index_b);
 
         for ( int i = 0; i < segments.Count; i++)
         {

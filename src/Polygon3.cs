@@ -193,6 +193,7 @@ public class Polygon3 {
     return true;
   }
 
+  // space is not used: the slice path is always taken in world space, as in Polygon2.Slice.
   public bool Slice(out Polygon3 piece, List<Vector3> slicePath, Space space = Space.Self, float minPieceSquare = 0) {
     piece = null;
     if (slicePath.Count < 2) {
@@ -500,7 +501,7 @@ public class Polygon3 {
 	     return (point - s1.a).sqrMagnitude.CompareTo((point - s2.a).sqrMagnitude);
 	   });
 
-		return GetSegmentIndex(segments[0].a);
+		return segments[0].index_a;
   }
 
   public float GetPolygonSquare() {
@@ -611,12 +612,13 @@ public class Polygon3 {
 	public Polygon3 ProcessSlice(Intersection intersection, float minSquare = 0) {
     var poly_a  = new List<Vector3>(points.Count);
     var poly_b  = new List<Vector3>(points.Count);
+    var unsliced = new List<Vector3>(points);
 
     var int_1 = intersection.a;
     var int_2 = intersection.b;
 
     if (int_1.intersectedSegment == int_2.intersectedSegment) {
-      int_1.intersectedSegment = GetClosestSegment(int_1.point);
+      int_1.intersectedSegment = GetClosestSegment(int_1.point, Space.Self);
       Vector3 middle = Vector3.MoveTowards(int_1.intersectedSegment.a, int_1.intersectedSegment.b, Vector2.Distance(int_1.intersectedSegment.a, int_1.intersectedSegment.b) / 2);
       Insert(middle, int_1.intersectedSegment.index_b, Space.Self);
     }
@@ -649,6 +651,8 @@ public class Polygon3 {
     float squareB = ColliderEditor.PolygonSquare(poly_b);
 
     if ((squareA < minSquare) || (squareB < minSquare)) {
+      _points = unsliced;
+      UpdateSegments();
       return null;
     }
 
@@ -675,14 +679,14 @@ public class Polygon3 {
   }
 
   public List<Segment3> GetLineSegments() {
-    segments.Clear();
+    var segs = new List<Segment3>(points.Count);
     for (int i = 0; i < points.Count - 1; i++) {
       int nextIndex = points.NextIndex(i, 0);
       var seg = new Segment3(points[i], points[nextIndex], i, nextIndex);
-      segments.Add(seg);
+      segs.Add(seg);
     }
 
-    return segments;
+    return segs;
   }
 
   public static List<Segment3> GetLineSegments(List<Vector3> points) {
@@ -818,7 +822,7 @@ public class Polygon3 {
     var result = new List<IntersectedPoint>();
 
     if (space == Space.World) {
-      segment.ToSelf(parent);
+      segment = new Segment3(parent.InverseTransformPoint(segment.a), parent.InverseTransformPoint(segment.b), segment.index_a, segment.index_b);
     }
 
     for (int i = 0; i < segments.Count; i++) {

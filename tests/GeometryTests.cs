@@ -106,6 +106,8 @@ public class GeometryTests
 		Vector3 hit;
 		Assert.True(poly.GetIntersection(new Vector3(5, 55), new Vector3(5, 65), out hit, Space.World));
 		Near(new Vector3(5, 60), hit);
+		Assert.Equal(3, poly.GetLineSegments().Count); // the open outline
+		Assert.True(poly.GetIntersection(new Vector3(-1, 5), new Vector3(1, 5), out hit)); // its closing side is still there
 
 		Polygon3 piece;
 		Assert.True(poly.Slice(out piece, new Vector3(3, 49), new Vector3(3, 61)));
@@ -113,6 +115,27 @@ public class GeometryTests
 		Assert.Equal(30f, piece.GetSquare(), 2);
 		Assert.True(piece.Contains(new Vector3(1, 55)));
 		Assert.False(poly.Contains(new Vector3(1, 55)));
+	}
+
+	// A V-shaped path in and out through the bottom side of a square moved to (0,-100): the bottom side is halved
+	// and the cut triangle (2.5,0),(5,5),(7.5,0) comes off; the top side stays whole.
+	[Fact]
+	public void Polygon2And3_SliceAPathThatEntersAndLeavesByOneSideOfAMovedPolygon()
+	{
+		Transform parent = new GameObject("moved").transform;
+		parent.position = new Vector3(0, -100, 0);
+		var poly2 = new Polygon2(Square(10), parent);
+		Polygon2 piece2;
+		Assert.True(poly2.Slice(out piece2, new List<Vector2> { new Vector2(2, -101), new Vector2(5, -95), new Vector2(8, -101) }));
+		Assert.Equal(87.5f, poly2.GetSquare(), 2);
+		Assert.DoesNotContain(new Vector2(5, 10), poly2.points);
+		Assert.Contains(new Vector2(5, 0), piece2.points);
+
+		var poly3 = new Polygon3(Square3(10), parent);
+		Polygon3 piece3;
+		Assert.True(poly3.Slice(out piece3, new List<Vector3> { new Vector3(2, -101), new Vector3(5, -95), new Vector3(8, -101) }));
+		Assert.DoesNotContain(new Vector3(5, 10), poly3.points);
+		Assert.Contains(new Vector3(5, 0), piece3.points);
 	}
 
 	[Fact]
