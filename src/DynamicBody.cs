@@ -122,6 +122,8 @@ public class DynamicBody : MonoBehaviour,ILocalPositionSaver
         SaveLocalPosition();
 
         _hinges = new List<HingeJoint2D>(transform.GetComponents<HingeJoint2D>());
+        if (_anchoredBodies == null)
+            _anchoredBodies = new List<HingeJoint2D>(5);
         if (_children != null)
         {
             _children.Clear();
@@ -179,7 +181,8 @@ public class DynamicBody : MonoBehaviour,ILocalPositionSaver
 
     public virtual void DisableHinges()
     {
-        hinges[0].enabled = false;
+        foreach (HingeJoint2D hinge in hinges)
+            hinge.enabled = false;
         transform.SetParent(null);
     }
 
@@ -264,7 +267,9 @@ public class DynamicBody : MonoBehaviour,ILocalPositionSaver
                 HingeJoint2D hinge = hinges[i];
                 transform.SetParent(null);
                 hinge.enabled = false;
-                hinge.connectedBody.GetComponent<DynamicBody>().anchoredBodies.Remove(hinge);
+                DynamicBody connected = hinge.connectedBody != null ? hinge.connectedBody.GetComponent<DynamicBody>() : null;
+                if (connected != null && connected.anchoredBodies != null)
+                    connected.anchoredBodies.Remove(hinge);
             }
         }
 
@@ -582,7 +587,7 @@ public class DynamicBox : DynamicBody
 
     public override bool Fracture()
     {
-        var point = boxCollider.offset;
+        Vector2 point = transform.TransformPoint(boxCollider.offset);
         return Fracture(point, out _);
     }
 

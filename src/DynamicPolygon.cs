@@ -31,7 +31,14 @@ public  class DynamicPolygon : DynamicBody
 		Polygon2 poly = new Polygon2(polygonCollider.points, transform);
 		Polygon2 piece;
 		if (poly.Slice (out piece, slicePath,Space.Self,.1f))
+		{
+			DynamicPolygon cut = CreatePolygon(name + "(clone)");
+			cut.transform.position = transform.position;
+			cut.transform.rotation = transform.rotation;
+			cut.polygonCollider.SetPath(0, piece.points.ToArray());
+			polygonCollider.SetPath(0, poly.points.ToArray());
 			return true;
+		}
 		else return false;
 	}
 
@@ -86,6 +93,7 @@ public  class DynamicPolygon : DynamicBody
     public static DynamicPolygon CreatePolygon(string name)
     {
         GameObject g = new GameObject(name);
+        g.AddComponent<PolygonCollider2D>();
         DynamicPolygon dynamicPolygon = g.AddComponent<DynamicPolygon>();
         dynamicPolygon.Init();
         return dynamicPolygon;

@@ -191,14 +191,15 @@ public class DynamicSkinnedMesh : DynamicMesh
     {
         if (!ripped && bones.Count > 0)
         {
-            bones.Sort((DynamicBody b1, DynamicBody b2) =>
+            List<DynamicBody> nearest = new List<DynamicBody>(bones);
+            nearest.Sort((DynamicBody b1, DynamicBody b2) =>
             {
                 return (point - (Vector2)b1.body.position).sqrMagnitude.CompareTo((point - (Vector2)b2.body.position).sqrMagnitude);
             });
 
-            if ((bones[0].body.position - point).sqrMagnitude < 10F)
+            if ((nearest[0].body.position - point).sqrMagnitude < 10F)
             {
-                ripped = Slice(bones[0]);
+                ripped = Slice(nearest[0]);
             }
         }
 
@@ -528,6 +529,7 @@ public class DynamicSkinnedMesh : DynamicMesh
 
         }
 
+        jobs.RemoveAll(sb => sb.b == null); // a triangle that the cut only enters stays whole
         for (int j = 0; j < jobs.Count; j++)
         {
             SliceJob job = jobs[j];

@@ -154,6 +154,7 @@ public class RigidMesh : DynamicSolidMesh
 						{
 							obj.transform.SetParent(r.transform);
 							r.spawnedSnippets.Add(obj);
+							r.polygon.children.Add(obj);
 							polygon.children.Remove(obj);
 							spawnedSnippets.Remove(obj);
 							i--;

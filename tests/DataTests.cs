@@ -87,6 +87,8 @@ public class DataTests
 		Assert.Equal(0.7f, collider.sharedMaterial.friction);
 		Assert.Equal(new Vector3(0, 1, 0), bone.localPosition);
 		Assert.Equal(new Vector3(2, 0, 0), bone2.localPosition);
+		var weight = new BoneWeight { boneIndex0 = 2, boneIndex1 = 1, weight0 = 0.75f, weight1 = 0.25f };
+		Assert.Equal(weight, new SCBoneWeight(weight).GetValue());
 
 		var stack = new SCStack(3);
 		stack.Add(transformState, "transform");

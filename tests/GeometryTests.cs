@@ -224,6 +224,9 @@ public class GeometryTests
 		Assert.False(skin.skinnedMesh.enabled);
 		Assert.False(right.hinges[0].enabled);
 		Assert.Null(right.transform.parent);
+		skin.AttachBonesToSkin(); // the rip leaves the bones in the order the mesh's weights name them
+		Assert.Same(left.transform, skin.skinnedMesh.bones[0]);
+		Assert.Same(right.transform, skin.skinnedMesh.bones[1]);
 	}
 
 	[Fact]
@@ -247,6 +250,13 @@ public class GeometryTests
 			area -= cross / 2;
 		}
 		Assert.Equal(1f, area, 3);
+
+		// A cut that stops inside the upper triangle divides only the lower one, which it crosses.
+		DynamicSkinnedMesh half = Skin();
+		data = new MeshData();
+		data.Init(half.mesh);
+		half.DivideTriangles(new Vector2(10.5f, -1), new Vector2(10.5f, 0.75f), data);
+		Assert.Equal(4, data.trianglesCount);
 	}
 
 	[Fact]
@@ -271,6 +281,23 @@ public class GeometryTests
 		Assert.Same(sliver.body, hinge.connectedBody);
 		Assert.Contains(hinge, sliver.anchoredBodies);
 		Assert.Empty(box.anchoredBodies);
+	}
+
+	[Fact]
+	public void DynamicBox_AwayFromTheOriginFracturesAtItsCentreAndLetsGoOfAPinLeftOnTheCutOffPart()
+	{
+		DynamicBox box = Box(new Vector2(20, 5), new Vector2(4, 1));
+		Assert.True(box.Fracture()); // across the long side, at its centre
+		Near(new Vector2(2, 1), box.boxCollider.size);
+
+		DynamicBox pinned = Box(new Vector2(20, 5), new Vector2(4, 1));
+		HingeJoint2D pin = pinned.gameObject.AddComponent<HingeJoint2D>(); // pinned to the world at local x=1.5
+		pin.anchor = new Vector2(1.5f, 0);
+		pinned.hinges.Add(pin);
+		DynamicBody piece;
+		Assert.True(pinned.Fracture(new Vector2(21, 5), out piece));
+		Assert.False(pin.enabled);
+		Assert.Empty(pinned.hinges);
 	}
 
 	[Fact]
@@ -326,10 +353,12 @@ public class GeometryTests
 
 		Near(new Vector3(12, 1), poly.GetCenter());
 		Assert.True(poly.Slice(new List<Vector2> { new Vector2(12, -1), new Vector2(12, 3) }));
+		// The body keeps the right half; the left one is cut off.
+		Assert.Equal(new[] { new Vector2(4, 0), new Vector2(4, 2), new Vector2(2, 2), new Vector2(2, 0) }, poly.polygonCollider.points);
 		Assert.False(poly.Slice(new List<Vector2> { new Vector2(2, -1), new Vector2(2, 3) }));
 
-		poly.SetPivot(new Vector3(12, 1)); // outline, children and hinges measured from the centre
-		Assert.Equal(new[] { new Vector2(-2, -1), new Vector2(2, -1), new Vector2(2, 1), new Vector2(-2, 1) }, poly.polygonCollider.points);
+		poly.SetPivot(new Vector3(12, 1)); // outline, children and hinges measured from the old centre
+		Assert.Equal(new[] { new Vector2(2, -1), new Vector2(2, 1), new Vector2(0, 1), new Vector2(0, -1) }, poly.polygonCollider.points);
 		Near(new Vector3(-1, 0), child.localPosition);
 		Near(new Vector2(1, 0), hinge.anchor);
 	}
@@ -381,22 +410,30 @@ public class GeometryTests
 		Assert.Equal(new DynamicBody[] { torso, arm }, ragdoll.bodyParts);
 	}
 
-	[Fact]
-	public void RigidMesh_SlicedIntoTwoBodiesEachWithItsOwnPieceOfMeshAndCollider()
+	// A 2x2 square at (5,3) turned a quarter: the cut at world x=5.5 is at local y=-0.5. A snippet, if given, marks its cuts.
+	static RigidMesh Rock(DynamicObject snippet = null)
 	{
-		// A 2x2 square at (5,3) turned a quarter: the cut at world x=5.5 is at local y=-0.5.
 		var go = new GameObject("rock");
 		go.AddComponent<Rigidbody2D>();
 		go.AddComponent<PolygonCollider2D>().points = Square(2).Select(p => p - Vector2.one).ToArray();
 		go.transform.position = new Vector3(5, 3);
 		go.transform.rotation = Quaternion.Euler(0, 0, 90);
 		RigidMesh rock = go.AddComponent<RigidMesh>();
+		typeof(RigidMesh).GetField("snippet", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rock, snippet);
+		typeof(RigidMesh).GetField("useSnippet", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rock, snippet != null);
 		rock.animations = new List<UVAnimation>();
 		rock.pixelsPerUnit = 100;
 		rock.originalTextureRect = rock.spriteRect = new Rect(0, 0, 200, 200);
 		rock.alphaBounds = Square3(2).Select(p => p - new Vector3(1, 1)).ToArray();
 		rock.Initilize();
 		rock.SetVerticesAndTriangulate(rock.alphaBounds);
+		return rock;
+	}
+
+	[Fact]
+	public void RigidMesh_SlicedIntoTwoBodiesEachWithItsOwnPieceOfMeshAndCollider()
+	{
+		RigidMesh rock = Rock();
 		rock.polygon.body.velocity = new Vector2(0, 2);
 
 		Assert.True(rock.Slice(new Vector2(5.5f, 0), new Vector2(5.5f, 6), 1, false));
@@ -418,6 +455,22 @@ public class GeometryTests
 		}
 		Assert.NotEqual(Mathf.Sign(ColliderEditor.GetCentroid(rock.polygon.polygonCollider.points).y + 0.5f),
 			Mathf.Sign(ColliderEditor.GetCentroid(piece.polygon.polygonCollider.points).y + 0.5f));
+	}
+
+	[Fact]
+	public void RigidMesh_HandsAChildOnTheFarSideOfTheCutToTheNewPiece()
+	{
+		RigidMesh rock = Rock(new GameObject("snippet").AddComponent<DynamicSet>());
+		DynamicObject bolt = new GameObject("bolt").AddComponent<DynamicSet>();
+		bolt.transform.SetParent(rock.transform);
+		bolt.transform.position = new Vector3(5.8f, 3);
+		rock.polygon.children.Add(bolt);
+
+		Assert.True(rock.Slice(new Vector2(5.5f, 0), new Vector2(5.5f, 6), 1));
+		RigidMesh piece = bolt.transform.parent.GetComponent<RigidMesh>();
+		Assert.NotSame(rock, piece);
+		Assert.Contains(bolt, piece.polygon.children);
+		Assert.DoesNotContain(bolt, rock.polygon.children);
 	}
 
 	[Fact]

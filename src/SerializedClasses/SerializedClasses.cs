@@ -133,6 +133,18 @@ namespace SerializedClasses
 		int b2;
 		int b3;
 
+		public SCBoneWeight(BoneWeight weight)
+		{
+			w0 = weight.weight0;
+			w1 = weight.weight1;
+			w2 = weight.weight2;
+			w3 = weight.weight3;
+			b0 = weight.boneIndex0;
+			b1 = weight.boneIndex1;
+			b2 = weight.boneIndex2;
+			b3 = weight.boneIndex3;
+		}
+
 		public override BoneWeight GetValue ()
 		{
 			return new BoneWeight()
