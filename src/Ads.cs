@@ -128,6 +128,7 @@ public static class Ads
 
     private static System.Action<bool> onAddFinished;
     private static AdType currentAddType;
+    private static bool videoRewarded;
 
     public static void RequestAdmobAd(AdType type)
     {
@@ -139,6 +140,8 @@ public static class Ads
         switch (type)
         {
             case AdType.Any:
+                if (videoORImageAdd != null)
+                    videoORImageAdd.Destroy();
                 videoORImageAdd = new GoogleMobileAds.Api.InterstitialAd("ca-app-pub-0000000000000000/ADMOB_AD_UNIT_ANY");
                 videoORImageAdd.LoadAd(request);
                 break;
@@ -146,6 +149,8 @@ public static class Ads
                 GoogleMobileAds.Api.RewardBasedVideoAd.Instance.LoadAd(request, ANDROID_AD_REWARDED_VIDEO);
                 break;
             case AdType.Image:
+                if (imageAdd != null)
+                    imageAdd.Destroy();
                 imageAdd = new GoogleMobileAds.Api.InterstitialAd("ca-app-pub-0000000000000000/ADMOB_AD_UNIT_IMAGE");
                 imageAdd.LoadAd(request);
                 break;
@@ -172,9 +177,9 @@ public static class Ads
                 {
                     GoogleMobileAds.Api.RewardBasedVideoAd.Instance.Show();
                     GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdClosed -= OnVideoClosed;
-                    GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded -= OnVideoClosed;
+                    GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded -= OnVideoRewarded;
                     GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdClosed += OnVideoClosed;
-                    GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded += OnVideoClosed;
+                    GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded += OnVideoRewarded;
                     return true;
                 }
                 break;
@@ -199,9 +204,15 @@ public static class Ads
         RequestAdmobAd(currentAddType);
     }
 
+    private static void OnVideoRewarded(object o, Reward args)
+    {
+        videoRewarded = true;
+    }
+
     private static void OnVideoClosed(object o, System.EventArgs args)
     {
-        onAddFinished(true);
+        onAddFinished(videoRewarded);
+        videoRewarded = false;
         RequestAdmobAd(currentAddType);
     }
 

@@ -290,7 +290,7 @@ public class CameraMovement : MonoBehaviour, IInitializable
             if (!enableDrag)
                 return;
             tempPos = _camTransform.position;
-            if (Input.GetMouseButtonDown(2) && !dragging)
+            if (Input.GetMouseButton(2) && !dragging)
             {
                 dragging = true;
                 defCursor = Input.mousePosition;
@@ -304,7 +304,7 @@ public class CameraMovement : MonoBehaviour, IInitializable
                 tempPos.y = defPos.y + (posY / (500 / -_camTransform.position.z));
                 _camTransform.position = tempPos;
             }
-            if (Input.GetMouseButtonUp(2) && dragging)
+            if (!Input.GetMouseButton(2) && dragging)
             {
                 dragging = false;
             }
@@ -497,14 +497,14 @@ public class CameraMovement : MonoBehaviour, IInitializable
         Vector3 targetPos = target.position;
         targetPos.x -= offsetX;
         targetPos.y -= offsetY;
+        Vector3 v = Vector3.zero;
 
         while (Vector2.Distance(targetPos, _camTransform.position) > 0.1f)
         {
             if (dragging)
                 yield break;
             targetPos.z = _camTransform.position.z;
-            Vector2 v = Vector2.zero;
-            _camTransform.position = Vector2.SmoothDamp(_camTransform.position, targetPos, ref v, damp);
+            _camTransform.position = Vector3.SmoothDamp(_camTransform.position, targetPos, ref v, damp);
             yield return null;
         }
         active = true;

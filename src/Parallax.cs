@@ -467,6 +467,7 @@ public class Parallax : MonoBehaviour
         public TargetLayer(Parallax.LayerSetter setter) : base(setter)
         {
             this.target = setter.target;
+            this.prevTargetPos = this.targetPosition;
         }
 
         protected override Vector3 targetPosition

@@ -43,9 +43,11 @@ public class Test : MonoBehaviour
 
 	void Update ()
     {
-		if (Input.GetKeyDown(KeyCode.Space) && state >= System.Enum.GetValues(typeof(Face.FaceState)).Length)
+		if (Input.GetKeyDown(KeyCode.Space))
         {
-			state = 0;
+			face.SetState((Face.FaceState)state++, -1f, true);
+			if (state >= System.Enum.GetValues(typeof(Face.FaceState)).Length)
+				state = 0;
         }
 	}
 		

@@ -58,11 +58,11 @@ public class Testmenu : MonoBehaviour
         showFPSToggle.onValueChanged.AddListener(OnShowFPSToggleChanged);
         steeringSlider = Game.UI.GetElement<Slider>("Canvas/Testmenu/steering_slider");
         steeringSlider.onValueChanged.AddListener(OnSteeringSliderValueChanged);
-        steering2Slider = Game.UI.GetElement<Slider>("Canvas");
+        steering2Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/steering2_slider");
         steering2Slider.onValueChanged.AddListener(OnSteering2SliderValueChanged);
-        steeri3Slider = Game.UI.GetElement<Slider>("/Testmenu/steeri3_slider");
+        steeri3Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/steeri3_slider");
         steeri3Slider.onValueChanged.AddListener(OnSteeri3SliderValueChanged);
-        ste4ri3Slider = Game.UI.GetElement<Slider>("Testmenu/ste4ri3_slider");
+        ste4ri3Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/ste4ri3_slider");
         ste4ri3Slider.onValueChanged.AddListener(OnSte4ri3SliderValueChanged);
     }
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ComponentTests : IDisposable
@@ -109,6 +110,21 @@ public class ComponentTests : IDisposable
 	}
 
 	[Fact]
+	public void CameraMovement_FocusKeepsTheCamerasDepth()
+	{
+		Camera cam = MainCamera(5);
+		cam.transform.position = new Vector3(0, 0, -10);
+		CameraMovement move = cam.gameObject.AddComponent<CameraMovement>();
+		Scene scene = Scene.Load(cam.gameObject);
+		move.Init();
+		Transform spot = new GameObject("Spot").transform;
+		spot.position = new Vector3(-4, 6, 0);
+		move.FocusOnTarget(spot, 0, 0.02f, 1, 0);
+		scene.Run(0.5f);
+		Near(new Vector3(-5, 6, -10), cam.transform.position, 0.1f);
+	}
+
+	[Fact]
 	public void Parallax_LayersTileTheViewDriftAgainstTheCameraFollowZoomAndScroll()
 	{
 		Camera cam = MainCamera(5);
@@ -149,6 +165,50 @@ public class ComponentTests : IDisposable
 			previous = now;
 		}
 		Assert.True(wrapped);
+	}
+
+	[Fact]
+	public void Parallax_ATargetLayerStaysUntilItsTargetMoves()
+	{
+		Camera cam = MainCamera(5);
+		var quad = new GameObject("Quad");
+		quad.AddComponent<MeshRenderer>().sharedMaterial = new Material("background");
+		Transform target = new GameObject("Target").transform;
+		target.position = new Vector3(30, 40, 0);
+		cam.gameObject.AddComponent<Parallax>().layerSetters = new[]
+		{
+			new Parallax.LayerSetter { name = "Planets", type = Parallax.ParallaxType.Target, quadPrefab = quad, speed = 1, depth = 10, maxSaturation = 1, target = target },
+		};
+		Scene scene = Scene.Load(cam.gameObject, quad, target.gameObject);
+		scene.Run(0.2f);
+		Transform planets = cam.transform.Find("Planets");
+		Near(new Vector3(0, 0, 10), planets.localPosition, 0.001f);
+
+		target.position += new Vector3(1, 0, 0);
+		scene.Frame();
+		Assert.InRange(planets.localPosition.x, -1f, -0.01f);
+	}
+
+	[Fact]
+	public void Testmenu_BindsItsButtonsTogglesAndSlidersUnderTheCanvas()
+	{
+		var ui = new GameObject("UI");
+		ui.AddComponent<UIManager>();
+		var canvas = new GameObject("Canvas");
+		canvas.transform.SetParent(ui.transform);
+		var go = new GameObject("Testmenu");
+		go.transform.SetParent(canvas.transform);
+		foreach (string name in new[] { "restart_button", "resume_button" })
+			new GameObject(name, typeof(Button)).transform.SetParent(go.transform);
+		new GameObject("showFPS_toggle", typeof(Toggle)).transform.SetParent(go.transform);
+		foreach (string name in new[] { "asteroidSpawnSpace", "asteroidCount", "asteroidDensity", "jetpackMaxSpeed", "steeringSpeed", "lifeCount", "steering", "steering2", "steeri3", "ste4ri3" })
+			new GameObject(name + "_slider", typeof(Slider)).transform.SetParent(go.transform);
+		Testmenu menu = go.AddComponent<Testmenu>();
+		Scene.Load(ui);
+
+		Assert.Equal("steering2_slider", menu.steering2Slider.name);
+		Assert.Equal("steeri3_slider", menu.steeri3Slider.name);
+		Assert.Equal("ste4ri3_slider", menu.ste4ri3Slider.name);
 	}
 
 	[Fact]

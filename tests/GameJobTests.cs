@@ -207,6 +207,20 @@ public class GameJobTests
 		}
 	}
 
+	[Fact]
+	public void Continue_AnAdMobRewardedVideoWatchedToTheEndReportsSuccessOnce()
+	{
+		using (var s = new GameSession())
+		{
+			var results = new List<bool>();
+			Ads.RequestAdmobAd(Ads.AdType.RewardedVideo);
+			Assert.True(Ads.ShowAdmobAd(Ads.AdType.RewardedVideo, results.Add));
+			s.Run("wait 2.5");
+			Assert.Equal(new[] { true }, results);
+			Assert.True(Ads.IsAdReady(Ads.AdType.RewardedVideo));
+		}
+	}
+
 	// Interstitials shown: one loaded before (Ads.RequestInterstitial), or again after the last one closed.
 	static int InterstitialsShown(GameSession s)
 	{
