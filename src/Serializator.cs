@@ -35,13 +35,20 @@ public static class Serializator
 	{
 		string tempPath = appPath + "/" + Path.GetRandomFileName();
 		FileStream stream = File.Create(tempPath);
-		BinaryFormatter serializer = new BinaryFormatter();	
-		serializer.Serialize(stream, target);
-		stream.Close();
-		
-		byte[] bytes = File.ReadAllBytes(tempPath);
-		File.Delete(tempPath);
-		return bytes;
+		try
+		{
+			BinaryFormatter serializer = new BinaryFormatter();	
+			serializer.Serialize(stream, target);
+			stream.Close();
+			
+			byte[] bytes = File.ReadAllBytes(tempPath);
+			return bytes;
+		}
+		finally
+		{
+			stream.Close();
+			File.Delete(tempPath);
+		}
 	}
 
 	// Load from byte array
@@ -78,9 +85,9 @@ public static class Serializator
 	{
 		path += ".xml";
 		XmlSerializer ser = new XmlSerializer (typeof(T));
-		FileStream fs = new FileStream (appPath + path, FileMode.Create);
-		ser.Serialize (fs, obj);
-		fs.Close ();
+		using (FileStream fs = new FileStream (appPath + path, FileMode.Create)) {
+			ser.Serialize (fs, obj);
+		}
 		
 	}
 	
@@ -90,14 +97,14 @@ public static class Serializator
 		XmlSerializer ser = new XmlSerializer (typeof(T));
 		string fullPath = appPath + path;
 		if (File.Exists (fullPath)) {
-			FileStream fs = new FileStream (fullPath, FileMode.Open);
-			XmlReaderSettings settings = new XmlReaderSettings ();
-			settings.XmlResolver = null;
-			XmlReader reader = XmlReader.Create (fs, settings);
-			T t = (T)ser.Deserialize (reader);
-			reader.Close ();
-			fs.Close ();
-			return t;
+			using (FileStream fs = new FileStream (fullPath, FileMode.Open)) {
+				XmlReaderSettings settings = new XmlReaderSettings ();
+				settings.XmlResolver = null;
+				using (XmlReader reader = XmlReader.Create (fs, settings)) {
+					T t = (T)ser.Deserialize (reader);
+					return t;
+				}
+			}
 		}
 		Debug.LogError (string.Format("Error deserializing {1} object. File not found at path: {0}", fullPath, typeof(T).Name));
 		return default(T);
@@ -107,10 +114,10 @@ public static class Serializator
 	public static void SerializeBinary(object obj, string path)
 	{
 		path += ".dat";
-		FileStream fs = new FileStream (Application.persistentDataPath + path, FileMode.Create);
-		BinaryFormatter f = new BinaryFormatter ();
-		f.Serialize (fs, obj);
-		fs.Close ();
+		using (FileStream fs = new FileStream (Application.persistentDataPath + path, FileMode.Create)) {
+			BinaryFormatter f = new BinaryFormatter ();
+			f.Serialize (fs, obj);
+		}
 	}
 	
 	public static T DeserializeBinary<T> (string path)
@@ -118,11 +125,11 @@ public static class Serializator
 		path += ".dat";
 		string fullPath = appPath + path;
 		if (File.Exists (fullPath)) {
-			FileStream fs = new FileStream (fullPath, FileMode.Open);
-			BinaryFormatter f = new BinaryFormatter ();
-			T t = (T)f.Deserialize (fs);
-			fs.Close ();
-			return t;
+			using (FileStream fs = new FileStream (fullPath, FileMode.Open)) {
+				BinaryFormatter f = new BinaryFormatter ();
+				T t = (T)f.Deserialize (fs);
+				return t;
+			}
 		}
 		Debug.LogError (string.Format("Error deserializing {1} object. File not found at path: {0}", fullPath, typeof(T).Name));
 		return default(T);

@@ -102,7 +102,7 @@ public class SettingsMenu : DUI.DUIPanel
 		disableBackgroundToggle.onValueChanged.AddListener(
 			(v) => 
 			{ 
-				Camera.main.transform.FindChild("0").gameObject.SetActive(v);
+				Camera.main.transform.FindChild("0").gameObject.SetActive(!v);
 			});
         reportButton.onClick.AddListener(() => { Game.UI.inputDialog.ShowDialog(string.Empty, Game.SendReport); });
 		

@@ -27,8 +27,6 @@ public class SoundManager : MonoBehaviour
         get { return settings.muteEffects ? 0 : settings.effectVolume; }
         set
         {
-            effectSource.volume = value;
-            gemSource.volume = value;
             settings.effectVolume = value;
         }
     }
@@ -108,7 +106,7 @@ public class SoundManager : MonoBehaviour
 
         LoadSettings(Game.data.soundSettings);
         Invoke("PlayIntro", introDelay);
-        Invoke("PlayMusic", intro.length);
+        Invoke("PlayMusic", introDelay + intro.length);
     }
 
     public void PlayGrunt()
@@ -233,7 +231,7 @@ public class SoundManager : MonoBehaviour
 
     IEnumerator volumeUp(float speed)
     {
-        while (musicSource.volume < musicVolume)
+        while (musicSource.volume < settings.musicVolume)
         {
             musicSource.volume += Time.deltaTime * speed;
             yield return null;

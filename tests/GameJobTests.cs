@@ -533,6 +533,19 @@ public class GameJobTests
 		}
 	}
 
+	[Fact]
+	public void Job14_SaveAndLoad_MusicMutedAtStartPlaysAtItsVolumeOnceUnmuted()
+	{
+		using (var s = new GameSession())
+		{
+			s.Run("click UI/HomeMenu/play_button", "key Escape", "click PlayCanvas/PauseMenu/muteMusic_dUIToggle");
+			s.Restart();
+			s.Run("wait 6", "click UI/HomeMenu/play_button", "key Escape", "click PlayCanvas/PauseMenu/muteMusic_dUIToggle");
+			Assert.False(Game.data.soundSettings.muteMusic);
+			Assert.True(Camera.main.GetComponents<AudioSource>()[0].volume >= Game.data.soundSettings.musicVolume);
+		}
+	}
+
 	static bool Dot(GameSession s, string path) { return s.host.FindPath(path).activeSelf; }
 
 	[Fact]
