@@ -899,7 +899,10 @@ public class Polygon2
         List<IntersectedPoint> result = new List<IntersectedPoint>(); 
 
         if (space == Space.World)
-            segment = new Segment2(parent.InverseTransformPoint(segment.a), parent.InverseTransformPoint(segment.b), segment.index_a, segment.index_b);
+        {
+            segment = new Segment2(segment.a, segment.b, segment.index_a, segment.index_b);
+            segment.ToSelf(parent);      
+        }
 
         for ( int i = 0; i < segments.Count; i++)
         {

@@ -679,14 +679,14 @@ public class Polygon3 {
   }
 
   public List<Segment3> GetLineSegments() {
-    var segs = new List<Segment3>(points.Count);
+    var segments = new List<Segment3>(points.Count);
     for (int i = 0; i < points.Count - 1; i++) {
       int nextIndex = points.NextIndex(i, 0);
       var seg = new Segment3(points[i], points[nextIndex], i, nextIndex);
-      segs.Add(seg);
+      segments.Add(seg);
     }
 
-    return segs;
+    return segments;
   }
 
   public static List<Segment3> GetLineSegments(List<Vector3> points) {
@@ -822,7 +822,8 @@ public class Polygon3 {
     var result = new List<IntersectedPoint>();
 
     if (space == Space.World) {
-      segment = new Segment3(parent.InverseTransformPoint(segment.a), parent.InverseTransformPoint(segment.b), segment.index_a, segment.index_b);
+      segment = new Segment3(segment.a, segment.b, segment.index_a, segment.index_b);
+      segment.ToSelf(parent);
     }
 
     for (int i = 0; i < segments.Count; i++) {
