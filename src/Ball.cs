@@ -16,8 +16,8 @@ public class Ball : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        float relativeTorque = collision.relativeVelocity.magnitude;
+        float relativeSpeed = collision.relativeVelocity.magnitude;
 
-        particle.Emit((int)relativeTorque);
+        particle.Emit((int)relativeSpeed);
     }
 }

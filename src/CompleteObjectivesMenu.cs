@@ -149,14 +149,14 @@ public class CompleteObjectivesMenu : DUIPanel
 
     private DUIObjectiveBar CreateBar()
     {
-        DUIObjectiveBar obj = Instantiate(barDUIObjectiveBar);
-        obj.gameObject.SetActive(true);
-        obj.transform.SetParent(barDUIObjectiveBar.transform.parent);
-        obj.transform.localScale = new Vector3(1f, 1f, 1f);
-        obj.transform.SetLocalZ(0);
-        obj.Init();
+        DUIObjectiveBar bar = Instantiate(barDUIObjectiveBar);
+        bar.gameObject.SetActive(true);
+        bar.transform.SetParent(barDUIObjectiveBar.transform.parent);
+        bar.transform.localScale = new Vector3(1f, 1f, 1f);
+        bar.transform.SetLocalZ(0);
+        bar.Init();
 
-        return obj;
+        return bar;
     }
 
     private void Rearrange()

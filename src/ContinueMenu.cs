@@ -75,11 +75,11 @@ public class ContinueMenu : DUIPanel
     Vector2 buyHeartPos;
     public override void Show(bool animate = true)
     {
-        int num = Game.runStats.secondChancesUsed;
+        int chancesUsed = Game.runStats.secondChancesUsed;
         Game.UI.gemCount.rectTransform.SetParent(rectTransform.parent);
         Game.UI.gemCount.Show(true);
         Game.UI.playScreen.pauseDUIComponent.Hide(true);
-        cost = (int)(1000 * Mathf.Pow(5, num));
+        cost = (int)(1000 * Mathf.Pow(5, chancesUsed));
         bool canAfford = cost <= Game.playerStats.gems;
         Button button = canAfford ? buyHeartButton : buyGemsButton;
         buyGemsButton.gameObject.SetActive(canAfford == false);

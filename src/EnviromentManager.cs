@@ -11,7 +11,7 @@ public class EnviromentManager : MonoBehaviour, IInitializable {
 		Obstacles, GemsOnly, GemCurves
 	};
 
-	public event Sender<Stage> disStageChange;
+	public event Sender<Stage> onStageChange;
 
 	[SerializeField]
 	private List<Obstacle> _sand;
@@ -405,8 +405,8 @@ public class EnviromentManager : MonoBehaviour, IInitializable {
 			break;
 		}
 
-		if (disStageChange != null) {
-			disStageChange (stage);
+		if (onStageChange != null) {
+			onStageChange (stage);
 		}
 	}
 }

@@ -563,7 +563,7 @@ public class OrbManager : MonoBehaviour, IInitializable
             spawnTime = UnityEngine.Random.Range(minDelay, maxDelay);
             isSpawning = false;
             timeSinceLastSpawn = 0;
-            Game.Enviroment.disStageChange += SwitchStage;
+            Game.Enviroment.onStageChange += SwitchStage;
         }
 
         public override void Reset() {

@@ -214,15 +214,15 @@ public class Polygon3 {
 
       Segment3 slice_seg = lineSegments[i];
 
-      bool slice_seg_a_inside = !IsInside(slice_seg.a, Space.Self);
-      bool slice_seg_b_inside = !IsInside(slice_seg.b, Space.Self);
+      bool slice_seg_a_outside = !IsInside(slice_seg.a, Space.Self);
+      bool slice_seg_b_outside = !IsInside(slice_seg.b, Space.Self);
 
       // Skip segment if first point of slice is inside of polygon
-      if ((i == 0) && (!slice_seg_a_inside)) {
+      if ((i == 0) && (!slice_seg_a_outside)) {
         continue;
       }
 
-      if (!slice_seg_b_inside || !slice_seg_a_inside) {
+      if (!slice_seg_b_outside || !slice_seg_a_outside) {
         segments.Sort((s1, s2) => {
           return (s1.GetClosestPoint(slice_seg.a) - slice_seg.a).sqrMagnitude.CompareTo((s2.GetClosestPoint(slice_seg.a) - slice_seg.a).sqrMagnitude);
         });
@@ -242,17 +242,17 @@ public class Polygon3 {
       }
 
       if (lastIntersection.done) {
-        if (slice_seg_a_inside && slice_seg_b_inside) {
+        if (slice_seg_a_outside && slice_seg_b_outside) {
           intersections.Add(lastIntersection);
           lastIntersection = new Intersection();
-        } else if (slice_seg_b_inside) {
+        } else if (slice_seg_b_outside) {
           intersections.Add(lastIntersection);
           lastIntersection = new Intersection();
         }
 
         continue;
       } else {
-        if (!slice_seg_b_inside) {
+        if (!slice_seg_b_outside) {
           lastIntersection.slicePoints.Add(slice_seg.b);
         }
       }
@@ -273,10 +273,10 @@ public class Polygon3 {
     Vector3 intersection;
 
     Intersection lastIntersection = new Intersection();
-    bool slice_seg_a_inside = !IsInside(sliceSeg.a, Space.Self);
-    bool slice_seg_b_inside = !IsInside(sliceSeg.b, Space.Self);
+    bool slice_seg_a_outside = !IsInside(sliceSeg.a, Space.Self);
+    bool slice_seg_b_outside = !IsInside(sliceSeg.b, Space.Self);
 
-    if (!slice_seg_b_inside || !slice_seg_a_inside) {
+    if (!slice_seg_b_outside || !slice_seg_a_outside) {
       return false;
     }
 

@@ -262,9 +262,9 @@ public class ShopManager : MonoBehaviour , IInitializable, IGameEventListener
 
     bool BumUnlocked()
     {
-        Item item1 = instances.Find(i => i.level == 2 && i.type == Item.Type.Costume);
-        Item item2 = instances.Find(i => i.level == 2 && i.type == Item.Type.Helmet);
-        return item1.purchased && item2.purchased;
+        Item costume = instances.Find(i => i.level == 2 && i.type == Item.Type.Costume);
+        Item helmet = instances.Find(i => i.level == 2 && i.type == Item.Type.Helmet);
+        return costume.purchased && helmet.purchased;
     }
 
     public void Equip(Item item)

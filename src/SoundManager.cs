@@ -140,8 +140,8 @@ public class SoundManager : MonoBehaviour
     }
     public void PlayClick()
     {
-        var volSoure = settings.muteEffects ? 0 : settings.effectVolume;
-        effectSource.PlayOneShot(buttonClickSound, volSoure);
+        var volume = settings.muteEffects ? 0 : settings.effectVolume;
+        effectSource.PlayOneShot(buttonClickSound, volume);
     }
 
     public void PlayDeath()

@@ -30,15 +30,15 @@ public class SpeedUp : Booster
     public override void OnAppearing()
     {
         trail.startWidth = Mathf.MoveTowards(trail.startWidth, defaultTrailWidth, Time.fixedDeltaTime * 2);
-        var player = Game.Player.controller.trail;
-        player.startWidth = Mathf.MoveTowards(player.startWidth, 0, Time.fixedDeltaTime * 2);
+        var jetTrail = Game.Player.controller.trail;
+        jetTrail.startWidth = Mathf.MoveTowards(jetTrail.startWidth, 0, Time.fixedDeltaTime * 2);
         base.OnAppearing();
     }
     public override void Disappearing()
     {
         trail.startWidth = Mathf.Lerp(defaultTrailWidth, 0, timer);
-        var player = Game.Player.controller.trail;
-        player.startWidth = Mathf.MoveTowards(player.startWidth, jetTrailWidth, Time.fixedDeltaTime * 2);
+        var jetTrail = Game.Player.controller.trail;
+        jetTrail.startWidth = Mathf.MoveTowards(jetTrail.startWidth, jetTrailWidth, Time.fixedDeltaTime * 2);
         base.Disappearing();
     }
 }

@@ -20,9 +20,9 @@ public class Testmenu : MonoBehaviour
 
     public Slider steering2Slider { get; private set; }
 
-    public Slider steeri3Slider { get; private set; }
+    public Slider steering3Slider { get; private set; }
 
-    public Slider ste4ri3Slider { get; private set; }
+    public Slider steering4Slider { get; private set; }
 
     void Awake()
     {
@@ -60,10 +60,10 @@ public class Testmenu : MonoBehaviour
         steeringSlider.onValueChanged.AddListener(OnSteeringSliderValueChanged);
         steering2Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/steering2_slider");
         steering2Slider.onValueChanged.AddListener(OnSteering2SliderValueChanged);
-        steeri3Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/steeri3_slider");
-        steeri3Slider.onValueChanged.AddListener(OnSteeri3SliderValueChanged);
-        ste4ri3Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/ste4ri3_slider");
-        ste4ri3Slider.onValueChanged.AddListener(OnSte4ri3SliderValueChanged);
+        steering3Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/steeri3_slider");
+        steering3Slider.onValueChanged.AddListener(OnSteering3SliderValueChanged);
+        steering4Slider = Game.UI.GetElement<Slider>("Canvas/Testmenu/ste4ri3_slider");
+        steering4Slider.onValueChanged.AddListener(OnSteering4SliderValueChanged);
     }
 
     void OnRestartButtonClick()
@@ -114,11 +114,11 @@ public class Testmenu : MonoBehaviour
     {
     }
 
-    void OnSteeri3SliderValueChanged(float value)
+    void OnSteering3SliderValueChanged(float value)
     {
     }
 
-    void OnSte4ri3SliderValueChanged(float value)
+    void OnSteering4SliderValueChanged(float value)
     {
     }
 }

@@ -207,8 +207,8 @@ public class ComponentTests : IDisposable
 		Scene.Load(ui);
 
 		Assert.Equal("steering2_slider", menu.steering2Slider.name);
-		Assert.Equal("steeri3_slider", menu.steeri3Slider.name);
-		Assert.Equal("ste4ri3_slider", menu.ste4ri3Slider.name);
+		Assert.Equal("steeri3_slider", menu.steering3Slider.name);
+		Assert.Equal("ste4ri3_slider", menu.steering4Slider.name);
 	}
 
 	[Fact]

@@ -69,7 +69,7 @@ namespace UnityEngine
 				entries.Add(new Entry { collider = c, body = body, shape = c.WorldShape(), layer = c.gameObject.layer & 31 });
 			}
 			entries.Sort((p, q) => p.shape.minX.CompareTo(q.shape.minX));
-			HashSet<Pair> unjoined = JoinedBodies();
+			HashSet<Pair> joined = JoinedBodies();
 
 			var now = new HashSet<Pair>();
 			var news = new List<Contact>();
@@ -80,7 +80,7 @@ namespace UnityEngine
 				{
 					Entry b = entries[j];
 					if (b.shape.minY > a.shape.maxY || b.shape.maxY < a.shape.minY) continue;
-					if (!MayTouch(a, b, unjoined)) continue;
+					if (!MayTouch(a, b, joined)) continue;
 					Vector2 point, normal;
 					if (!Touch(a.shape, b.shape, out point, out normal)) continue;
 					var key = new Pair(a.collider, b.collider);
@@ -116,7 +116,7 @@ namespace UnityEngine
 
 		// Different bodies (static colliders count as one "world" body), at least one dynamic body (any body for triggers),
 		// layers that collide, and not two bodies held by a joint that has enableCollision off.
-		static bool MayTouch(Entry a, Entry b, HashSet<Pair> unjoined)
+		static bool MayTouch(Entry a, Entry b, HashSet<Pair> joined)
 		{
 			if (a.body == b.body) return false;
 			if (ignoredLayers[a.layer, b.layer]) return false;
@@ -125,7 +125,7 @@ namespace UnityEngine
 				if (a.body == null && b.body == null) return false;
 			}
 			else if (!IsDynamic(a.body) && !IsDynamic(b.body)) return false;
-			return a.body == null || b.body == null || !unjoined.Contains(new Pair(a.body, b.body));
+			return a.body == null || b.body == null || !joined.Contains(new Pair(a.body, b.body));
 		}
 
 		static bool IsDynamic(Rigidbody2D body) { return body != null && !body.isKinematic; }
