@@ -84,7 +84,7 @@ public class DynamicBody : MonoBehaviour,ILocalPositionSaver
     {
         GameObject obj = new GameObject(name);
 
-        var dynamicBody = (obj.AddComponentIfNull<DynamicBody>());
+        var dynamicBody = obj.AddComponentIfNull<DynamicBody>();
         dynamicBody.Init();
 
         obj.AddComponent<Rigidbody2D>();
@@ -135,7 +135,7 @@ public class DynamicBody : MonoBehaviour,ILocalPositionSaver
 
         for (int i = 0; i < transform.childCount; i++)
         {
-            var childObject = (transform.GetChild(i).GetComponent<DynamicObject>());
+            var childObject = transform.GetChild(i).GetComponent<DynamicObject>();
             if (childObject != null)
             {
                 _children.Add(transform.GetChild(i).GetComponent<DynamicObject>());
@@ -661,7 +661,7 @@ public class DynamicBox : DynamicBody
     {
         GameObject obj = new GameObject(name);
         obj.AddComponent<BoxCollider2D>();
-        var dynBody = (obj.AddComponent<DynamicBox>());
+        var dynBody = obj.AddComponent<DynamicBox>();
         dynBody.Init();
         return dynBody;
     }

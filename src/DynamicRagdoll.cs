@@ -22,7 +22,7 @@ public class DynamicRagdoll : DynamicObject
 
     public override void Initilize()
     {
-        _bodyParts = new List<DynamicBody>(GetComponentsInChildren<DynamicBody>() as DynamicBody[]);
+        _bodyParts = new List<DynamicBody>(GetComponentsInChildren<DynamicBody>());
         base.Initilize();
     }
 }

@@ -194,7 +194,7 @@ public class DynamicSkinnedMesh : DynamicMesh
             List<DynamicBody> nearest = new List<DynamicBody>(bones);
             nearest.Sort((DynamicBody b1, DynamicBody b2) =>
             {
-                return (point - (Vector2)b1.body.position).sqrMagnitude.CompareTo((point - (Vector2)b2.body.position).sqrMagnitude);
+                return (point - b1.body.position).sqrMagnitude.CompareTo((point - b2.body.position).sqrMagnitude);
             });
 
             if ((nearest[0].body.position - point).sqrMagnitude < 10F)
@@ -448,7 +448,7 @@ public class DynamicSkinnedMesh : DynamicMesh
         }
     }
 
-    public void DivideTriangles(Vector2 a, Vector2 b, global::MeshData meshData)
+    public void DivideTriangles(Vector2 a, Vector2 b, MeshData meshData)
     {
         SliceMeshTriangles(a, b, meshData);
         meshData.ProcessMesh(mesh);
@@ -469,7 +469,7 @@ public class DynamicSkinnedMesh : DynamicMesh
         mesh.boneWeights = bw;
     }
 
-    public bool SliceMeshTriangles(Vector2 a, Vector2 b, global::MeshData data)
+    public bool SliceMeshTriangles(Vector2 a, Vector2 b, MeshData data)
     {
         data.RecalculateEdges();
 

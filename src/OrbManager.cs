@@ -617,7 +617,7 @@ public class OrbManager : MonoBehaviour, IInitializable
                 longChainsSpawned = 0;;
                 return;
             }
-            playerPos = (Vector3)Game.Player.position2;
+            playerPos = Game.Player.position2;
             Vector3 at = playerPos + new Vector3(0, CameraMovement.camSize.y);
             spawner.Density = 110;
             spawner.BreakChain();
@@ -625,7 +625,7 @@ public class OrbManager : MonoBehaviour, IInitializable
             float simmetryFactor = UnityEngine.Random.Range(0.1f, 0.4f);
             float startAngle = -90 - 180 * simmetryFactor;
             int count = 0;
-            spawner.SpawnGroup((Vector2)at, startAngle, Spawner.GetSimmetricSequence(UnityEngine.Random.Range(5,8), simmetryFactor), ref count);
+            spawner.SpawnGroup(at, startAngle, Spawner.GetSimmetricSequence(UnityEngine.Random.Range(5,8), simmetryFactor), ref count);
             currentSpawnedGroupCount = Mathf.Clamp(count, 1, 100);
             longChainsSpawned++;
             if (count > 0) {
@@ -649,7 +649,7 @@ public class OrbManager : MonoBehaviour, IInitializable
         }
         private bool spawningSmallChain = false;
         private void SpawnSmallChain() {
-            playerPos = (Vector3)Game.Player.position2;
+            playerPos = Game.Player.position2;
             Vector3 at = playerPos + new Vector3(0, CameraMovement.camSize.y);
             spawner.BreakChain();
             spawner.Density = 110;
@@ -659,7 +659,7 @@ public class OrbManager : MonoBehaviour, IInitializable
             float simmetryFactor = UnityEngine.Random.Range(0.1f, 0.35f);
             float startAngle = -90 - 180 * simmetryFactor;
             int count = 0;
-            spawner.SpawnGroup((Vector2)at, startAngle, Spawner.GetSimmetricSequence(chains, simmetryFactor), ref count);
+            spawner.SpawnGroup(at, startAngle, Spawner.GetSimmetricSequence(chains, simmetryFactor), ref count);
             currentSpawnedGroupCount = Mathf.Clamp(count, 1, 50);
             if (count > 0) {
                 lastGemPos = spawner.GetPosition(currentSpawnedGroupCount - 1);
@@ -701,7 +701,7 @@ public class OrbManager : MonoBehaviour, IInitializable
         }
         private void SpawnGroups() {
             int id = 0;
-            playerPos = (Vector3)(Game.Player.position2 + new Vector2(UnityEngine.Random.Range(-3,3f), CameraMovement.Instance.cam.orthographicSize));
+            playerPos = Game.Player.position2 + new Vector2(UnityEngine.Random.Range(-3,3f), CameraMovement.Instance.cam.orthographicSize);
             if (id == 0) {
                 isGroup = true;
                 group = Game.spawnManager.spawnGroups.Random().instances[0].spawned;

@@ -18,11 +18,11 @@ public class ParticleManager : MonoBehaviour, IInitializable
         switch (type)
         {
             case ParticleType.SandBurst:
-                this.sandBurst.Emit((float) emissionRate, pos);
+                this.sandBurst.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.MetalBurst:
-                this.metalBurst.Emit((float) emissionRate, pos);
+                this.metalBurst.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.Gem:
@@ -30,27 +30,27 @@ public class ParticleManager : MonoBehaviour, IInitializable
                 return;
 
             case ParticleType.GemBurst:
-                this.gemBurst.Emit((float) emissionRate, pos);
+                this.gemBurst.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.FrostBurst:
-                this.frostBurst.Emit((float) emissionRate, pos);
+                this.frostBurst.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.FlameBurst:
-                this.flameBurst.Emit((float) emissionRate, pos);
+                this.flameBurst.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.MetalSparks:
-                this.metalSpark.Emit((float) emissionRate, pos);
+                this.metalSpark.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.SandSparks:
-                this.sandSpark.Emit((float) emissionRate, pos);
+                this.sandSpark.Emit(emissionRate, pos);
                 return;
 
             case ParticleType.FrostSparks:
-                this.frostSpark.Emit((float) emissionRate, pos);
+                this.frostSpark.Emit(emissionRate, pos);
                 return;
         }
     }
@@ -94,31 +94,31 @@ public class ParticleManager : MonoBehaviour, IInitializable
         switch (type)
         {
             case ParticleType.SandBurst:
-                this.sandBurst.Emit((float) count, pos, angle);
+                this.sandBurst.Emit(count, pos, angle);
                 return;
 
             case ParticleType.MetalBurst:
-                this.metalBurst.Emit((float) count, pos, angle);
+                this.metalBurst.Emit(count, pos, angle);
                 return;
 
             case ParticleType.FrostBurst:
-                this.frostBurst.Emit((float) count, pos, angle);
+                this.frostBurst.Emit(count, pos, angle);
                 return;
 
             case ParticleType.FlameBurst:
-                this.flameBurst.Emit((float) count, pos, angle);
+                this.flameBurst.Emit(count, pos, angle);
                 return;
 
             case ParticleType.MetalSparks:
-                this.metalSpark.Emit((float) count, pos, angle);
+                this.metalSpark.Emit(count, pos, angle);
                 return;
 
             case ParticleType.SandSparks:
-                this.sandSpark.Emit((float) count, pos, angle);
+                this.sandSpark.Emit(count, pos, angle);
                 return;
 
             case ParticleType.FrostSparks:
-                this.frostSpark.Emit((float) count, pos, angle);
+                this.frostSpark.Emit(count, pos, angle);
                 return;
         }
     }
@@ -162,7 +162,7 @@ public class ParticleManager : MonoBehaviour, IInitializable
             {
                 position.z = this.effect.cachedTransform.localPosition.z;
                 this.effect.cachedTransform.localPosition = position;
-                this.effect.cachedTransform.eulerAngles = new Vector3(0f, 0f, InterfaceData.EulerToTarget((Vector2) position, (Vector2) (position + normal), false) - 45f);
+                this.effect.cachedTransform.eulerAngles = new Vector3(0f, 0f, InterfaceData.EulerToTarget(position, position + normal, false) - 45f);
                 this.effect.particles.Play(true);
             }
         }

@@ -1,6 +1,5 @@
 using DUI;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public class PauseMenu : DUIPanel
@@ -14,18 +13,18 @@ public class PauseMenu : DUIPanel
 
     private void AddListeners()
     {
-        this.restartButton.onClick.AddListener((UnityAction) (() => Game.StartSession()));
-        this.resumeButton.onClick.AddListener(new UnityAction(this.PressResume));
-        this.settingButton.onClick.AddListener((UnityAction) (delegate {
+        this.restartButton.onClick.AddListener(() => Game.StartSession());
+        this.resumeButton.onClick.AddListener(this.PressResume);
+        this.settingButton.onClick.AddListener(delegate {
             Game.UI.InvokeSetEnabled(true, 0f);
             Game.UI.settingsMenu.Show(true);
-        }));
-        this.homeMenuButton.onClick.AddListener((UnityAction) (delegate {
+        });
+        this.homeMenuButton.onClick.AddListener(delegate {
             Game.UI.dialog.transform.SetParent(base.transform.parent);
             Game.UI.dialog.ShowDialog(Local.__("Are you sure? Current progress will be lost!"), delegate {
                 Game.UI.GoHome();
             }, (Sprite) null);
-        }));
+        });
         Game.onPlayerDead += delegate {
             this.scoreText.text = Game.playerStats.highscore.ToString("N0", UIManager.SPACE_FORMAT_INFO);
         };
@@ -35,10 +34,10 @@ public class PauseMenu : DUIPanel
         };
         this.muteMusicDUIToggle.isOn = Game.data.soundSettings.muteMusic;
         this.muteMusicDUIToggle.animateOnToggle = true;
-        this.muteMusicDUIToggle.onToggleChanged += new Sender<bool>(Game.MuteMusic);
+        this.muteMusicDUIToggle.onToggleChanged += Game.MuteMusic;
         this.muteEffectsDUIToggle.isOn = Game.data.soundSettings.muteEffects;
         this.muteEffectsDUIToggle.animateOnToggle = true;
-        this.muteEffectsDUIToggle.onToggleChanged += new Sender<bool>(Game.MuteEffects);
+        this.muteEffectsDUIToggle.onToggleChanged += Game.MuteEffects;
         this.onShow += delegate {
             if (Game.UI.isUsingGamepad)
             {

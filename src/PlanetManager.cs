@@ -26,7 +26,7 @@ public class PlanetManager : MonoBehaviour
                 float strength = this.gravity / Mathf.Pow(distance, 2f);
                 force *= -1f / distance;
                 force *= strength;
-                this.asteroids[asteroidIndex].AddForce((Vector2) force);
+                this.asteroids[asteroidIndex].AddForce(force);
                 planetIndex++;
             }
         }

@@ -429,12 +429,12 @@ public class Player : MonoBehaviour {
 		
 		Game.ParticleManager.Emit(ParticleManager.ParticleType.Gem, 3, gem.cachedTransform.position);
 		
-		AddScore((float)gem.cost);
+		AddScore(gem.cost);
 		Game.runStats.gems += gem.cost;
 		Game.UI.playScreen.gemText.text = Game.runStats.gems.ToString("N0", UIManager.SPACE_FORMAT_INFO);
-		float comboGems = (float)combo * COMBO_MULTIPILLER * GEMS_PER_COMBO;
-		Game.UI.playScreen.comboDUIProgressBar.SetProgress((float)_gemsPickedUpInARow/comboGems);
-		Game.SoundManager.PlayGem((float)_gemsPickedUpInARow/comboGems);
+		float comboGems = combo * COMBO_MULTIPILLER * GEMS_PER_COMBO;
+		Game.UI.playScreen.comboDUIProgressBar.SetProgress(_gemsPickedUpInARow/comboGems);
+		Game.SoundManager.PlayGem(_gemsPickedUpInARow/comboGems);
 		if(_gemsPickedUpInARow >= comboGems)
 			IncreaseCombo();
 	}

@@ -694,8 +694,7 @@ public class Polygon3 {
 
     for (int i = 0; i < points.Count - 1; i++) {
       int nextIndex = points.NextIndex(i, 0);
-      Segment3 seg = System.Activator.CreateInstance(typeof(Segment3), 
-        new System.Object[] {points[i], points[nextIndex], i, nextIndex}) as Segment3;
+      Segment3 seg = new Segment3(points[i], points[nextIndex], i, nextIndex);
       
       segs.Add(seg);
     }
@@ -708,8 +707,7 @@ public class Polygon3 {
 
     for (int i = 0; i < points.Length; i++) {
       int nextIndex = points.NextIndex(i, 0);
-      Segment3 seg = System.Activator.CreateInstance(typeof(Segment3), 
-        new System.Object[] {points[i], points[nextIndex], i, nextIndex}) as Segment3;
+      Segment3 seg = new Segment3(points[i], points[nextIndex], i, nextIndex);
       
       segs.Add(seg);
     }
@@ -722,8 +720,7 @@ public class Polygon3 {
 
     for (int i = 0; i < points.Length - 1; i++) {
       int nextIndex = points.NextIndex(i, 0);
-      Segment3 seg = System.Activator.CreateInstance(typeof(Segment3), 
-        new System.Object[] {points[i], points[nextIndex], i, nextIndex}) as Segment3;
+      Segment3 seg = new Segment3(points[i], points[nextIndex], i, nextIndex);
       
       segs.Add(seg);
     }

@@ -84,7 +84,7 @@ public class RigidMesh : DynamicSolidMesh
 					var right = (Vector2)transform.TransformPoint(cur.transform.localPosition - new Vector3(cur.transform.localScale.x/2, 0));
 
 					if (ColliderEditor.FindSegmentIntersection(left, right, a, b) != Vector2.zero || 
-					    Vector2.Distance((Vector2)ColliderEditor.Middle(intersections[0].point, intersections[1].point) , cur.transform.position) < 0.3f * cur.transform.localScale.x)
+					    Vector2.Distance(ColliderEditor.Middle(intersections[0].point, intersections[1].point) , cur.transform.position) < 0.3f * cur.transform.localScale.x)
 						return false;
 				}
 			}
@@ -110,8 +110,8 @@ public class RigidMesh : DynamicSolidMesh
 				r.polygon.polygonCollider.SetPath (0, poly2.points.ToArray ());
 				polygon.polygonCollider.SetPath (0, poly.points.ToArray ());
 				
-				float dc = Vector2.Distance( (Vector2)polys[0].GetCenter(Space.Self), poly.GetCenter(Space.Self));
-				float d = Vector2.Distance((Vector2)polys[1].GetCenter(Space.Self), poly.GetCenter(Space.Self));
+				float dc = Vector2.Distance( polys[0].GetCenter(Space.Self), poly.GetCenter(Space.Self));
+				float d = Vector2.Distance(polys[1].GetCenter(Space.Self), poly.GetCenter(Space.Self));
 				float so = ColliderEditor.Cross3(a, b, polygon.GetCenter());
 				
 				if (placeSnippet)

@@ -71,7 +71,7 @@ public class SettingsMenu : DUI.DUIPanel
 		
 		showFPSToggle.isOn = Game.data.temp.showFPS;
 		fps.gameObject.SetActive(showFPSToggle.isOn);
-		versionText.text = "v. " + Application.version.ToString();
+		versionText.text = "v. " + Application.version;
 	}
 	
 	void AddListeners ()

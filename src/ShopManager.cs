@@ -115,9 +115,9 @@ public class ShopManager : MonoBehaviour , IInitializable, IGameEventListener
     public void Init()
     {
         // set up naked items
-        nakedCostume = Instantiate(nakedCostume) as Costume;
-        nakedHelmet = Instantiate(nakedHelmet) as Helmet;
-        nakedjetpack = Instantiate(nakedjetpack) as Jetpack;
+        nakedCostume = Instantiate(nakedCostume);
+        nakedHelmet = Instantiate(nakedHelmet);
+        nakedjetpack = Instantiate(nakedjetpack);
 
         nakedCostume.Init();
         nakedHelmet.Init();
@@ -168,7 +168,7 @@ public class ShopManager : MonoBehaviour , IInitializable, IGameEventListener
                 ItemData data = Game.playerStats.GetItemData(item);
                 if (data == null)
                     data = Game.playerStats.AddItemData(item);
-                Item itemClone = Instantiate(item) as Item;
+                Item itemClone = Instantiate(item);
 
                 itemClone.transform.SetParent(transform);
                 itemClone.Init();
