@@ -75,8 +75,7 @@ public static class SceneBuilder
 
 	static T UI<T>(string name, Transform parent, params Type[] more) where T : Component
 	{
-		GameObject go = UI(name, parent, more);
-		return go.AddComponent<T>();
+		return UI(name, parent, more).AddComponent<T>();
 	}
 
 	static Text Label(Transform parent, string name, string text)

@@ -92,7 +92,6 @@ public class Bone : MonoBehaviour
     {
         GameObject newBoneObject = new GameObject(name);
 
-        Bone newBone = newBoneObject.AddComponent<Bone>();
-        return newBone;
+        return newBoneObject.AddComponent<Bone>();
     }
 }

@@ -443,7 +443,6 @@ public class CameraMovement : MonoBehaviour, IInitializable
     IEnumerator Shifter()
     {
         Vector3 targetPos = camTransform.localPosition + new Vector3(0, -100, 0);
-        float initialDist = (camTransform.localPosition - targetPos).sqrMagnitude;
         while (camTransform.localPosition.y != targetPos.y)
         {
             if (!Game.paused)

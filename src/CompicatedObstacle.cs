@@ -61,8 +61,7 @@ public class CompicatedObstacle : Obstacle
     {
         for (int i = 0; i < obstacles.Count; i++)
         {
-            Obstacle o = obstacles[i];
-            o.reset();
+            obstacles[i].reset();
         }
 
         base.reset();

@@ -67,8 +67,7 @@ public class DynamicSolidMesh : DynamicMesh
     public static DynamicSolidMesh Create(string name)
     {
         GameObject go = new GameObject(name);
-        DynamicSolidMesh dyno = go.AddComponent<DynamicSolidMesh>();
-        return dyno;
+        return go.AddComponent<DynamicSolidMesh>();
     }
 
     public override void SetPivot(Vector3 pivot)

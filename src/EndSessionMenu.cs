@@ -64,10 +64,9 @@ public class EndSessionMenu : DUIPanel
         Game.UI.gemCount.rectTransform.SetParent(Game.UI.playScreen.rectTransform.parent);
         Game.UI.gemCount.Show(true);
 
-        RunStats stats = Game.runStats;
         gemsText.text = Game.runStats.gems.ToString("N0", UIManager.SPACE_FORMAT_INFO);
         sessionScoreText.text = Game.runStats.score.ToString("N0", UIManager.SPACE_FORMAT_INFO);
-        distanceText.text = stats.distance.ToString() + " m";
+        distanceText.text = Game.runStats.distance.ToString() + " m";
         newRecordText.gameObject.SetActive(Game.Player.newHighScore);
         CameraMovement.Instance.StopFollow();
         CameraMovement.Instance.followTarget = false;

@@ -793,8 +793,7 @@ public class PlayerStats
     public TimeSpan TotalPlayedTime ()
     {
         DateTime firstLaunch;
-        TimeSpan time = DateTime.TryParse (firstLaunchTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out firstLaunch) ? DateTime.Now - firstLaunch : new TimeSpan ();
-        return time;
+        return DateTime.TryParse (firstLaunchTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out firstLaunch) ? DateTime.Now - firstLaunch : new TimeSpan ();
     }
 
     public void Equip (Item item)

@@ -123,8 +123,7 @@ public class MeshData : ScriptableObject {
     }
 
     public void Init(DynamicMesh dynamicMesh) {
-        Mesh mesh = dynamicMesh.mesh;
-        this.Init(mesh);
+        this.Init(dynamicMesh.mesh);
     }
 
     public Vector2 GetUVFromLocal(Vector3 point) {

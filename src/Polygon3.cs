@@ -605,8 +605,7 @@ public class Polygon3 {
     });
 
 
-    var seg = segments[0];
-    return seg;
+    return segments[0];
   }
 
 	public Polygon3 ProcessSlice(Intersection intersection, float minSquare = 0) {

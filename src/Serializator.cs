@@ -25,8 +25,7 @@ public static class Serializator
 	
 	public static T DeserializeJSON<T>(TextAsset text)
 	{
-		T t = JsonUtility.FromJson<T>(text.text);
-		return t;
+		return JsonUtility.FromJson<T>(text.text);
 	}
 	static string appPath { get { return Application.persistentDataPath; } }
 	
@@ -41,8 +40,7 @@ public static class Serializator
 			serializer.Serialize(stream, target);
 			stream.Close();
 			
-			byte[] bytes = File.ReadAllBytes(tempPath);
-			return bytes;
+			return File.ReadAllBytes(tempPath);
 		}
 		finally
 		{
@@ -101,8 +99,7 @@ public static class Serializator
 				XmlReaderSettings settings = new XmlReaderSettings ();
 				settings.XmlResolver = null;
 				using (XmlReader reader = XmlReader.Create (fs, settings)) {
-					T t = (T)ser.Deserialize (reader);
-					return t;
+					return (T)ser.Deserialize (reader);
 				}
 			}
 		}
@@ -127,8 +124,7 @@ public static class Serializator
 		if (File.Exists (fullPath)) {
 			using (FileStream fs = new FileStream (fullPath, FileMode.Open)) {
 				BinaryFormatter f = new BinaryFormatter ();
-				T t = (T)f.Deserialize (fs);
-				return t;
+				return (T)f.Deserialize (fs);
 			}
 		}
 		Debug.LogError (string.Format("Error deserializing {1} object. File not found at path: {0}", fullPath, typeof(T).Name));

@@ -64,7 +64,6 @@ public class SettingsMenu : DUI.DUIPanel
 	public void LoadValues ()
 	{
 		SoundManager.Settings soundSettings = Game.data.soundSettings;
-		TempSettings tempSettings = Game.data.temp;
 		
 		musicVolumeDUISlider.value = soundSettings.musicVolume;
 		effectsVolumeDUISlider.value = soundSettings.effectVolume;
