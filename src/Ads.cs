@@ -31,7 +31,7 @@ public static class Ads
         if (interstitial != null)
             interstitial.Destroy();
 
-        string adUnitId = "ca-app-pub-0000000000000000/ADMOB_AD_UNIT_IMAGE";
+        string adUnitId = ANDROID_AD_IMAGE;
 
         // Initialize an InterstitialAd.
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
@@ -142,7 +142,7 @@ public static class Ads
             case AdType.Any:
                 if (videoORImageAdd != null)
                     videoORImageAdd.Destroy();
-                videoORImageAdd = new GoogleMobileAds.Api.InterstitialAd("ca-app-pub-0000000000000000/ADMOB_AD_UNIT_ANY");
+                videoORImageAdd = new GoogleMobileAds.Api.InterstitialAd(ANDROID_AD_ANY);
                 videoORImageAdd.LoadAd(request);
                 break;
             case AdType.RewardedVideo:
@@ -151,7 +151,7 @@ public static class Ads
             case AdType.Image:
                 if (imageAdd != null)
                     imageAdd.Destroy();
-                imageAdd = new GoogleMobileAds.Api.InterstitialAd("ca-app-pub-0000000000000000/ADMOB_AD_UNIT_IMAGE");
+                imageAdd = new GoogleMobileAds.Api.InterstitialAd(ANDROID_AD_IMAGE);
                 imageAdd.LoadAd(request);
                 break;
         }

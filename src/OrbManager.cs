@@ -614,7 +614,7 @@ public class OrbManager : MonoBehaviour, IInitializable
         public void SpawnLongChain() {
             if(longChainsSpawned >= 1) {
                 Game.Enviroment.ForceStage(EnviromentManager.Stage.Obstacles);
-                longChainsSpawned = 0;;
+                longChainsSpawned = 0;
                 return;
             }
             playerPos = Game.Player.position2;

@@ -17,7 +17,7 @@ public class Shield : Booster
     public override void Activate(Transform parent, int level, CoroutineAction onDisable, float flickerTimer = 3)
     {
         base.Activate(parent, level, onDisable, flickerTimer);
-        level = Mathf.Clamp(level, 1, 6);
+        level = Mathf.Clamp(level, 1, Skill.MAX_LEVEL);
         effector.forceMagnitude = force * (level * forceMultipiller);
         Game.Player.immortal = true;
         Game.Player.controller.shieldEnabled = true;

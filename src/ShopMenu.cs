@@ -225,7 +225,7 @@ public class ShopMenu : DUIPanel, IInitializable
         Item curItem = Game.ShopManager.Get(currentDatas.items[index]);
         priceText.gameObject.SetActive(true);
 
-        for (int j = 0; j < 3; j++)
+        for (int j = 0; j < attributesCount; j++)
         {
             if (j < curItem.attributes.Length)
             {

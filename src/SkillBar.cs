@@ -66,7 +66,7 @@ public class SkillBar : DUIPanel
                 int topSkillsCount = 0;
                 for (int i = 0; i < Game.playerStats.skills.Length; i++)
                 {
-                    if(Game.playerStats.skills[i].level < 6)
+                    if(Game.playerStats.skills[i].level < Skill.MAX_LEVEL)
                     {
                         topSkillsCount++;
                         break;
