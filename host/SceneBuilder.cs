@@ -308,12 +308,12 @@ public static class SceneBuilder
 		var gem = new OrbManager.GemOrbClass { minDelay = 1, maxDelay = 3 };
 		gem._gems = new[] { GemKind("green", 0, 1, 100, 60), GemKind("blue", 5, 5, 40, 20), GemKind("red", 10, 20, 20, 10) };
 		Set(gem, "_name", "gem");
-		Set(gem, "_prefab", (Orb)Get(gem._gems[0], "gem"));
+		Set(gem, "_prefab", Get(gem._gems[0], "gem"));
 		Set(gem, "_poolSize", 0);
 		orbs.gem = gem;
 	}
 
-	static Orb OrbPrefab<T>(string name, Orb.OrbType type, int level) where T : Orb
+	static T OrbPrefab<T>(string name, Orb.OrbType type, int level) where T : Orb
 	{
 		GameObject go = Obj(name, prefabs);
 		go.AddComponent<SpriteRenderer>().sprite = Spr(name);
@@ -340,7 +340,7 @@ public static class SceneBuilder
 
 	static OrbManager.GemOrbClass.GemKind GemKind(string name, int comboLevel, int cost, int chance, int poolSize)
 	{
-		Gem gem = (Gem)OrbPrefab<Gem>(name + "_gem", Orb.OrbType.Gem, comboLevel);
+		Gem gem = OrbPrefab<Gem>(name + "_gem", Orb.OrbType.Gem, comboLevel);
 		gem.cost = cost;
 		var kind = new OrbManager.GemOrbClass.GemKind { name = name, chance = chance };
 		Set(kind, "gem", gem);
