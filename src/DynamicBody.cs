@@ -138,7 +138,7 @@ public class DynamicBody : MonoBehaviour,ILocalPositionSaver
             var childObject = transform.GetChild(i).GetComponent<DynamicObject>();
             if (childObject != null)
             {
-                _children.Add(transform.GetChild(i).GetComponent<DynamicObject>());
+                _children.Add(childObject);
             }
         }
     }
